@@ -1,0 +1,14 @@
+namespace Game
+{
+    public class Accountwhitelist_TableItem : _TableItem
+    {
+        public int id;
+        public string account;
+
+        public override void CollectFields(FieldPairTable fields)
+        {
+            fields.addField(this, "id", "id");
+            fields.addField(this, "account", "account");
+        }
+    }
+}

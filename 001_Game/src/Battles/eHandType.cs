@@ -1,0 +1,8 @@
+namespace Game.Battles
+{
+    public enum eHandType
+    {
+        Left,
+        Right,
+    };
+}

@@ -1,0 +1,26 @@
+/*
+ * Maps an integer id to a color string read from the color column; the m_ prefix exists only on
+ * the field names.
+ */
+namespace Game
+{
+    /// <summary>
+    /// 颜色表
+    /// </summary>
+    public class Color_TableItem : _TableItem
+    {
+        public int m_id;
+        public string m_color;
+
+        public Color_TableItem()
+        {
+
+        }
+
+        public override void CollectFields(FieldPairTable fields)
+        {
+            fields.addField(this, "m_id", "id");
+            fields.addField(this, "m_color", "color");
+        }
+    }
+}

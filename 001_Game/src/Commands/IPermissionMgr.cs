@@ -1,0 +1,7 @@
+namespace Game.Commands
+{
+    public interface IPermissionMgr
+    {
+        void Remove(IPermission permission);
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+using UnityEngine;
+using System.Security;
+
+namespace Game
+{
+    [Serializable]
+    public class DownLoadData
+    {
+        public string exeVersion;
+        public string resVersion;
+        public string exeUrl;
+        public string resUrl;
+    }
+}

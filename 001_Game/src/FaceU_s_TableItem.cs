@@ -1,0 +1,14 @@
+namespace Game
+{
+    public class FaceU_s_TableItem : _TableItem
+    {
+        public int id;
+        public string name;
+
+        public override void CollectFields(FieldPairTable fields)
+        {
+            fields.addField(this, "id", "id");
+            fields.addField(this, "name", "name");
+        }
+    }
+}

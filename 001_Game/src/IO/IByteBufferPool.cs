@@ -1,0 +1,8 @@
+namespace Game.IO
+{
+    public interface IByteBufferPool
+    {
+        byte[] GetBuffer();
+        void ReturnBuffer(byte[] buffer);
+    }
+}

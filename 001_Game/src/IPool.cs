@@ -1,0 +1,9 @@
+namespace Game
+{
+    public interface IPool<T>
+    {
+        T Pop();
+        void Push(T t);
+    }
+
+}

@@ -1,0 +1,9 @@
+namespace Game
+{
+    public interface IServerServiceLogicCreator
+    {
+        string serviceType { get; }
+        ServerServiceLogic Create();
+    }
+
+}

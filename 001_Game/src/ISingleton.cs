@@ -1,0 +1,8 @@
+namespace Game
+{
+    public interface ISingleton
+    {
+        void ClearSingleton();
+    }
+
+}

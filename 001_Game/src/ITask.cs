@@ -1,0 +1,7 @@
+namespace Game
+{
+    public interface ITask
+    {
+        void Run(IWorker worker);
+    }
+}

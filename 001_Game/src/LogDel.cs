@@ -1,0 +1,4 @@
+namespace Game
+{
+	public delegate void LogDelegate(string format, params object[] objs);
+}

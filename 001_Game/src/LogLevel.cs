@@ -1,0 +1,9 @@
+namespace Game
+{
+	public enum LogLevel
+	{
+		Log = 0,
+		Warning,
+		Error
+	}
+}

@@ -1,0 +1,7 @@
+namespace Game
+{
+    public struct MessageEventAsync
+    {
+        public ulong id;
+    }
+}

@@ -1,0 +1,8 @@
+namespace Game.NetObject
+{
+    public enum eNetQueueType
+    {
+        Net,
+        Ensure,
+    }
+}

@@ -1,0 +1,8 @@
+namespace Game
+{
+    public enum TableInitType
+    {
+        Client = 1,
+        Server,
+    }
+}

@@ -1,0 +1,8 @@
+namespace Game.VR {
+    public enum eTrackedID
+    {
+        Head	= 0,
+        Left	= 1,
+        Right	= 2
+    };
+}

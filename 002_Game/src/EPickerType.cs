@@ -1,0 +1,5 @@
+public enum EPickerType
+{
+    City = 0,
+    Sex = 1,
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using Game.Platform;
+
+namespace Game.Platform
+{
+	public class VideoMgr : Singleton<VideoMgr>
+	{
+	}
+}

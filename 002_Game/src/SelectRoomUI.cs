@@ -1,0 +1,58 @@
+using System.Collections.Generic;
+using UnityEngine.UI;
+using UnityEngine;
+
+namespace Game
+{
+	public class SelectRoomUI : Game.UI.View
+	{
+		[SerializeField]
+		private Text txtname;
+		[SerializeField]
+		private Transform itemRoot;
+		[SerializeField]
+		private RawImage titleImg;
+		private List<ServerListSysData> list;
+		
+		protected override void CreateImp(object val)
+		{
+			int num;
+			if (val == null || !int.TryParse(val.ToString(), out num))
+			{
+				MyLog.LogError.Invoke("SelectRoomUI CreateImp val==null", new object[0]);
+				return;
+			}
+			ServerListSysDataKey roomType = Player.Me.GetRoomType(num);
+			if (roomType != null)
+			{
+				this.txtname.text = roomType.name;
+				this.resources.LoadImage(this.titleImg, roomType.img, string.Empty);
+			}
+			this.list = Player.Me.GetRoomList(num);
+			this.Init();
+			return;
+		}
+		
+		private void Init()
+		{
+			if (this.list == null)
+			{
+				return;
+			}
+			foreach (ServerListSysData room in this.list)
+			{
+				GameObject gameObject = this.resources.AddGameInstanceAsSubObject("UI/Main/playingmethodItem", this.itemRoot);
+				if (gameObject == null)
+				{
+					continue;
+				}
+				RoomItemUI roomItemUI = gameObject.GetComponent<RoomItemUI>();
+				if (roomItemUI != null)
+				{
+					roomItemUI.RefreshUI(room);
+				}
+			}
+			return;
+		}
+	}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class ShareData : MonoBehaviour {
+
+    void Start () {
+
+    }
+	
+	void Update () {
+	
+	}
+}

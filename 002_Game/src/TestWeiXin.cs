@@ -1,0 +1,19 @@
+using UnityEngine;
+using Game;
+
+namespace Game
+{
+    public class TestWeiXin : MonoBehaviour
+    {
+        public GameObject WeiXin;
+
+        void Awake()
+        {
+            if (!WeiXin)
+            {
+                return;
+            }
+            WeiXin.SetActive(true);
+        }
+    }
+}

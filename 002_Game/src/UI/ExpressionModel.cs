@@ -1,0 +1,10 @@
+using UnityEngine;
+using Game.Data;
+
+namespace Game.UI
+{
+    public class ExpressionModel : CSingleton<ExpressionModel>
+    {
+        public PlayerInfo playerInfo;
+    }
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+using Game.UI;
+
+namespace Game.UI
+{
+    public class MeiyanzhuboModel : CSingleton<MeiyanzhuboModel>
+    {
+        public MeiyanzhuboModel()
+        {
+
+        }
+        public void Open()
+        {
+            Player.Me.SendToWorld("GetAnchorInfoList").OnResult += delegate (object obj1)
+            {
+                AnchorUIParam param = new AnchorUIParam();
+                param.anchorList = obj1 as System.Collections.Generic.List<AnchorInfo>;
+                Singleton<UIMgr>.singleton.Open("MeiyanzhuboUI", param);
+            };
+        }
+
+    }
+}

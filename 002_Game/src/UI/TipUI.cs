@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Game.UI
+{
+    public class TipUI : View
+    {
+        public Transform rootTrans;
+    }
+}

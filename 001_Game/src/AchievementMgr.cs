@@ -70,7 +70,7 @@ namespace Game
             //等级排名
             else if (type == (int)AchieveType.GradeRanking)
             {
-                int ranking = player.GetGlobalData(ePlayerGlobalData.LevelRanking);
+                int ranking = player.GetGlobalData(ePlayerGlobalData.GradeRanking);
                 if (ranking <= 0 /*未入榜*/ || ranking > info.m_aim_value)
                 {
                     return false;
@@ -95,7 +95,7 @@ namespace Game
                 //贞德守卫士胜场
             else if (type == (int)AchieveType.GuardWin)
             {
-                if (player.GetBattleWin(PlayerType.Guards) < info.m_aim_value)
+                if (player.GetBattleWin(PlayerType.Guard) < info.m_aim_value)
                 {
                     return false;
                 }
@@ -119,7 +119,7 @@ namespace Game
                 //沙里奥农夫胜场
             else if (type == (int)AchieveType.FarmerWin)
             {
-                if (player.GetBattleWin(PlayerType.Civilian) < info.m_aim_value)
+                if (player.GetBattleWin(PlayerType.Farmer) < info.m_aim_value)
                 {
                     return false;
                 }
@@ -135,7 +135,7 @@ namespace Game
                 //好友个数
             else if (type == (int)AchieveType.Friend)
             {
-                if (player.GetGlobalData(ePlayerGlobalData.Friend) < info.m_aim_value)
+                if (player.GetGlobalData(ePlayerGlobalData.AddFriend) < info.m_aim_value)
                 {
                     return false;
                 }
@@ -146,7 +146,7 @@ namespace Game
 
                 int gameCount = 0;
                 // 上帝次数压缩成参与人类阵营的次数
-                for (PlayerType t = PlayerType.Seer; t <= PlayerType.Guards; t++)
+                for (PlayerType t = PlayerType.Seer; t <= PlayerType.Guard; t++)
                 {
                     gameCount += player.GetBattleCount(t);
                 }
@@ -160,7 +160,7 @@ namespace Game
                 //炮灰游戏次数
             else if (type == (int)AchieveType.FarmerPlay)
             {
-                if (player.GetBattleCount(PlayerType.Civilian) < info.m_aim_value)
+                if (player.GetBattleCount(PlayerType.Farmer) < info.m_aim_value)
                 {
                     return false;
                 }
@@ -236,7 +236,7 @@ namespace Game
             //等级排名
             else if (type == (int)AchieveType.GradeRanking)
             {
-                retData = player.GetGlobalData(ePlayerGlobalData.LevelRanking);
+                retData = player.GetGlobalData(ePlayerGlobalData.GradeRanking);
             }
             //长生天存活胜场
             else if (type == (int)AchieveType.SeerWin)
@@ -251,7 +251,7 @@ namespace Game
                 //贞德守卫士胜场
             else if (type == (int)AchieveType.GuardWin)
             {
-                retData = player.GetBattleWin(PlayerType.Guards);
+                retData = player.GetBattleWin(PlayerType.Guard);
             }
                 //邪术师胜场
             else if (type == (int)AchieveType.WitchWin)
@@ -266,7 +266,7 @@ namespace Game
                 //沙里奥农夫胜场
             else if (type == (int)AchieveType.FarmerWin)
             {
-                retData = player.GetBattleWin(PlayerType.Civilian);
+                retData = player.GetBattleWin(PlayerType.Farmer);
             }
                 //达到等级
             else if (type == (int)AchieveType.Level)
@@ -276,7 +276,7 @@ namespace Game
                 //好友个数
             else if (type == (int)AchieveType.Friend)
             {
-                retData = player.GetGlobalData(ePlayerGlobalData.Friend);
+                retData = player.GetGlobalData(ePlayerGlobalData.AddFriend);
             }
                 //上帝模式次数
             else if (type == (int)AchieveType.GodPlay)
@@ -284,7 +284,7 @@ namespace Game
 
                 retData = 0;
                 // 上帝次数压缩成参与人类阵营的次数
-                for (PlayerType t = PlayerType.Seer; t <= PlayerType.Guards; t++)
+                for (PlayerType t = PlayerType.Seer; t <= PlayerType.Guard; t++)
                 {
                     retData += player.GetBattleCount(t);
                 }
@@ -292,7 +292,7 @@ namespace Game
                 //炮灰游戏次数
             else if (type == (int)AchieveType.FarmerPlay)
             {
-                retData = player.GetBattleCount(PlayerType.Civilian);
+                retData = player.GetBattleCount(PlayerType.Farmer);
             }
                 //狼人游戏次数
             else if (type == (int)AchieveType.WolfPlay)

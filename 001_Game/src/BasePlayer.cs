@@ -1,5 +1,4 @@
 using System;
-using Darwin.Utility;
 using Game.Data;
 
 namespace Game

@@ -77,6 +77,9 @@ namespace Game
 
         WorldFormGM = 50, //gm服务器发到world
         GMFromWorld = 51, //world服务器发到gm
+
+        DeployClientObject = 60, //deploy tool <- server process
+        DeployServerObject = 61, //deploy tool -> server process
         Test				= 100,
     };
 

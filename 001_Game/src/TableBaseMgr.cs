@@ -27,7 +27,7 @@ namespace Game
         public _Table<room_s_Item> _Room_s_Table = new _Table<room_s_Item>();
         public _Table<roomtype_s> room_type_table = new _Table<roomtype_s>();
 
-        public _Table<Game.Tables.Player_TableItem> _Player_Table = new _Table<Game.Tables.Player_TableItem>(new Dictionary<int, Game.Tables.Player_TableItem>());
+        public _Table<Player_TableItem> _Player_Table = new _Table<Player_TableItem>(new Dictionary<int, Player_TableItem>());
         public _Table<Process_TableItem> _Process_Table = new _Table<Process_TableItem>(new Dictionary<int, Process_TableItem>());
         public _Table<Skill_TableItem> _Skill_Table = new _Table<Skill_TableItem>(new Dictionary<int, Skill_TableItem>());
         public BattleData_Table _BattleData_Table = new BattleData_Table();
@@ -49,15 +49,15 @@ namespace Game
         public Recharge_Table recharge_table = new Recharge_Table();
         public _Table<Recharge_s_TableItem> recharge_s_table = new _Table<Recharge_s_TableItem>(new Dictionary<int, Recharge_s_TableItem>());
 
-        public _Table<Tables.Item_TableItem> item_table = new _Table<Tables.Item_TableItem>(new Dictionary<int, Tables.Item_TableItem>());
-        public _Table<Tables.Achieve_TableItem> _Achieve_Table = new _Table<Achieve_TableItem>(new Dictionary<int, Achieve_TableItem>());
-        public _Table<Tables.Achieve_s_TableItem> _Achieve_s_Table = new _Table<Achieve_s_TableItem>(new Dictionary<int, Achieve_s_TableItem>());
+        public _Table<Item_TableItem> item_table = new _Table<Item_TableItem>(new Dictionary<int, Item_TableItem>());
+        public _Table<Achieve_TableItem> _Achieve_Table = new _Table<Achieve_TableItem>(new Dictionary<int, Achieve_TableItem>());
+        public _Table<Achieve_s_TableItem> _Achieve_s_Table = new _Table<Achieve_s_TableItem>(new Dictionary<int, Achieve_s_TableItem>());
 
         public Avatar_Table _Avatar_Table = new Avatar_Table();
         public _Table<Avatar_s_TableItem> _Avatar_s_Table = new _Table<Avatar_s_TableItem>(new Dictionary<int, Avatar_s_TableItem>());
 
-        public _Table<Tables.Draw_TableItem> _Draw_Table = new _Table<Tables.Draw_TableItem>(new Dictionary<int, Tables.Draw_TableItem>());
-        public _Table<Tables.Draw_s_TableItem> _Draw_s_Table = new _Table<Tables.Draw_s_TableItem>(new Dictionary<int, Tables.Draw_s_TableItem>());
+        public _Table<Draw_TableItem> _Draw_Table = new _Table<Draw_TableItem>(new Dictionary<int, Draw_TableItem>());
+        public _Table<Draw_s_TableItem> _Draw_s_Table = new _Table<Draw_s_TableItem>(new Dictionary<int, Draw_s_TableItem>());
 
         public Match_Table match_table = new Match_Table();
 

@@ -330,6 +330,7 @@ namespace Game
         Stage_Begin_Ready = 22,						// 开始前准备
         Stage_Buy_Role = 23,							// 发送观众购买信息
         Stage_Exit = 24,							// 所有网动画播放完成，准备退出
+        Stage_End_Talk_Over = 25,					// 最后发言结束
     }
 
     public enum PlayerSkillType
@@ -357,6 +358,14 @@ namespace Game
         ReLogin = 7,
         NotFirstLogin = 8,
         Succeed = 9,
+        AccountIsOnline = 10,  //账号已在线
+        Disable = 11,          //账号被禁用
+        EnableHigher = 12,
+        EnableLower = 13,
+        Enable = 14,
+        ErrVer = 15,           //版本错误
+        AccountReg = 16,
+        None = 17,             //验证完成,没有错误
     }
 
     #region 游戏枚举
@@ -371,6 +380,8 @@ namespace Game
         HasFull = 4,       //该房间已满
         Level = 5,         //该房间级别不匹配
         Succeed = 6,       //进入房间
+        MaxLv = 7,         //等级高于房间上限
+        MinLv = 8,         //等级低于房间下限
     }
 
     public enum RechargeType

@@ -75,7 +75,7 @@ namespace Game.Messages
             {
                 return new MessageSerialNumber();
             }
-            if (_type == MessageType.EventResult)
+            if (_type == MessageType.ReturnEvent)
             {
                 return BlockPool<MessageEventResult>.Pop();
             }

@@ -1,8 +1,6 @@
 using System.IO;
 using Game.IO;
 using Game.Serializing;
-using Game.Networking.Messages;
-using Game.Serializing.EmitSerializers;
 
 namespace Game.Messages
 {

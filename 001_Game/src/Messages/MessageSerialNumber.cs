@@ -1,6 +1,5 @@
 using System.IO;
 using Game.IO;
-using Game.Networking.Messages;
 
 namespace Game.Messages
 {

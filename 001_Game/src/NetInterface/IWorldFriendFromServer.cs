@@ -1,10 +1,6 @@
 using System;
-using SysUtils;
 using Game.Messages;
-using Game.Msgs;
 using Game.Data;
-using Common.Net;
-using Game.Trigger;
 
 namespace Game.NetInterface
 {

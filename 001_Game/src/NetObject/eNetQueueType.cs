@@ -4,5 +4,8 @@ namespace Game.NetObject
     {
         Net,
         Ensure,
+        Post = Net,
+        Room = Ensure,
+        client = Ensure,
     }
 }

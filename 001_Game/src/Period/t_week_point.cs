@@ -82,7 +82,7 @@ namespace Game.Period
 
         public int Compare(t_week_point other, eWeekType _begin)
         {
-            for (eWeekType type = _begin; type < eWeekType.eMax; type++)
+            for (eWeekType type = _begin; type < eWeekType.eNUM; type++)
             {
                 int me = Get(type);
                 int o = other.Get(type);

@@ -1,7 +1,5 @@
 using System;
 using System.Reflection;
-using SysUtils;
-using Net;
 
 namespace Game.Tables.Base
 {

@@ -1,0 +1,52 @@
+namespace Game
+{
+    /// <summary>
+    /// Message ids of the methods of IClientPlayer, one per method, named after it.
+    /// </summary>
+    public enum GamePlayerMsg : ushort
+    {
+        WorldResult = 0,
+        EnterBattleScene = 1,
+        QuicklySearchNotFind = 2,
+        RefreshComplain = 3,
+        JoinRoomError = 4,
+        BattleEndRecord = 5,
+        QuicklyToCDTime = 6,
+        QuicklyCount = 7,
+        PlayerExpLv = 8,
+        PlayerNameChange = 9,
+        WorldFriendResult = 10,
+        SynchroAchieveGlobalData = 11,
+        UpdateAchieve = 12,
+        ReturnRemoveFriend = 13,
+        AddApplyFriend = 14,
+        AddReceiveApplyFriend = 15,
+        DeleteApplyFriend = 16,
+        DeleteReceiveApplyFriend = 17,
+        AddPlayerToFriend = 18,
+        FriendMaxLimit = 19,
+        InvitePlayerJoinRoom = 20,
+        ReturnAllFriend = 21,
+        ReturnRefreshFriend = 22,
+        ReturnFindFriend = 23,
+        ReturnApplyFriend = 24,
+        RefreshRongTokenR = 25,
+        SendChatPlayerInfo = 26,
+        RefreshGiftPack = 27,
+        UpdatePlayerRmb = 28,
+        ReceiveApplyFriendEnterRoom = 29,
+        BuyResult = 30,
+        ReceiveClientOrder = 31,
+        UpdatePlayerRedMoney = 32,
+        SyncVipEndTime = 33,
+        SetRemain_Clear_Punish_Time = 34,
+        SynchronizeCustomDataSex = 35,
+        SynchronizeCustomDataAge = 36,
+        SynchronizeCustomDataAddress = 37,
+        SynchronizeCustomDataDeclaration = 38,
+        SynchronizeCustomData = 39,
+        SendBattlePlayerInfo = 40,
+        ReceivePunish = 41,
+        SynchronizePunishState = 42,
+    }
+}

@@ -1,6 +1,5 @@
 using Game;
 using Game.UI;
-using Google.ProtocolBuffers;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
@@ -76,7 +75,7 @@ namespace Game
 				MessgeBoxRequest Request = new MessgeBoxRequest(43, true);
 				Request.MessageBoxEvent += delegate(MessgeBoxRequest.eEvent _event)
 				{
-					if (_event == MessgeBoxRequest.eEvent.EVENT_Yes)
+					if (_event == MessgeBoxRequest.eEvent.eEventOK)
 					{
 						Player.Me.Send("SupportAnchor", new object[] {anchorPlayerID});
 						Singleton<UIMgr>.singleton.FindView<AnchorUI>().ChangeItemList();

@@ -3,8 +3,6 @@ using System;
 using System.IO;
 using System.Collections;
 using System.Collections.Generic;
-using ICSharpCode.SharpZipLib.Checksums;
-using ICSharpCode.SharpZipLib.Zip;
 #if UNITY_EDITOR
 using UnityEditor;
 #endif

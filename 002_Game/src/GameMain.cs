@@ -371,13 +371,13 @@ public class GameMain : MonoBehaviour, ISingleton
         MyLog.Log = Debug.LogFormat;
         MyLog.LogError = Debug.LogErrorFormat;
         MyLog.LogWarning = Debug.LogWarningFormat;
-        MyLog._log.flushLevel = eLogFlushLevel.Debug;
+        MyLog._log.flushLevel = eLogFlushLevel.eDebug;
         SafeLog._log = MyLog._log;
         SafeLog.LogDebug = Debug.LogFormat;
         SafeLog.Log = Debug.LogFormat;
         SafeLog.LogError = Debug.LogErrorFormat;
         SafeLog.LogWarning = Debug.LogWarningFormat;
-        SafeLog._log.flushLevel = eLogFlushLevel.Debug;
+        SafeLog._log.flushLevel = eLogFlushLevel.eDebug;
         // The threaded callback can fire from any thread and feeds every Unity log message into
         // the file log through _Log, which is why the file log is made thread-safe.
         Application.logMessageReceivedThreaded += _Log;
@@ -418,7 +418,7 @@ public class GameMain : MonoBehaviour, ISingleton
             MessgeBoxRequest msgreq = new MessgeBoxRequest(24, true);
             msgreq.MessageBoxEvent += delegate (MessgeBoxRequest.eEvent _event)
             {
-                if (_event == MessgeBoxRequest.eEvent.OnOK)
+                if (_event == MessgeBoxRequest.eEvent.eEventOK)
                 {
                     Application.Quit();
                 }
@@ -462,7 +462,7 @@ public class GameMain : MonoBehaviour, ISingleton
             if (ClientNetMgr.singleton != null && maxSendErrorCount > 0)
             {
                 string log = string.Format("Account:{0},log:{1};\nstack:{2}", account, condition, stackTrace);
-                if (ClientNetMgr.singleton.SendClientLog(LogLevel.ERROR, log))
+                if (ClientNetMgr.singleton.SendClientLog(LogLevel.Error, log))
                 {
                     maxSendErrorCount--;
                 }
@@ -474,7 +474,7 @@ public class GameMain : MonoBehaviour, ISingleton
             if (ClientNetMgr.singleton != null && maxSendErrorCount > 0)
             {
                 string log1 = string.Format("Account:{0},log:{1};\nstack:{2}", account, condition, stackTrace);
-                if (ClientNetMgr.singleton.SendClientLog(LogLevel.ERROR, log1))
+                if (ClientNetMgr.singleton.SendClientLog(LogLevel.Error, log1))
                 {
                     maxSendErrorCount--;
                 }
@@ -898,7 +898,7 @@ public class GameMain : MonoBehaviour, ISingleton
                 netMsg = new MessgeBoxRequest(8, false);
                 netMsg.MessageBoxEvent += delegate (MessgeBoxRequest.eEvent _event)
                 {
-                    if (_event == MessgeBoxRequest.eEvent.OnOK)
+                    if (_event == MessgeBoxRequest.eEvent.eEventOK)
                     {
                         AddMsgEvent();
                     }

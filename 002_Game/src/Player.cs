@@ -14,7 +14,6 @@ using Game.NetObject;
 using Game.Platform;
 using Game.UI;
 using Game.Battles.Scenes;
-using PublicSysData;
 
 
 namespace Game
@@ -250,9 +249,9 @@ namespace Game
         public void JoinRoomError(EnterRoomResult resu)
 		{
 			LocalRoom.ClearRoomNum();
-			if (resu == EnterRoomResult.Full)
+			if (resu == EnterRoomResult.HasFull)
 				MessageBoxMgr.singleton.ShowSimpleMsgbox(7);
-			else if (resu == EnterRoomResult.Password)
+			else if (resu == EnterRoomResult.PassError)
 				MessageBoxMgr.singleton.ShowSimpleMsgbox(6);
 			else if(resu == EnterRoomResult.MaxLv)
 			{
@@ -264,7 +263,7 @@ namespace Game
 				//提示某些用户没到达一定等级后不能再进入该房间
 				MessageBoxMgr.singleton.ShowSimpleMsgbox(11);
 			}
-			else if (resu == EnterRoomResult.NotFound)
+			else if (resu == EnterRoomResult.NotFindTeam)
                 MessageBoxMgr.singleton.ShowSimpleMsgbox(57);
 		}
 
@@ -346,19 +345,19 @@ namespace Game
 		{
 			switch (type)
 			{
-			 case GameItemType.EnterRoomEffect:
+			 case GameItemType.JoinEff:
 					data.customizationdata.m_nEnterRoomEffectId = id;
 					break;
-				case GameItemType.PapaW:
+				case GameItemType.Paopao:
 					data.customizationdata.m_nPapawId = id;
 					break;
-				case GameItemType.HomePage:
+				case GameItemType.RoleFrame:
 					data.customizationdata.m_nHomePageId = id;
 					break;
-				case GameItemType.Microphone:
+				case GameItemType.Mic:
 					data.customizationdata.m_nMicrophoneId = id;
 					break;
-				case GameItemType.Frame:
+				case GameItemType.HeadFrame:
                     data.baseInfo.frame_id = id;
 					break;
 			}
@@ -859,15 +858,15 @@ namespace Game
 
             foreach (var item in dic)
             {
-                if (item.Value.state == FriendApplyState.isFriend)
+                if (item.Value.state == FriendApplyState.IsFriend)
                 {
                     friendDic[item.Key] = item.Value;
                 }
-                else if (item.Value.state == FriendApplyState.isApply)
+                else if (item.Value.state == FriendApplyState.SelfApply)
                 {
                     friend_Apply[item.Key] = item.Value;
                 }
-                else if (item.Value.state == FriendApplyState.isReceiveApply)
+                else if (item.Value.state == FriendApplyState.OtherApply)
                 {
                     friend_Receive_Apply[item.Key] = item.Value;
                 }

@@ -1,6 +1,4 @@
 using Game.Battles;
-using Resource;
-using Scripts;
 using System;
 using System.Collections;
 using System.Collections.Generic;

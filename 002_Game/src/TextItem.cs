@@ -7,6 +7,13 @@ using Game.UI;
 
 namespace Game {
     public class TextItem : UI.UIItemWidget {
+        /// <summary>
+        /// Where an entrance effect runs; the value is the nType of SetPosType (height 500 - nType * 100).
+        /// </summary>
+        public enum POST_TYPE {
+            PLAYER_INFO_UI = 5, //个人信息界面预览，居中
+        }
+
         public Text currentText;
         public Image JoinEffectImage;
         public RawImage PlayerHeadIcon;

@@ -1,6 +1,5 @@
 using System.Runtime.CompilerServices;
 using Game.UI;
-using Google.ProtocolBuffers.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -9,8 +9,7 @@ using Game.Battles;
 using Game.Data;
 using Game.Battles.Scenes;
 using Game.UI;
-using MyLog;
-using Game.Battles.HeroModule;
+using static Game.MyLog;
 
 
 namespace Game

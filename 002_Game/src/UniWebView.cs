@@ -2,7 +2,6 @@ using UnityEngine;
 #if !TEST_UNITY
 using System;
 using UnityEngine.UI;
-using RotaryHeart.Lib.PhysicsExtension;
 using Game.Platform;
 #endif
 

@@ -337,7 +337,7 @@ namespace Game
                     {
                         // DestroyTrans is called on the container before the prefab at item.path
                         // is instantiated beneath it.
-                        this.DestroyTrans(m_rawHomePage.transform, false, 0f);
+                        this.DestroyTrans(m_rawHomePage.transform, false, 0);
                     }
 
                     GameObject obj = this.resources.AddGameInstanceAsSubObject(item.path, m_rawHomePage.transform);

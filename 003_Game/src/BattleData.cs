@@ -420,6 +420,9 @@ namespace Game
         Ranking_All_MeiLi = 5,
         Ranking_Week_MeiLi = 6,
         RankingType_Count = 7,
+        Ranking_Six_Win = 8,//六人场胜场
+        Ranking_Nine_Win = 9,//九人场胜场
+        Ranking_Twelve_Win = 10,//十二人场胜场
     }
 
     #region 玩家成就
@@ -438,6 +441,7 @@ namespace Game
 
 		DrawSilver,//自定义形象开启银箱子
 		DrawCopper,//自定义形象开启铜箱子
+		nAge,//年龄
     }
     #endregion
 
@@ -728,6 +732,8 @@ namespace Game
         RetResult_MoneyNotEnough = 3, //金钱不够
         RetResult_AlreadyHave = 4,	//已经拥有了该物品
         MySelf = 5,                 //自己不能购买
+        RetResult_BagFull = 6,      //背包已满
+        RetResult_NotOwned = 7,     //未拥有该物品
     }
 
     //使用物品
@@ -735,6 +741,7 @@ namespace Game
     {
         UseItemResult_Success = 0,		//使用成功
         UseItemResult_Error = 1,			//使用物品的时候错误
+        UseItemResult_NotOwned = 2,		//未拥有该物品
     }
 
     public enum FaceUType

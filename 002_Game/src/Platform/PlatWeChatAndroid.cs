@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
 using Game;
-using dpsdk;
-using MyProto;
 using Game.UI;
 
 namespace Game.Platform
@@ -11,7 +9,7 @@ namespace Game.Platform
     {
         public SysType sysType
         {
-            get { return SysType.SYSTEM_ANDROID; }
+            get { return SysType.Android; }
         }
 
         private static AndroidJavaClass loginInterface = null;

@@ -1,15 +1,13 @@
 using UnityEngine;
 using System;
 using Game;
-using dpsdk;
-using MyProto;
 namespace Game.Platform
 {
     public class PlatYYBAndroid : IPlatformSDK
     {
         public SysType sysType
         {
-            get { return SysType.SYSTEM_ANDROID; }
+            get { return SysType.Android; }
         }
 
         private const string FASTLOGIN = "androidfastlogin";

@@ -90,7 +90,7 @@ namespace Game.Platform {
         public void WeChatNotInstall()
         {
             Debug.Log ("WeChatNotInstall");
-            Singleton<MessageBoxMgr>.singleton.ShowReplaceMsgBox (45);
+            Singleton<MessageBoxMgr>.singleton.ShowReplaceMsgBox (45, false);
         }
 
         public void WeChatShareCallBack(string param)

@@ -41,7 +41,7 @@ namespace Game.UI
                 AchieveState achieveState;
                 if (Singleton<AchievementMgr>.singleton.isOver(item.m_id, Player.Me))
                 {
-                    achieveState = AchieveState.Get;
+                    achieveState = AchieveState.Over;
                     continue;
                 }
                 if (Singleton<AchievementMgr>.singleton.isReach(item.m_id, Player.Me))
@@ -52,7 +52,7 @@ namespace Game.UI
                 else
                 {
                     typeDic.Add(item.m_type, item.m_type);
-                    achieveState = AchieveState.UnFinish;
+                    achieveState = AchieveState.Unfinish;
                 }
 
                 List<Achieve_TableItem> achieveItemList;
@@ -68,7 +68,7 @@ namespace Game.UI
                 }
             }
 
-             for (AchieveState achieveState = AchieveState.Finish; achieveState <= AchieveState.UnFinish; achieveState++)
+             for (AchieveState achieveState = AchieveState.Finish; achieveState <= AchieveState.Unfinish; achieveState++)
             {
                 List<Achieve_TableItem> achieveItemList;
                 if (!achieveDic.TryGetValue(achieveState, out achieveItemList))

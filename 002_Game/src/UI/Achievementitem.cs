@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using PNGTexMgr;
 
 namespace Game.UI
 {
@@ -51,11 +50,11 @@ namespace Game.UI
             {
                 mFinishBtn.SetActive(true);
             }
-            else if (state == AchieveState.Get)
+            else if (state == AchieveState.Over)
             {
                 mUseBtn.SetActive(true);
             }
-            else if (state == AchieveState.UnFinish)
+            else if (state == AchieveState.Unfinish)
             {
                 mUnFinishBtn.SetActive(true);
             }
@@ -150,7 +149,7 @@ namespace Game.UI
                             }
                             else
                             {
-                                SetData(m_data, AchieveState.UnFinish, m_ui);
+                                SetData(m_data, AchieveState.Unfinish, m_ui);
                             }
                             isOver = true;
                             break;

@@ -148,26 +148,26 @@ namespace Game.UI
             {
                 switch ((PlayerSkillType)skill_res.id)
                 {
-                    case PlayerSkillType.SK_POLICE:
-                    case PlayerSkillType.SK_SELECT:
+                    case PlayerSkillType.PoliceVote:
+                    case PlayerSkillType.Vote:
                         if (!choose_list.Contains(i + 1))
                         {
                             continue;
                         }
                         break;
-                    case PlayerSkillType.SK_NOHOOK:
+                    case PlayerSkillType.Seer:
                         if (icon_list[i].Role.gameObject.activeSelf)
                         {
                             continue;
                         }
                         break;
-                    case PlayerSkillType.SK_NOSELF:
+                    case PlayerSkillType.Defene:
                         if (i + 1 == not_choose_pos)
                         {
                             continue;
                         }
                         break;
-                    case PlayerSkillType.SK_POLICEOUT:
+                    case PlayerSkillType.Badge:
                         if (i + 1 != not_choose_pos)
                         {
                             continue;
@@ -243,7 +243,7 @@ namespace Game.UI
                 return;
             }
 
-            if (skill_res.id == (int)PlayerSkillType.SK_NOHOOK)//查验选项规则
+            if (skill_res.id == (int)PlayerSkillType.Seer)//查验选项规则
             {
                 int index = pos - 1;
                 if (index >= 0 && index < icon_list.Count && icon_list[index].Role.gameObject.activeSelf)

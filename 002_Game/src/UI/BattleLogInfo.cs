@@ -3,7 +3,6 @@ using UnityEngine;
 
 namespace Game.UI
 {
-    using Game.Map;
     using Game.Data;
     using UnityEngine.UI;
     using Bellavan;

@@ -4,7 +4,6 @@ using System.Collections;
 namespace Game.UI
 {
     using System;
-    using Game.Map;
     using Game.Data;
     using UnityEngine.UI;
     using System.Collections.Generic;
@@ -125,7 +124,7 @@ namespace Game.UI
 
         public void RefreshView()
         {
-            Request req = Player.Me.SendR("GetBattleRecords");
+            var req = Player.Me.SendR("GetBattleRecords");
             req.OnResult = (obj) =>
             {
                 ClearParent(parent);

@@ -234,7 +234,7 @@ public class BattleMainUI : View {
 			time_txt.text = mSkillTime.ToString () + "s";
 		    }
 		} else if (mStageTime >= 0) {
-		    if (mCurStage == LangRenSha_Stage.AddPoliceTalk || mCurStage == LangRenSha_Stage.AnnonceTalk) {
+		    if (mCurStage == LangRenSha_Stage.Stage_Player_Talk || mCurStage == LangRenSha_Stage.Stage_Dead_Talk) {
 			if (mStageTime < 10) {
 			    if (mTalkPos == mMyInfo.pos) {
 				Singleton<AudioManager>.singleton.PlayAudio (82);
@@ -254,7 +254,7 @@ public class BattleMainUI : View {
 		}
 	    }
 	}
-	if (mCurStage == LangRenSha_Stage.NightBegin || mCurStage == LangRenSha_Stage.NightEnd) {
+	if (mCurStage == LangRenSha_Stage.Stage_Night_Before || mCurStage == LangRenSha_Stage.Stage_Night_After) {
 	    if (choose_ui.gameObject.activeSelf && night_opt_ui.gameObject.activeSelf) {
 		night_opt_ui.gameObject.SetActive (false);
 	    } else if (!choose_ui.gameObject.activeSelf && !night_opt_ui.gameObject.activeSelf && mCurUI == null) {
@@ -267,13 +267,13 @@ public class BattleMainUI : View {
 		if (mNightSoundTime <= 0) {
 		    Singleton<AudioManager>.singleton.PlayAudio (mNightSoundId);
 		    mNightSoundIndex++;
-		    if (mCurStage == LangRenSha_Stage.NightBegin) {
+		    if (mCurStage == LangRenSha_Stage.Stage_Night_Before) {
 			if (mNightSoundIndex < mNightSound.soundID_1.Length) {
 			    mNightSoundId = mNightSound.soundID_1 [mNightSoundIndex];
 			} else {
 			    mNightSoundId = -1;
 			}
-		    } else if (mCurStage == LangRenSha_Stage.NightEnd) {
+		    } else if (mCurStage == LangRenSha_Stage.Stage_Night_After) {
 			if (mNightSoundIndex < mNightSound.soundID_2.Length) {
 			    mNightSoundId = mNightSound.soundID_2 [mNightSoundIndex];
 			} else {
@@ -453,11 +453,11 @@ public class BattleMainUI : View {
 	foreach (var v in data.states) {
 	    RecoverStates (v);
 	}
-	if (mCurStage == LangRenSha_Stage.Talk) {
+	if (mCurStage == LangRenSha_Stage.Stage_Begin_Ready) {
 	    talk_ui.SetRecord (data.record);
 	}
 
-	if (mCurStage != LangRenSha_Stage.NightBegin && mCurStage != LangRenSha_Stage.NightEnd) {
+	if (mCurStage != LangRenSha_Stage.Stage_Night_Before && mCurStage != LangRenSha_Stage.Stage_Night_After) {
 	    Singleton<AudioManager>.singleton.StopAudio ();
 	}
 
@@ -631,7 +631,7 @@ public class BattleMainUI : View {
 	ToDayOrToNight ();
 
 	if (mMyInfo.ply_id == 2) {
-	    if (mCurStage == LangRenSha_Stage.AddSelectPolice || mCurStage == LangRenSha_Stage.AddPoliceTalk) {
+	    if (mCurStage == LangRenSha_Stage.Stage_Police_Player || mCurStage == LangRenSha_Stage.Stage_Player_Talk) {
 		if (!mMyInfo.dead) {
 		    kill_self_btn.SetActive (true);
 		} else {
@@ -642,7 +642,7 @@ public class BattleMainUI : View {
 	    }
 	}
 	switch (mCurStage) {
-	case LangRenSha_Stage.StartScene: {
+	case LangRenSha_Stage.Stage_Buy_Role: {
 		Window win = Singleton<UIMgr>.singleton.Find ("BattlePlayBack");
 		if (win != null) {
 		    win.Close ();
@@ -657,7 +657,7 @@ public class BattleMainUI : View {
 		StopTalkAudio ();
 	    }
 	    break;
-	case LangRenSha_Stage.MyTurn: {
+	case LangRenSha_Stage.Stage_Char_Random: {
 		record_ui.AddRecord (item.text);
 		talk_ui.start_btn.SetActive (false);
 		talk_ui.cancel_start_btn.SetActive (false);
@@ -666,14 +666,14 @@ public class BattleMainUI : View {
 		Singleton<UIMgr>.singleton.Close (Singleton<UIMgr>.singleton.Find ("mengyan"));
 	    }
 	    break;
-	case LangRenSha_Stage.NightComeEnd: {
+	case LangRenSha_Stage.Stage_Day_To_Night: {
 		record_ui.AddRecord (item.text);
 		daynight_ui.Show (DayNight_Type.DayNight_ToNight);
 		Singleton<UIMgr>.singleton.Close (Singleton<UIMgr>.singleton.Find ("mengyan"));
 		down_ui.SetActive (false);
 	    }
 	    break;
-	case LangRenSha_Stage.NightBegin: {
+	case LangRenSha_Stage.Stage_Night_Before: {
 		daynight_ui.Close ();
 		night_opt_ui.gameObject.SetActive (true);
 		SetStageTime (mRoomRes.night_time);
@@ -697,7 +697,7 @@ public class BattleMainUI : View {
 		}
 	    }
 	    break;
-	case LangRenSha_Stage.NightEnd: {
+	case LangRenSha_Stage.Stage_Night_After: {
 		mBattleIcons.ClearKill ();
 		if (mMyInfo.ply_id == 2 && !mMyInfo.dead) {
 		} else {
@@ -711,7 +711,7 @@ public class BattleMainUI : View {
 		}
 	    }
 	    break;
-	case LangRenSha_Stage.DayComeBegin: {
+	case LangRenSha_Stage.Stage_Night_To_Day: {
 		SetStageTime (0);
 		Singleton<BackgroundAudioManager>.singleton.StopSound ();
 		daynight_ui.Show (DayNight_Type.DayNight_ToDay);
@@ -721,52 +721,52 @@ public class BattleMainUI : View {
 		down_ui.SetActive (true);
 	    }
 	    break;
-	case LangRenSha_Stage.SelectPolice: {
+	case LangRenSha_Stage.Stage_Police_Apply: {
 		OpenChooseUI (9);
 		daynight_ui.Close ();
 		SetStageTime ((int)item.time);
 		choose_ui.OnRightBtnClick += PoliceApply;
 	    }
 	    break;
-	case LangRenSha_Stage.AddSelectPolice: {
+	case LangRenSha_Stage.Stage_Police_Player: {
 		mStartVedio = true;
 		record_ui.AddRecord (item.text);
 	    }
 	    break;
-	case LangRenSha_Stage.SelectPoliceEnd: {
+	case LangRenSha_Stage.Stage_Police_Vote: {
 		TurnStopVideo ();
 		StopTalkAudio ();
 		record_ui.AddRecord (item.text);
 		SetStageTime ((int)item.time);
 	    }
 	    break;
-	case LangRenSha_Stage.PoliceEnd: {
+	case LangRenSha_Stage.Stage_Police_Change: {
 		SetStageTime ((int)item.time);
 	    }
 	    break;
-	case LangRenSha_Stage.SpecialEnd: {
+	case LangRenSha_Stage.Stage_Police_Vote_Result: {
 		mBattleIcons.ClearApplyPolice (mPolicePos);
 		SetStageTime ((int)item.time);
 	    }
 	    break;
-	case LangRenSha_Stage.PoliceVote: {
+	case LangRenSha_Stage.Stage_Kill_Result: {
 		mBattleIcons.ClearApplyPolice (mPolicePos);
 		daynight_ui.Close ();
 		night_opt_ui.gameObject.SetActive (false);
 		SetStageTime ((int)item.time);
 	    }
 	    break;
-	case LangRenSha_Stage.AnnonceTalk: {
+	case LangRenSha_Stage.Stage_Dead_Talk: {
 		mStartVedio = true;
 		record_ui.AddRecord (item.text);
 	    }
 	    break;
-	case LangRenSha_Stage.AnnonceTalkEnd: {
+	case LangRenSha_Stage.Stage_Dead_Skill: {
 		TurnStopVideo ();
 		StopTalkAudio ();
 	    }
 	    break;
-	case LangRenSha_Stage.PoliceTalk: {
+	case LangRenSha_Stage.Stage_Talk_Order: {
 		if (mMyInfo.police && !mMyInfo.dead) {
 		    OpenChooseUI (16);
 		    choose_ui.OnLeftBtnClick += TalkOrderLeft;
@@ -779,12 +779,12 @@ public class BattleMainUI : View {
 		SetStageTime ((int)item.time);
 	    }
 	    break;
-	case LangRenSha_Stage.AddPoliceTalk: {
+	case LangRenSha_Stage.Stage_Player_Talk: {
 		mStartVedio = true;
 		record_ui.AddRecord (item.text);
 	    }
 	    break;
-	case LangRenSha_Stage.PoliceTalkEnd: {
+	case LangRenSha_Stage.Stage_Player_Vote: {
 		TurnStopVideo ();
 		StopTalkAudio ();
 
@@ -793,35 +793,35 @@ public class BattleMainUI : View {
 		Singleton<UIMgr>.singleton.Close (Singleton<UIMgr>.singleton.Find ("mengyan"));
 	    }
 	    break;
-	case LangRenSha_Stage.VoteOut: {
+	case LangRenSha_Stage.Stage_Vote_Result: {
 		SetStageTime ((int)item.time);
 		mBattleIcons.ClearApplyPolice (mPolicePos);
 	    }
 	    break;
-	case LangRenSha_Stage.VoteOutEnd: {
+	case LangRenSha_Stage.Stage_Vote_Out: {
 		mBattleIcons.ClearApplyPolice (mPolicePos);
 		SetStageTime ((int)item.time);
 		Singleton<UIMgr>.singleton.Close (Singleton<UIMgr>.singleton.Find ("mengyan"));
 	    }
 	    break;
-	case LangRenSha_Stage.LastWords: {
+	case LangRenSha_Stage.Stage_End_Talk: {
 		TurnStopVideo ();
 		StopTalkAudio ();
 		mBattleIcons.ClearApplyPolice (mPolicePos);
 	    }
 	    break;
-	case LangRenSha_Stage.LastWordsEnd: {
+	case LangRenSha_Stage.Stage_End_Talk_Over: {
 		TurnStopVideo ();
 		StopTalkAudio ();
 		record_ui.AddRecord (item.text);
 	    }
 	    break;
-	case LangRenSha_Stage.End: {
+	case LangRenSha_Stage.Stage_Battle_End: {
 		record_ui.AddRecord (item.text);
 		Singleton<UIMgr>.singleton.Close (Singleton<UIMgr>.singleton.Find ("mengyan"));
 	    }
 	    break;
-	case LangRenSha_Stage.LeavePlayerMatch: {
+	case LangRenSha_Stage.Stage_Begin_Ready: {
 		global::CSingleton<GameresultModel>.Instance.mPlayerDic.Clear ();
 		foreach (var v in mPlayerDic)
 		global::CSingleton<GameresultModel>.Instance.mPlayerDic.Add (v.Key , v.Value);
@@ -862,7 +862,7 @@ public class BattleMainUI : View {
 		record_ui.Clear ();
 	    }
 	    break;
-	case LangRenSha_Stage.RunawayMatch: {
+	case LangRenSha_Stage.Stage_Exit: {
 
 		if (Game.Battles.Objects.ClientBattleNet.singleton != null) {
 		    Game.Battles.Objects.ClientBattleNet.singleton.ClearSingleton ();
@@ -966,9 +966,9 @@ public class BattleMainUI : View {
 	    }
 	}
 	if (list.Count > 0) {
-	    if (mCurStage == LangRenSha_Stage.PoliceVote) {
+	    if (mCurStage == LangRenSha_Stage.Stage_Kill_Result) {
 		record_ui.AddRecord (10213 , str);
-	    } else if (mCurStage == LangRenSha_Stage.VoteOutEnd) {
+	    } else if (mCurStage == LangRenSha_Stage.Stage_Vote_Out) {
 		record_ui.AddRecord (10214 , str);
 	    }
 	}
@@ -988,10 +988,10 @@ public class BattleMainUI : View {
 	    }
 	    player_rst_ui.gameObject.SetActive (true);
 	} else if (list.Count == 0) {
-	    if (mCurStage == LangRenSha_Stage.PoliceVote) {
+	    if (mCurStage == LangRenSha_Stage.Stage_Kill_Result) {
 		safe_night.gameObject.SetActive (true);
 		Singleton<AudioManager>.singleton.PlayAudio (17);
-	    } else if (mCurStage == LangRenSha_Stage.VoteOutEnd) {
+	    } else if (mCurStage == LangRenSha_Stage.Stage_Vote_Out) {
 		player_rst_ui.NoIcon (10018);
 		player_rst_ui.gameObject.SetActive (true);
 	    }
@@ -1006,7 +1006,7 @@ public class BattleMainUI : View {
 
     public void ToDayOrToNight ()
     {
-	if (mCurStage >= LangRenSha_Stage.NightComeEnd && mCurStage < LangRenSha_Stage.DayComeBegin) {
+	if (mCurStage >= LangRenSha_Stage.Stage_Day_To_Night && mCurStage < LangRenSha_Stage.Stage_Night_To_Day) {
 	    if (!mIsNight) {
 		mIsNight = true;
 		anim.Play ("day");
@@ -1290,7 +1290,7 @@ public class BattleMainUI : View {
 		    }
 		} else {
 		    icon_script.ShowDrawIcon ();
-		    if (mCurStage == LangRenSha_Stage.SpecialEnd || mCurStage == LangRenSha_Stage.VoteOut) {
+		    if (mCurStage == LangRenSha_Stage.Stage_Police_Vote_Result || mCurStage == LangRenSha_Stage.Stage_Vote_Result) {
 			target_info.icon.SetDraw (true);
 		    }
 		}
@@ -1394,7 +1394,7 @@ public class BattleMainUI : View {
     public void SetOwner (int pos)
     {
 	mOwnerPos = pos;
-	if (mCurStage != LangRenSha_Stage.LeavePlayerMatch) {
+	if (mCurStage != LangRenSha_Stage.Stage_Begin_Ready) {
 	    return;
 	}
 
@@ -1430,11 +1430,11 @@ public class BattleMainUI : View {
 	    mCurUI.Close ();
 	}
 
-	if ((mCurStage == LangRenSha_Stage.AddPoliceTalk || mCurStage == LangRenSha_Stage.AnnonceTalk) && pos == mMyInfo.pos) {
+	if ((mCurStage == LangRenSha_Stage.Stage_Player_Talk || mCurStage == LangRenSha_Stage.Stage_Dead_Talk) && pos == mMyInfo.pos) {
 	    OpenChooseUI (21);
 	    talk_end_btn.SetActive (true);
 	    mBattleIcons.RoleIcon (false);
-	} else if (mCurStage == LangRenSha_Stage.AddSelectPolice) {
+	} else if (mCurStage == LangRenSha_Stage.Stage_Police_Player) {
 	    if (pos == mMyInfo.pos) {
 		mBattleIcons.RoleIcon (false);
 		if (mIsApplyPolice) {
@@ -1500,7 +1500,7 @@ public class BattleMainUI : View {
 	    scene.showLocalPreviewVideoCmd = null;
 	}
 	if (next_pos > 0 && next_pos == mMyInfo.pos) {
-	    if (Player.Me.data.baseInfo.game_mode == (int)Game.Battles.Objects.PlayMode.video) {
+	    if (Player.Me.data.baseInfo.game_mode == (int)GameModeType.GameMode_Video) {
 		scene.showLocalPreviewVideoCmd = scene.commandSet.AddCommand<ShowLocalVideoCmd> (new ShowLocalVideoCmd {
 		    image = my_video_small_ui ,
 			    ui = this ,
@@ -1527,7 +1527,7 @@ public class BattleMainUI : View {
 
 	    video_tips_ui.SetActive (false);
 
-	    no_video_ui.SetActive (_target.info.game_mode == (int)Game.Battles.Objects.PlayMode.value);
+	    no_video_ui.SetActive (_target.info.game_mode == (int)GameModeType.GameMode_Audio);
 	} else {
 	    scene.showVideoCmd = scene.commandSet.AddCommand<ShowLocalVideoCmd> (new ShowLocalVideoCmd {
 		image = my_video_big_ui ,
@@ -1537,7 +1537,7 @@ public class BattleMainUI : View {
 		    useDetectFace = true
 	    });
 
-	    video_tips_ui.SetActive (Player.Me.data.baseInfo.game_mode == (int)Game.Battles.Objects.PlayMode.value);
+	    video_tips_ui.SetActive (Player.Me.data.baseInfo.game_mode == (int)GameModeType.GameMode_Audio);
 	    no_video_ui.SetActive (false);
 	}
     }
@@ -1650,11 +1650,11 @@ public class BattleMainUI : View {
 	    if (!mPlayerDic.TryGetValue (i+1 , out var info)) {
 		continue;
 	    }
-	    if (state_list [i] == PlayerBattleState.ready) {
+	    if (state_list [i] == PlayerBattleState.Game_State) {
 		info.icon.SetOnline (true);
-	    } else if (state_list [i] == PlayerBattleState.offline) {
+	    } else if (state_list [i] == PlayerBattleState.Offline_State) {
 		info.icon.SetOnline (false);
-	    } else if (state_list [i] == PlayerBattleState.leaved) {
+	    } else if (state_list [i] == PlayerBattleState.Leave_State) {
 		info.icon.SetLeave ();
 	    }
 	}
@@ -1710,11 +1710,11 @@ public class BattleMainUI : View {
 	if (mMyInfo == null) {
 	    return;
 	}
-	if (mMyInfo.dead || (mCurStage == LangRenSha_Stage.LeavePlayerMatch)) {
+	if (mMyInfo.dead || (mCurStage == LangRenSha_Stage.Stage_Begin_Ready)) {
 	    var custom = new MessgeBoxRequest (12 , true);
 	    Singleton<MessageBoxMgr>.singleton.Open (custom);
 	    custom.MessageBoxEvent += (MessgeBoxRequest.eEvent _Event) => {
-		if (_Event == MessgeBoxRequest.eEvent.eConfirm) {
+		if (_Event == MessgeBoxRequest.eEvent.eEventOK) {
 		    if (Game.Battles.Scenes.SceneMgr.singleton.curScene != null
 			&& Game.Battles.Scenes.SceneMgr.singleton.curScene.player != null) {
 			Game.Battles.Scenes.SceneMgr.singleton.curScene.player.SendR ("ExitBattle").OnResult += ret => {
@@ -1791,7 +1791,7 @@ public class BattleMainUI : View {
 	var custom = new MessgeBoxRequest (36 , true);
 	Singleton<MessageBoxMgr>.singleton.Open (custom);
 	custom.MessageBoxEvent += (MessgeBoxRequest.eEvent _Event) => {
-	    if (_Event == MessgeBoxRequest.eEvent.eConfirm) {
+	    if (_Event == MessgeBoxRequest.eEvent.eEventOK) {
 		if (Game.Battles.Scenes.SceneMgr.singleton.curScene != null) {
 		    Game.Battles.Scenes.SceneMgr.singleton.curScene.player.SendR ("ExitBattle").OnResult += ret => {
 			if (!(bool)ret) {
@@ -1864,11 +1864,11 @@ public class BattleMainUI : View {
 	    }
 
 	    info.icon.SetReady (data.is_ready);
-	    if (data.state == PlayerBattleState.ready) {
+	    if (data.state == PlayerBattleState.Game_State) {
 		info.icon.SetOnline (true);
-	    } else if (data.state == PlayerBattleState.offline) {
+	    } else if (data.state == PlayerBattleState.Offline_State) {
 		info.icon.SetOnline (false);
-	    } else if (data.state == PlayerBattleState.leaved) {
+	    } else if (data.state == PlayerBattleState.Leave_State) {
 		info.icon.SetLeave ();
 	    }
 	    mPlayerDic [info.pos] = info;
@@ -2067,7 +2067,7 @@ public class BattleMainUI : View {
 	    return;
 	}
 
-	if (type != GameItemType.emojiType) {
+	if (type != GameItemType.Face) {
 	    return;
 	}
 

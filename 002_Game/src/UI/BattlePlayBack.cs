@@ -67,7 +67,7 @@ namespace Game.UI
                 m_texJuName.text = string.Format("{0}人专业局", battleRecord.player_dic.Count);
                 m_texTime.text = battleRecord.date_time.ToString("yyyy-MM-dd HH:mm:ss");
 
-                if (battleRecord.win_group == (int)GameGroup.Good)
+                if (battleRecord.win_group == (int)PlayerGroup.GoodMan)
                 {
                     m_texWin.text = "好人胜利";
                 }
@@ -298,11 +298,11 @@ namespace Game.UI
                 }
                 if (i >= battleRecord.data_list.Count - 1)  //最后
                 {
-                    if (battleRecord.win_group == (int)GameGroup.Good)
+                    if (battleRecord.win_group == (int)PlayerGroup.GoodMan)
                     {
                         log_sb.Append(ClientString.singleton.GetClientString(11032) + "\n");
                     }
-                    else if (battleRecord.win_group == (int)GameGroup.Wolf)
+                    else if (battleRecord.win_group == (int)PlayerGroup.Wolf)
                     {
                         log_sb.Append(ClientString.singleton.GetClientString(11031) + "\n");
                     }

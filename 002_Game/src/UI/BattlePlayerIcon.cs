@@ -4,7 +4,6 @@ using Game.Data;
 using System;
 using DG.Tweening;
 using Game;
-using Game.Battles.Timeline;
 using Game.Platform;
 
 namespace Game.UI
@@ -348,15 +347,15 @@ namespace Game.UI
             var lua = mLastGiftPop.GetComponent<GiftPopUI>();
             if (lua == null)
 				return;
-			if (type == GameItemType.GiftItem)
+			if (type == GameItemType.Gift)
 			{
 				lua.SetGiftData(info, gift_id);
 			}
-			else if (type == GameItemType.MengYanItem)
+			else if (type == GameItemType.MengYan)
 			{
 				lua.SetMengYanData(info, gift_id);
 			}
-			else if (type == GameItemType.PBItem)
+			else if (type == GameItemType.Face)
 			{
 				Debug.Log("发送表情");
 			}

@@ -6,7 +6,7 @@ namespace Game.UI
 {
     public class BattlePlayerInfo
     {
-        public BasePlayer player;
+        public Game.Battles.Objects.BasePlayer player;
         public BattlePlayerIcon icon;
         public bool police;
         public double enterRoomTime;

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Game.Data;
 using Game.Platform;
-using Cmd;
 
 namespace Game.UI
 {

@@ -1,4 +1,3 @@
-using ExitGames.Client.Photon;
 using Game.Data;
 using Game.Messages;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Hello;
 using Game;
 
 namespace Game.UI

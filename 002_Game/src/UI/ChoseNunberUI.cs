@@ -1,4 +1,3 @@
-using Hello;
 using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;

@@ -11,6 +11,7 @@ using UnityEngine;
 using System.Collections;
 using Game;
 using Game.UI;
+using Game.Data;
 using UnityEngine.UI;
 
 namespace Game.UI
@@ -130,7 +131,7 @@ namespace Game.UI
                 MessgeBoxRequest req = new MessgeBoxRequest(48, true);
                 req.MessageBoxEvent += (MessgeBoxRequest.MessageBoxHandle)((MessgeBoxRequest.eEvent _event) =>
                 {
-                    if (_event != MessgeBoxRequest.eEvent.EVENT_Yes)
+                    if (_event != MessgeBoxRequest.eEvent.eEventOK)
                         return;
 
                     UIMgr.singleton.Open("RechargeUI");

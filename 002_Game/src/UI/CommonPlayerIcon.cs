@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using Game.Data;
-using Assets.Scripts.Game.MonoComponent;
 
 namespace Game.UI
 {

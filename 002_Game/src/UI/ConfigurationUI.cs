@@ -5,14 +5,10 @@ using System.Collections.Generic;
 using UnityEngine;        //提供MonoBehaviour
 using UnityEngine.UI;          //使用ui命名空间
 using UnityEngine.Events;
-using SimpleFramework;
 using Game.Messages;
 using Game.Data;
 using Game.Battles.Datas;
-using Game.Battle;
 using DG.Tweening;
-using Millions.Net.ServerUtils;
-using DataCenter;
 
 namespace Game.UI
 {
@@ -65,7 +61,7 @@ namespace Game.UI
         private Dictionary<int, List<CSettingItem>> m_dicData = new Dictionary<int, List<CSettingItem>>();
         private LoadHandel load_hand;
         private bool isShowSetting;
-        private GameItemType eCurChooseType = GameItemType.HEAD_FRAME;
+        private GameItemType eCurChooseType = GameItemType.HeadFrame;
         private bool In;
         /*公共参数---------------------------------------*/
         [HideInInspector]
@@ -255,27 +251,27 @@ namespace Game.UI
         void HeadFrameOnClick()
         {
             m_objCurChoose = m_btnHeadFrame.transform.FindChild("xuanzhong").gameObject;
-            ChangeState(GameItemType.HEAD_FRAME);
+            ChangeState(GameItemType.HeadFrame);
         }
         void EnterEffectOnClick()
         {
             m_objCurChoose = m_btnEnterEffect.transform.FindChild("xuanzhong").gameObject;
-            ChangeState(GameItemType.ENTER_ROOM);
+            ChangeState(GameItemType.JoinEff);
         }
         void BubbleOnClick()
         {
             m_objCurChoose = m_btnBubble.transform.FindChild("xuanzhong").gameObject;
-            ChangeState(GameItemType.PAO_PAO);
+            ChangeState(GameItemType.Paopao);
         }
         void MicrophoneOnClick()
         {
             m_objCurChoose = m_btnMicrophone.transform.FindChild("xuanzhong").gameObject;
-            ChangeState(GameItemType.MICROPHONE);
+            ChangeState(GameItemType.Mic);
         }
         void HomePageOnClick()
         {
             m_objCurChoose = m_btnHomePage.transform.FindChild("xuanzhong").gameObject;
-            ChangeState(GameItemType.HOME_PAGE);
+            ChangeState(GameItemType.RoleFrame);
         }
         void CloseOnClick()
         {
@@ -343,23 +339,23 @@ namespace Game.UI
             FlipOver(false, Bubble);
             FlipOver(false, Microphone);
             FlipOver(false, HomePage);
-            if (type == GameItemType.HEAD_FRAME)
+            if (type == GameItemType.HeadFrame)
             {
                 FlipOver(true, HeadFrame);
             }
-            else if (type == GameItemType.ENTER_ROOM)
+            else if (type == GameItemType.JoinEff)
             {
                 FlipOver(true, EnterEffect);
             }
-            else if (type == GameItemType.PAO_PAO)
+            else if (type == GameItemType.Paopao)
             {
                 FlipOver(true, Bubble);
             }
-            else if (type == GameItemType.MICROPHONE)
+            else if (type == GameItemType.Mic)
             {
                 FlipOver(true, Microphone);
             }
-            else if (type == GameItemType.HOME_PAGE)
+            else if (type == GameItemType.RoleFrame)
             {
                 FlipOver(true, HomePage);
             }
@@ -513,7 +509,7 @@ namespace Game.UI
                 messgeInfo.ReplaceParams(item.price);
                 messgeInfo.MessageBoxEvent += (MessgeBoxRequest.eEvent _Event) =>
                 {
-                    if (_Event != MessgeBoxRequest.eEvent.MessageBoxOK) return;
+                    if (_Event != MessgeBoxRequest.eEvent.eEventOK) return;
                     if (item.flat != 0)
                     {
                         return;
@@ -521,12 +517,12 @@ namespace Game.UI
                     Player.Me.SendR("BuyCustomizationItem", item.id).OnResult = obj =>
                     {
                         ByItemRetResult _result = (ByItemRetResult)obj;
-                        if (_result == ByItemRetResult.BYITEMRET_ERROR ||
-                            _result == ByItemRetResult.BYITEMRET_BAGFULL)
+                        if (_result == ByItemRetResult.RetResult_Error ||
+                            _result == ByItemRetResult.RetResult_BagFull)
                         {
                             Singleton<TipMgr>.singleton.ShowItem(Singleton<ClientString>.singleton.GetClientString(60000));
                         }
-                        else if (_result == ByItemRetResult.BYITEMRET_RED_ENOUGH)
+                        else if (_result == ByItemRetResult.RetResult_MoneyNotEnough)
                         {
                             Singleton<TipMgr>.singleton.ShowItem(Singleton<ClientString>.singleton.GetClientString(60101));
                         }
@@ -676,13 +672,13 @@ namespace Game.UI
         IEnumerator ShowCustom(GameItemType type)
         {
             /*其他预览*/
-            if (type == GameItemType.HEAD_FRAME)
+            if (type == GameItemType.HeadFrame)
             {
                 StopCoroutine("CustomHeadIcon");
                 m_transTempHomePage.gameObject.SetActive(false);
                 StartCoroutine("CustomHeadIcon");
             }
-            else if (type == GameItemType.ENTER_ROOM)
+            else if (type == GameItemType.JoinEff)
             {
                 Avatar_TableItem item = TableMgr.singleton._Avatar_Table.GetItemByID(custom_info.m_nEnterRoomEffectId);
                 if (item.rare != 0)
@@ -694,17 +690,17 @@ namespace Game.UI
                     CreateItem(info);
                 }
             }
-            else if (type == GameItemType.PAO_PAO)
+            else if (type == GameItemType.Paopao)
             {
                 StopCoroutine("CustomPaopao");
                 StartCoroutine("CustomPaopao");
             }
-            else if (type == GameItemType.MICROPHONE)
+            else if (type == GameItemType.Mic)
             {
                 StopCoroutine("CustomMic");
                 StartCoroutine("CustomMic");
             }
-            else if (type == GameItemType.HOME_PAGE)
+            else if (type == GameItemType.RoleFrame)
             {
                 //先停止之前的
                 StopCoroutine("CustomRoleFrame");
@@ -766,9 +762,9 @@ namespace Game.UI
             yield return new WaitForSeconds(time);
             while (true)
             {
-                yield return ShowCustom(GameItemType.HEAD_FRAME);
+                yield return ShowCustom(GameItemType.HeadFrame);
                 yield return new WaitForSeconds(imageStayTime + fadeTime);
-                yield return ShowCustom(GameItemType.HOME_PAGE);
+                yield return ShowCustom(GameItemType.RoleFrame);
                 yield return new WaitForSeconds(imageStayTime + fadeTime);
             }
         }

@@ -92,45 +92,45 @@ namespace Game.UI
 
                     data_list[i].Level.text = "Lv." + Player.Me.baseInfo.level.ToString();
 
-                    data_list[i].GameCount.text = GetBattleData(BattleDataType.GAME_COUNT);
-                    data_list[i].WinCount.text = GetBattleData(BattleDataType.WIN_COUNT);
-                    data_list[i].WinRate.text = GetBattleData(BattleDataType.WIN_COUNT_RATE);
+                    data_list[i].GameCount.text = GetBattleData(BattleDataType.Join_Game_All_Times);
+                    data_list[i].WinCount.text = GetBattleData(BattleDataType.Join_Game_Win_Times);
+                    data_list[i].WinRate.text = GetBattleData(BattleDataType.Join_Game_Win_Rate);
                 }
                 else if (i == 1)
                 {
-                    data_list[i].GameCount.text = GetBattleData(BattleDataType.GOUJIN_COUNT);
-                    data_list[i].WinCount.text = GetBattleData(BattleDataType.GOUJIN_WIN);
-                    data_list[i].WinRate.text = GetBattleData(BattleDataType.GOUJIN_WIN_RATE);
+                    data_list[i].GameCount.text = GetBattleData(BattleDataType.Farmer_Game_Times);
+                    data_list[i].WinCount.text = GetBattleData(BattleDataType.Farmer_Win_Times);
+                    data_list[i].WinRate.text = GetBattleData(BattleDataType.Farmer_Win_Rate);
                 }
                 else if (i == 2)
                 {
-                    data_list[i].GameCount.text = GetBattleData(BattleDataType.WERWOLF_COUNT);
-                    data_list[i].WinCount.text = GetBattleData(BattleDataType.WERWOLF_WIN);
-                    data_list[i].WinRate.text = GetBattleData(BattleDataType.WERWOLF_WIN_RATE);
+                    data_list[i].GameCount.text = GetBattleData(BattleDataType.Wolf_Game_Times);
+                    data_list[i].WinCount.text = GetBattleData(BattleDataType.Wolf_Win_Times);
+                    data_list[i].WinRate.text = GetBattleData(BattleDataType.Wolf_Win_Rate);
                 }
                 else if (i == 3)
                 {
-                    data_list[i].GameCount.text = GetBattleData(BattleDataType.SHOUWEIZHE_COUNT);
-                    data_list[i].WinCount.text = GetBattleData(BattleDataType.SHOUWEIZHE_WIN);
-                    data_list[i].WinRate.text = GetBattleData(BattleDataType.SHOUWEIZHE_WIN_RATE);
+                    data_list[i].GameCount.text = GetBattleData(BattleDataType.Seer_Game_Times);
+                    data_list[i].WinCount.text = GetBattleData(BattleDataType.Seer_Win_Times);
+                    data_list[i].WinRate.text = GetBattleData(BattleDataType.Seer_Win_Rate);
                 }
                 else if (i == 4)
                 {
-                    data_list[i].GameCount.text = GetBattleData(BattleDataType.YUYANJIA_COUNT);
-                    data_list[i].WinCount.text = GetBattleData(BattleDataType.YUYANJIA_WIN);
-                    data_list[i].WinRate.text = GetBattleData(BattleDataType.YUYANJIA_WIN_RATE);
+                    data_list[i].GameCount.text = GetBattleData(BattleDataType.Witch_Game_Times);
+                    data_list[i].WinCount.text = GetBattleData(BattleDataType.Witch_Win_Times);
+                    data_list[i].WinRate.text = GetBattleData(BattleDataType.Witch_Win_Rate);
                 }
                 else if (i == 5)
                 {
-                    data_list[i].GameCount.text = GetBattleData(BattleDataType.LIEREN_COUNT);
-                    data_list[i].WinCount.text = GetBattleData(BattleDataType.LIEREN_WIN);
-                    data_list[i].WinRate.text = GetBattleData(BattleDataType.LIEREN_WIN_RATE);
+                    data_list[i].GameCount.text = GetBattleData(BattleDataType.Hunter_Game_Times);
+                    data_list[i].WinCount.text = GetBattleData(BattleDataType.Hunter_Win_Times);
+                    data_list[i].WinRate.text = GetBattleData(BattleDataType.Hunter_Win_Rate);
                 }
                 else if (i == 6)
                 {
-                    data_list[i].GameCount.text = GetBattleData(BattleDataType.MINGYUNZHE_COUNT);
-                    data_list[i].WinCount.text = GetBattleData(BattleDataType.MINGYUNZHE_WIN);
-                    data_list[i].WinRate.text = GetBattleData(BattleDataType.MINGYUNZHE_WIN_RATE);
+                    data_list[i].GameCount.text = GetBattleData(BattleDataType.Gruad_Game_Times);
+                    data_list[i].WinCount.text = GetBattleData(BattleDataType.Gruad_Win_Times);
+                    data_list[i].WinRate.text = GetBattleData(BattleDataType.Gruad_Win_Rate);
                 }
             }
         }
@@ -184,13 +184,13 @@ namespace Game.UI
         {
             switch (type)
             {
-                case BattleDataType.WIN_COUNT_RATE:
+                case BattleDataType.Join_Game_Win_Rate:
                     return GetBattleRate(1, 0);
-                case BattleDataType.SIX_WIN_RATE:
+                case BattleDataType.Join_9_Game_Rate:
                     return GetBattleRate(68, 4);
-                case BattleDataType.NINE_WIN_RATE:
+                case BattleDataType.Join_12_Game_Rate:
                     return GetBattleRate(69, 6);
-                case BattleDataType.ALLIANCE_WIN_RATE:
+                case BattleDataType.GoodMan_Game_Win_Rate:
                     // This rate divides wins by the total minus a third counter, and a missing
                     // third counter counts as 0. For example, wins 3, total 10 and third 4 give 3
                     // / 6 × 100 = 50, shown as "50%".
@@ -221,11 +221,11 @@ namespace Game.UI
                         }
                         
                     }
-                case BattleDataType.ODD_WERWOLF_WIN_RATE:
+                case BattleDataType.Wolf_Game_Win_Rate:
                     return GetBattleRate(10, 30);
-                case BattleDataType.GOUJIN_WIN_RATE:
-                    return GetBattleRate((int)BattleDataType.GOUJIN_WIN, (int)BattleDataType.GOUJIN_COUNT);
-                case BattleDataType.BOYA_WIN_RATE:
+                case BattleDataType.Farmer_Win_Rate:
+                    return GetBattleRate((int)BattleDataType.Farmer_Win_Times, (int)BattleDataType.Farmer_Game_Times);
+                case BattleDataType.Farmer_Vote_Wolf_Rate:
                     int fate_wins;
                     if (mBattleDatas.TryGetValue(20, out fate_wins) == false)
                         return "0%";
@@ -253,29 +253,29 @@ namespace Game.UI
                         }
 
                     }
-                case BattleDataType.LIEREN_COUNTER_WIN_RATE:
+                case BattleDataType.Farmer_Vote_Police_Rate:
                     return GetBattleRate(23, 22);
-                case BattleDataType.WERWOLF_WIN_RATE:
-                    return GetBattleRate((int)BattleDataType.WERWOLF_WIN, (int)BattleDataType.WERWOLF_COUNT);
-                case BattleDataType.SHOUWEIZHE_WIN_RATE:
-                    return GetBattleRate((int)BattleDataType.SHOUWEIZHE_WIN, (int)BattleDataType.SHOUWEIZHE_COUNT);
-                case BattleDataType.YUYANJIA_COUNTER_WIN_RATE:
-                    return GetBattleRate(35, (int)BattleDataType.SHOUWEIZHE_COUNT);
-                case BattleDataType.WERWOLF_MARK_WIN_RATE:
+                case BattleDataType.Wolf_Win_Rate:
+                    return GetBattleRate((int)BattleDataType.Wolf_Win_Times, (int)BattleDataType.Wolf_Game_Times);
+                case BattleDataType.Seer_Win_Rate:
+                    return GetBattleRate((int)BattleDataType.Seer_Win_Times, (int)BattleDataType.Seer_Game_Times);
+                case BattleDataType.Seer_Get_Police_Rate:
+                    return GetBattleRate(35, (int)BattleDataType.Seer_Game_Times);
+                case BattleDataType.Seer_Check_Wolf_Rate:
                     return GetBattleRate(37, 38);
-                case BattleDataType.YUYANJIA_WIN_RATE:
-                    return GetBattleRate((int)BattleDataType.YUYANJIA_WIN, (int)BattleDataType.YUYANJIA_COUNT);
-                case BattleDataType.HUNTER_WIN_RATE:
+                case BattleDataType.Witch_Win_Rate:
+                    return GetBattleRate((int)BattleDataType.Witch_Win_Times, (int)BattleDataType.Witch_Game_Times);
+                case BattleDataType.Witch_Drug_Wolf_Rate:
                     return GetBattleRate(45, 46);
-                case BattleDataType.PRIVATE_WOLF_WIN_RATE:
+                case BattleDataType.Witch_Save_God_Rate:
                     return GetBattleRate(48, 49);
-                case BattleDataType.LIEREN_WIN_RATE:
-                    return GetBattleRate((int)BattleDataType.LIEREN_WIN, (int)BattleDataType.LIEREN_COUNT);
-                case BattleDataType.PRIVATE_WOLF_MARK_WIN_RATE:
+                case BattleDataType.Hunter_Win_Rate:
+                    return GetBattleRate((int)BattleDataType.Hunter_Win_Times, (int)BattleDataType.Hunter_Game_Times);
+                case BattleDataType.Hunter_Kill_Wolf_Rate:
                     return GetBattleRate(55, 56);
-                case BattleDataType.MINGYUNZHE_WIN_RATE:
-                    return GetBattleRate((int)BattleDataType.MINGYUNZHE_WIN, (int)BattleDataType.MINGYUNZHE_COUNT);
-                case BattleDataType.CHEST_HUNTER_WIN_RATE:
+                case BattleDataType.Gruad_Win_Rate:
+                    return GetBattleRate((int)BattleDataType.Gruad_Win_Times, (int)BattleDataType.Gruad_Game_Times);
+                case BattleDataType.Gruad_Defene_Save_Rate:
                     return GetBattleRate(63, 64);
 
                 // Non-rate counters print as plain integers.

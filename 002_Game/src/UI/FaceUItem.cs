@@ -1,5 +1,4 @@
 using UnityEngine;
-using SevenZip.Compression.LZMA;
 using UnityEngine.UI;
 namespace Game.UI
 {
@@ -202,7 +201,7 @@ namespace Game.UI
         public void OnFaceUClick()
         {
             parentUI.curChoiceItem = this;
-            if (parentUI.faceUmode == FaceUMode.READY)
+            if (parentUI.faceUmode == FaceUMode.PREVIEW)
             {
                 if (itemConfig.price == 0 || itemConfig.vip || (parentUI.buyInfo.ContainsKey(ID) && parentUI.buyInfo[ID] >= 1 && itemConfig.type == tab_type_permanent && itemConfig.price != 0))
                 {

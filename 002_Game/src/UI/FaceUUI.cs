@@ -17,7 +17,7 @@ namespace Game.UI
 
         public Text Waring;
         public Text zuan;
-        public FaceUMode faceUmode = FaceUMode.READY;
+        public FaceUMode faceUmode = FaceUMode.PREVIEW;
         public FaceUItem curChoiceItem;
 
         public GameObject preview_zuan;
@@ -82,7 +82,7 @@ namespace Game.UI
         public void Start()
         {
             FaceUCore.faceuUI = this;
-            if (faceUmode == FaceUMode.READY)
+            if (faceUmode == FaceUMode.PREVIEW)
             {
                 Homeland scene = SceneMgr.singleton.curScene as Homeland;
                 if (!supportFace)
@@ -140,7 +140,7 @@ namespace Game.UI
         private void initFaceU()
         {
             //初始化list
-            if (faceUmode == FaceUMode.READY)
+            if (faceUmode == FaceUMode.PREVIEW)
             {
                 preview_zuan.SetActive(false);
                 preview_price.gameObject.SetActive(false);
@@ -401,7 +401,7 @@ namespace Game.UI
             {
 
                 BuyMengyanRes res = (BuyMengyanRes)obj;
-                if (res.res == ByItemRetResult.SUCC)
+                if (res.res == ByItemRetResult.RetResult_Success)
                 {
                     if (this != null)
                     {
@@ -412,7 +412,7 @@ namespace Game.UI
 
                     Singleton<TipMgr>.singleton.ShowItem(language3);
                 }
-                if (res.res == ByItemRetResult.INSUFFICIENT_MONEY)
+                if (res.res == ByItemRetResult.RetResult_MoneyNotEnough)
                 {
                     Singleton<TipMgr>.singleton.ShowItem(language2);
                 }
@@ -421,7 +421,7 @@ namespace Game.UI
 
         protected override void OnDestroy()
         {
-            if (faceUmode == FaceUMode.READY)
+            if (faceUmode == FaceUMode.PREVIEW)
             {
                 if (Singleton<SceneMgr>.singleton != null && SceneMgr.singleton.curScene != null)
                 {

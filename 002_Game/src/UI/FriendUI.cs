@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using Game;
 using Game.Data;
+using Game.Platform;
 using Game.Collections;
 
 namespace Game.UI

@@ -59,7 +59,7 @@ namespace Game.UI
 
             victoryType = GameresultModel.Instance.victoryType;
 
-            if (victoryType == EVictory.Normal)
+            if (victoryType == EVictory.GoodManVictory)
             {
                 m_imaGoodManWin.gameObject.SetActive(true);
                 m_imaWolfWin.gameObject.SetActive(false);

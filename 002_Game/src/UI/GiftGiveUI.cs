@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Game.Battles.Scenes;
 using Game.Data;
 using UI.Pagination;
-using UI.Tab;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -94,7 +93,7 @@ namespace Game.UI
 
         private static void OnGiftRechargeBox( MessgeBoxRequest.eEvent _event )
         {
-            if ( _event == MessgeBoxRequest.eEvent.ok )
+            if ( _event == MessgeBoxRequest.eEvent.eEventOK )
             {
                 Singleton<UIMgr>.singleton.Open( "RechargeUI" );
             }
@@ -235,7 +234,7 @@ namespace Game.UI
 
         private static void OnFaceRechargeBox(MessgeBoxRequest.eEvent _event)
         {
-            if (_event == MessgeBoxRequest.eEvent.ok)
+            if (_event == MessgeBoxRequest.eEvent.eEventOK)
             {
                 Singleton<UIMgr>.singleton.Open("RechargeUI");
             }

@@ -1,4 +1,3 @@
-using Hello;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,5 +1,4 @@
 using Game;
-using Hello;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;

@@ -36,7 +36,7 @@ namespace Game.UI
         {
 			room_msg = val as RoomMessage;
 			ShowDate (FriendUI_Type.InviteFriend);
-			if (Platform.PlatWeChatAndroid.IsWechatInstalledZaldelor())
+			if (Platform.PlatWeChatAndroid.IsWechatInstalledLxy())
 			{
 				sharechat.SetActive(true);
 				sharefriend.SetActive(true);

@@ -7,23 +7,23 @@ namespace Game.UI
         public bool CheckItem(ByItemRetResult type)
         {
             Debug.Log(type);
-            if (type == ByItemRetResult.status_notOwned)
+            if (type == ByItemRetResult.RetResult_NotOwned)
             {
                 TipMgr.singleton.ShowItem(ClientString.singleton.GetClientString(60002));
             }
-            else if (type == ByItemRetResult.status_flat)
+            else if (type == ByItemRetResult.RetResult_AlreadyHave)
             {
                 TipMgr.singleton.ShowItem(ClientString.singleton.GetClientString(60007));
             }
-            else if (type == ByItemRetResult.status_item)
+            else if (type == ByItemRetResult.RetResult_NotHaveItem)
             {
                 TipMgr.singleton.ShowItem(ClientString.singleton.GetClientString(60000));
             }
-            else if (type == ByItemRetResult.status_money)
+            else if (type == ByItemRetResult.RetResult_MoneyNotEnough)
             {
                 TipMgr.singleton.ShowItem(ClientString.singleton.GetClientString(60001));
             }
-            else if (type == ByItemRetResult.status_ok)
+            else if (type == ByItemRetResult.RetResult_Success)
             {
                 return true;
             }

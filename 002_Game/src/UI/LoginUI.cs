@@ -191,7 +191,7 @@ namespace Game.UI
                 case "CreatePlayerResult":
                     {
                         eCreatePlayerResult result = (eCreatePlayerResult)obj;
-                        if (result != eCreatePlayerResult.Create_Succeed)
+                        if (result != eCreatePlayerResult.Success)
                         {
                             if (UIMgr.singleton.Find("RegisterUI") == null)
                             {
@@ -263,7 +263,7 @@ namespace Game.UI
                 req.ReplaceParams(data.exeVersion);
                 MessageBoxMgr.singleton.Open(req);
                 req.MessageBoxEvent += delegate(MessgeBoxRequest.eEvent _Event) {
-                    if (_Event == MessgeBoxRequest.eEvent.OK)
+                    if (_Event == MessgeBoxRequest.eEvent.eEventOK)
                     {
                         Application.OpenURL(data.exeUrl);
                         MyLog.LogError("CheckDoowload click ok");
@@ -315,7 +315,7 @@ namespace Game.UI
                             req.ReplaceParams(version, MathHalp.toSpaceString(downloadMgr.TotolDownloadSize));
                             MessageBoxMgr.singleton.Open(req);
                             req.MessageBoxEvent += delegate(MessgeBoxRequest.eEvent _Event) {
-                                if (_Event == MessgeBoxRequest.eEvent.OK)
+                                if (_Event == MessgeBoxRequest.eEvent.eEventOK)
                                 {
                                     DownloadResources(version, allFileData, allBundles);
                                 }

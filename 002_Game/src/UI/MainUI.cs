@@ -5,7 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using Game.Data;
-using ICSharpCode.SharpZipLib.Zip;
 using Game.Messages;
 namespace Game.UI
 {
@@ -105,7 +104,7 @@ namespace Game.UI
                     var messgeRequest = Singleton<MessageBoxMgr>.singleton.ShowReplaceMsgBox(58, true);
                     messgeRequest.MessageBoxEvent += (_Event) =>
                     {
-                        if (_Event == MessgeBoxRequest.eEvent.OnClickSureBtn)
+                        if (_Event == MessgeBoxRequest.eEvent.eEventOK)
                         {
                             Singleton<UIMgr>.singleton.Open("configurationUI", true);
                         }
@@ -370,7 +369,7 @@ namespace Game.UI
             var msg = new MessgeBoxRequest(47, true);
             msg.MessageBoxEvent += (_event) =>
             {
-                if (_event == MessgeBoxRequest.eEvent.OnClickSureBtn)
+                if (_event == MessgeBoxRequest.eEvent.eEventOK)
                 {
                     startCheck = true;
                     PermissionTool.OnOpenPermissSet();

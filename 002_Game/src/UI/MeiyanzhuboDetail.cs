@@ -8,7 +8,6 @@
  */
 using System;
 using DG.Tweening;
-using PublicSysData;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -121,7 +121,7 @@ namespace Game.UI
             return pMessgeBox;
         }
 
-        public MessgeBoxRequest ShowReplaceMsgBox(int msgid, bool needCancel, params object[] pars)
+        public MessgeBoxRequest ShowReplaceMsgBox(int msgid, bool needCancel = false, params object[] pars)
         {
             Msgbox_TableItem msg = TableMgr.singleton._Msgbox.GetItemByID(msgid);
             if (msg == null) { return null; }

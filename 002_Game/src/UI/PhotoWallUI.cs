@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using Message;
 using Game;
 using System.Runtime.InteropServices;
 

@@ -46,7 +46,7 @@ namespace Game.UI
 
             // Ranking types up to RT_WINS show the win count plus the rate to one decimal on two
             // lines. Later types show only the win count.
-            if(type <= RankingType.RT_WINS)
+            if(type <= RankingType.Ranking_Week_Wolf_Win)
                 Datas.text = Singleton<ClientString>.singleton.GetClientString(30036, data.wins) + "\n" + Singleton<ClientString>.singleton.GetClientString(30035, data.rate.ToString("f1") + "%");
             else
                 Datas.text = Singleton<ClientString>.singleton.GetClientString(30046, data.wins);

@@ -164,17 +164,17 @@ namespace Game.UI
             {
                 case (int)RankingBigType.SIX: // 新手六人场
                     {
-                        OnSmallBtnClick((int)RankingType.RT_SIX);
+                        OnSmallBtnClick((int)RankingType.Ranking_Six_Win);
                         break;
                     }
                 case (int)RankingBigType.NINE: // 狼人场
                     {
-                        OnSmallBtnClick((int)RankingType.RT_GOJIN);
+                        OnSmallBtnClick((int)RankingType.Ranking_Nine_Win);
                         break;
                     }
                 case (int)RankingBigType.TWELVE: // 十二人场
                     {
-                        OnSmallBtnClick((int)RankingType.RT_TWELEVE);
+                        OnSmallBtnClick((int)RankingType.Ranking_Twelve_Win);
                         break;
                     }
                 // Any other index, including the -1 ClickTypeBtn produces for an unknown tab id,

@@ -1,6 +1,5 @@
 using Game.Commands;
 using Game.Platform;
-using Hello;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

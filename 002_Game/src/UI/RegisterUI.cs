@@ -137,19 +137,19 @@ namespace Game.UI
             {
                 switch ((eCreatePlayerResult)obj)
                 {
-                    case eCreatePlayerResult.Create_Succeed:
+                    case eCreatePlayerResult.Success:
                         break;
-                    case eCreatePlayerResult.NameHasUsed:
+                    case eCreatePlayerResult.SameName:
                         txtTip.text = ClientString.singleton.GetClientString(30001);
                         break;
-                    case eCreatePlayerResult.NameIsBlack:
+                    case eCreatePlayerResult.HaveBlack:
                         txtTip.text = ClientString.singleton.GetClientString(30002);
                         break;
-                    case eCreatePlayerResult.DataNotRdy:
+                    case eCreatePlayerResult.ServerIDEror:
                         MyLog.LogError("login server error!to re login");
                         GameMain.singleton.ReLogin();
                         break;
-                    case eCreatePlayerResult.FighterNameInvlid:
+                    case eCreatePlayerResult.Fail:
                         txtTip.text = ClientString.singleton.GetClientString(30014);
                         break;
                     default:

@@ -4,7 +4,6 @@
  * tab so a panel shows by default. SelectButton highlights the tab and shows the panel with the
  * same index.
  */
-using xy;
 using UnityEngine.UI;
 using Network;
 using UI;

@@ -104,7 +104,7 @@ namespace Game.UI
                     MessgeBoxRequest msgData = new MessgeBoxRequest(39);
                     msgData.MessageBoxEvent += delegate (MessgeBoxRequest.eEvent _event)
                     {
-                        if (_event == MessgeBoxRequest.eEvent.MessageBox_OK)
+                        if (_event == MessgeBoxRequest.eEvent.eEventOK)
                         {
                             Player.Me.ChangeModel(1);
                         }
@@ -130,7 +130,7 @@ namespace Game.UI
                 MessgeBoxRequest msgData = new MessgeBoxRequest(38);
                 msgData.MessageBoxEvent += delegate (MessgeBoxRequest.eEvent _event) 
                 {
-                    if(_event== MessgeBoxRequest.eEvent.MessageBox_OK)
+                    if(_event== MessgeBoxRequest.eEvent.eEventOK)
                     {
                         startCheck = true;
                         Game.Platform.PermissionTool.OnOpenPermissSet();

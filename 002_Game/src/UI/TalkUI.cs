@@ -129,7 +129,7 @@ namespace Game.UI
                         MessgeBoxRequest msg = new MessgeBoxRequest(41, true);
                         msg.MessageBoxEvent += delegate (MessgeBoxRequest.eEvent _event)
                         {
-                            if (_event == MessgeBoxRequest.eEvent.eEventMin)
+                            if (_event == MessgeBoxRequest.eEvent.eEventOK)
                             {
                                 Player.Me.ChangeModel(1);
                                 return;
@@ -184,7 +184,7 @@ namespace Game.UI
             mesOpenPerBox = new MessgeBoxRequest(47, true);
             mesOpenPerBox.MessageBoxEvent += delegate (MessgeBoxRequest.eEvent _event)
             {
-                if (_event == MessgeBoxRequest.eEvent.eEventMin)
+                if (_event == MessgeBoxRequest.eEvent.eEventOK)
                 {
                     Game.Platform.PermissionTool.OnOpenPermissSet();
                 }
@@ -195,7 +195,7 @@ namespace Game.UI
             Dictionary<string, object> dic = new Dictionary<string, object>();
             dic.Add("platformid", Singleton<Game.Platform.PlatformMgr>.singleton.curSDK.platform.id);
             dic.Add("account", Player.Me.data.baseInfo.account);
-            Singleton<global::UnityLogMgr>.singleton.WriteLog("OnReadyAudioPermission",dic);
+            Singleton<UnityLogMgr>.singleton.WriteLog("OnReadyAudioPermission",dic);
         }
 
         public void OnReadyClick()
@@ -217,7 +217,7 @@ namespace Game.UI
                     MessgeBoxRequest msg = new MessgeBoxRequest(40, true);
                     msg.MessageBoxEvent += delegate (MessgeBoxRequest.eEvent _event)
                     {
-                        if (_event == MessgeBoxRequest.eEvent.eEventMin)
+                        if (_event == MessgeBoxRequest.eEvent.eEventOK)
                         {
                             startCheck = true;
                             Game.Platform.PermissionTool.OnOpenPermissSet();
@@ -233,7 +233,7 @@ namespace Game.UI
                     Dictionary<string, object> dic = new Dictionary<string, object>();
                     dic.Add("account", Player.Me.data.baseInfo.account);
                     dic.Add("platformid", Singleton<Game.Platform.PlatformMgr>.singleton.curSDK.platform.id);
-                    Singleton<global::UnityLogMgr>.singleton.WriteLog("OnReadyCameraPermission",dic);
+                    Singleton<UnityLogMgr>.singleton.WriteLog("OnReadyCameraPermission",dic);
                 }
                 else
                 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using _ResourceMgrName;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
@@ -107,7 +106,7 @@ namespace Game.UI
             return MaxOpenOrder++;
         }
 
-        public void OpenAsync(string name, object val)
+        public void OpenAsync(string name, object val = null)
         {
             var item = TableMgr.singleton.ui[name];
             if (item == null)

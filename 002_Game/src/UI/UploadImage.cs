@@ -26,7 +26,7 @@ namespace Game.UI
                 Singleton<MessageBoxMgr>.singleton.Open(msgData);
                 msgData.MessageBoxEvent += delegate (MessgeBoxRequest.eEvent _Event)
                 {
-                    if (_Event == MessgeBoxRequest.eEvent.MessageBox_OK)
+                    if (_Event == MessgeBoxRequest.eEvent.eEventOK)
                     {
                         PermissionTool.OnOpenPermissSet();
                         Close();

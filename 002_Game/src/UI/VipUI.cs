@@ -1,5 +1,4 @@
 using Game.Platform;
-using Hello;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

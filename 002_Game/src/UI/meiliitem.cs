@@ -1,4 +1,3 @@
-using Hello;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,3 @@
-using Hello;
 using UnityEngine.UI;
 
 namespace Game.UI

@@ -15,7 +15,7 @@ namespace Game.UI
         {
             bool open = false;
             m_roomType = roomType;
-            if (roomType == ERoomType.SixNormal)
+            if (roomType == ERoomType.SixXinshou)
             {
                 if (CSingleton<GuideModel>.Instance.IsExit("SixXinshou") == true)
                     open = false;

@@ -1,11 +1,9 @@
 using System.Collections.Generic;
 
 using Game.UI;
-using Game.UI.Help;
 using Game.NetObject;
 
 using Game.Battles.Datas;
-using Game.Battles.Algorighms;
 using Game.Battles.Scenes;
 
 namespace Game.Battles.Objects
@@ -117,7 +115,7 @@ namespace Game.Battles.Objects
             {
                 BattleMainUI ui = w.view as BattleMainUI;
                 if (ui != null)
-                    ui.StartSkill(4);
+                    ui.StartSkill(4, -1);
             }
         }
 
@@ -128,7 +126,7 @@ namespace Game.Battles.Objects
             {
                 BattleMainUI ui = w.view as BattleMainUI;
                 if (ui != null)
-                    ui.StartSkill(2);
+                    ui.StartSkill(2, -1);
             }
         }
 
@@ -139,7 +137,7 @@ namespace Game.Battles.Objects
             {
                 BattleMainUI ui = w.view as BattleMainUI;
                 if (ui != null)
-                    ui.StartSkill(5);
+                    ui.StartSkill(5, -1);
             }
         }
 
@@ -172,7 +170,7 @@ namespace Game.Battles.Objects
             {
                 BattleMainUI ui = w.view as BattleMainUI;
                 if (ui != null)
-                    ui.StartSkill(8);
+                    ui.StartSkill(8, -1);
             }
         }
 

@@ -2,11 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Game.Tables;
-using Resource;
 using Game.Battles;
-using TableLoader;
-using App.table;
-using DG.Tweening.Plugins;
 
 namespace Game.Battles.Scenes
 {

@@ -1,7 +1,5 @@
-using Game.Lobby;
 using Game.Platform.Video;
 using Game.UI;
-using PublicSysData;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,9 +1,7 @@
 using Game.Battles.Scenes;
-using Game.Lobby;
 using Game.Platform;
 using Game.Platform.Video;
 using Game.UI;
-using PublicSysData;
 using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;

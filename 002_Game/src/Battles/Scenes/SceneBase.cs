@@ -17,11 +17,10 @@ using Game.Battles.Objects;
 using Game.UI;
 using Game.Data;
 using Game.Commands;
-using Game.Commands.BattleCommand;
-using Game.TimeSyncMMO;
 
 namespace Game.Battles.Scenes
 {
+    using BasePlayer = Game.Battles.Objects.BasePlayer;
     /// <summary>
     /// 场景管理系统
     /// 管理当前场景的数据

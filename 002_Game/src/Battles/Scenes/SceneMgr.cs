@@ -7,7 +7,6 @@ using UnityEngine;
 using Game.Battles.Scenes;
 using Game.Battles.Datas;
 using Game.Battles.Objects;
-using Game.Battles.Logic;
 
 namespace Game.Battles.Scenes
 {

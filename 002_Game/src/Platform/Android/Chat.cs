@@ -2,7 +2,6 @@ using UnityEngine;
 using Game;
 using Game.Data;
 using Game.UI;
-using MyProto;
 
 namespace Game.Platform.Android
 {

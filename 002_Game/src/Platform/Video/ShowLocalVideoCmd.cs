@@ -8,7 +8,7 @@ namespace Game.Platform.Video
     public class ShowLocalVideoCmd : VideoCmdBase
     {
         public BattleMainUI ui;
-        public BattlePlayerInfo battlePly;
+        public Game.UI.BattlePlayerInfo battlePly;
         public bool useConvertUser;
         public override IVideo video
         {

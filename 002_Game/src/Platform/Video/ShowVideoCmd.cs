@@ -9,7 +9,7 @@ namespace Game.Platform.Video
     public class ShowVideoCmd : BaseCommand
     {
         public BattleMainUI ui;
-        public BattlePlayerInfo info;
+        public Game.UI.BattlePlayerInfo info;
         public IVideo video
         {
             get { return ui.scene.video; }

@@ -9,7 +9,7 @@ namespace Game.Platform.Video
 	public class StartAudio : BaseCommand
 	{
 		public BattleScene scene;
-		public BasePlayer ply;
+		public Game.Battles.Objects.BasePlayer ply;
 
 		protected override void OnStart()
 		{

@@ -1,14 +1,12 @@
 #!/usr/bin/env bash
-# Starts the client through the stand-in Unity player (stubs/UnityPlayer), beside the stand-in servers
-# (stubs/GameServer) when they are built. Typed lines go to the player: see README.md.
+# Starts the stand-in servers (stubs/GameServer, log in server.log) and the client through the stand-in
+# Unity player (stubs/UnityPlayer). Typed lines go to the player: see README.md.
 set -euo pipefail
 cd "$(dirname "$0")"
 export MONO_IOMAP=all
 dotnet build stubs/UnityPlayer/UnityPlayer.csproj -nologo -v q >&2
-if [ -f stubs/GameServer/GameServer.csproj ]; then
-    dotnet build stubs/GameServer/GameServer.csproj -nologo -v q >&2
-    mono stubs/GameServer/bin/Debug/net48/GameServer.exe 2>server.log >&2 &
-    server=$!
-    trap 'kill $server 2>/dev/null' EXIT
-fi
+dotnet build stubs/GameServer/GameServer.csproj -nologo -v q >&2
+mono stubs/GameServer/bin/Debug/net48/GameServer.exe >server.log 2>&1 &
+server=$!
+trap 'kill $server 2>/dev/null' EXIT
 mono stubs/UnityPlayer/bin/Debug/net48/UnityPlayer.exe "$@"

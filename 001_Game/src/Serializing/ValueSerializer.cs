@@ -23,6 +23,13 @@ namespace Game.Serializing
         private Action<BinaryWriter, object> mWrite;
         private Func<BinaryReader, object> mRead;
 
+        static ValueSerializer()
+        {
+            // protobuf-net 2.4's compiled serializers fail on a map with struct values
+            // (PlayerAsyncData.mBattleResult, Dictionary<int, BattleResult>); its reflection ones do not
+            RuntimeTypeModel.Default.AutoCompile = false;
+        }
+
         public static ValueSerializer Get(Type type)
         {
             lock (sSerializers)

@@ -1,0 +1,126 @@
+// A stand-in for the game's login web server, not the real one: api/GetIP answers the caller's
+// address, api/Login_V2 answers LoginData_V1 with a fresh check token that the game server then
+// accepts, the game server's address from the settings and a downloadData that starts no download.
+using System;
+using System.Net;
+using System.Text;
+using System.Threading;
+using Game;
+using Newtonsoft.Json;
+
+namespace GameServer
+{
+    public class LoginHttp
+    {
+        private GameHost mHost;
+        private Settings mSettings;
+        private HttpListener mListener = new HttpListener();
+
+        public LoginHttp(GameHost host, Settings settings)
+        {
+            mHost = host;
+            mSettings = settings;
+        }
+
+        public void Start()
+        {
+            mListener.Prefixes.Add(string.Format("http://{0}:{1}/", mSettings["host"], mSettings["http_port"]));
+            mListener.Start();
+            new Thread(Run) { IsBackground = true, Name = "login http" }.Start();
+        }
+
+        public void Stop()
+        {
+            mListener.Close();
+        }
+
+        private void Run()
+        {
+            while (mListener.IsListening)
+            {
+                HttpListenerContext context;
+                try
+                {
+                    context = mListener.GetContext();
+                }
+                catch (Exception)
+                {
+                    return;
+                }
+                try
+                {
+                    Answer(context);
+                }
+                catch (Exception e)
+                {
+                    SafeLog.LogError("login http {0} error:{1}", context.Request.RawUrl, e.Message);
+                    context.Response.Abort();
+                }
+            }
+        }
+
+        private void Answer(HttpListenerContext context)
+        {
+            string path = context.Request.Url.AbsolutePath.Trim('/');
+            string text;
+            if (path == "api/GetIP")
+            {
+                text = context.Request.RemoteEndPoint.Address.ToString();
+            }
+            else if (path == "api/Login_V2")
+            {
+                text = Login(ArgOf(context.Request.RawUrl));
+            }
+            else
+            {
+                context.Response.StatusCode = 404;
+                text = "not found";
+            }
+            byte[] body = Encoding.UTF8.GetBytes(text);
+            context.Response.ContentType = "text/plain; charset=utf-8";
+            context.Response.ContentLength64 = body.Length;
+            context.Response.OutputStream.Write(body, 0, body.Length);
+            context.Response.Close();
+        }
+
+        // the client escapes the JSON with Uri.EscapeUriString, which leaves '&' and '+' as they
+        // are, so the argument is everything after "arg=", unescaped once
+        private static string ArgOf(string rawUrl)
+        {
+            int at = rawUrl.IndexOf("arg=");
+            return at < 0 ? string.Empty : Uri.UnescapeDataString(rawUrl.Substring(at + 4));
+        }
+
+        private string Login(string json)
+        {
+            var request = JsonConvert.DeserializeObject<GameToLoginDataV2>(json);
+            string account = null;
+            if (request != null && request.config != null)
+            {
+                KVInfo kv = request.config.Find(item => item.key == "account");
+                account = kv != null ? kv.v : null;
+            }
+            var reply = new LoginData_V1
+            {
+                public_ip = mSettings["host"],
+                port = mSettings.Int("game_port"),
+                account = account ?? string.Empty,
+                check = string.Empty,
+                msg = string.Empty,
+                nickname = account ?? string.Empty,
+                headimgurl = string.Empty,
+                downloadData = new DownLoadData { exeVersion = string.Empty, resVersion = string.Empty, exeUrl = string.Empty, resUrl = string.Empty },
+            };
+            if (string.IsNullOrEmpty(account))
+            {
+                reply.msg = "no account";
+            }
+            else
+            {
+                reply.check = mHost.IssueCheck(account);
+            }
+            SafeLog.Log("login http: account {0}", reply.account);
+            return JsonConvert.SerializeObject(reply);
+        }
+    }
+}

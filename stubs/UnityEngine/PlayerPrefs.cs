@@ -10,6 +10,7 @@ namespace UnityEngine
     public static class PlayerPrefs
     {
         static Dictionary<string, string> sValues;
+        static string sPath;
 
         static string FilePath { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"); } }
 
@@ -17,8 +18,9 @@ namespace UnityEngine
         {
             get
             {
-                if (sValues != null) return sValues;
+                if (sValues != null && sPath == FilePath) return sValues;
                 sValues = new Dictionary<string, string>();
+                sPath = FilePath;
                 if (File.Exists(FilePath))
                     foreach (string line in File.ReadAllLines(FilePath))
                     {

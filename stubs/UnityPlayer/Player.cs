@@ -28,6 +28,9 @@ namespace UnityPlayer
                 camera.transform.SetParent(main.transform);
                 main.AddComponent<Game.GameMain>();
             });
+            // The client's other scenes hold only art, which is not built here: they load empty.
+            foreach (string scene in new[] { "Switch", "MainScene", "BattleScene" })
+                SceneManager.RegisterScene(scene, () => { });
             SceneManager.LoadScene("Login");
             EngineHost.Tick(FrameSeconds);
         }

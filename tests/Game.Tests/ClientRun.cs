@@ -7,10 +7,24 @@ namespace Game.Tests
     // The client as the host starts it: the boot scene with GameMain, run frame by frame.
     public sealed class ClientRun : IDisposable
     {
-        public ClientRun()
+        public ClientRun(string loginUrl = null, string dataPath = null)
         {
-            Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "client-" + Guid.NewGuid().ToString("N"));
+            Application.persistentDataPath = dataPath ?? NewDataPath();
             UnityPlayer.Player.Boot();
+            if (loginUrl != null)
+                GameConfig.singleton.config.LoginUrl = loginUrl;
+        }
+
+        // A client's own folder, as a new install has (a new account on the desktop login).
+        public static string NewDataPath()
+        {
+            return Path.Combine(Path.GetTempPath(), "client-" + Guid.NewGuid().ToString("N"));
+        }
+
+        // A typed line, as the host reads it: `<object name> <method> [argument]`, `type <object name> <text>`.
+        public void Type(string line)
+        {
+            UnityPlayer.Player.Command(line, Console.Out);
         }
 
         // Runs frames until the condition holds or the seconds are up; returns the condition.

@@ -39,6 +39,14 @@ namespace Game.Tests
             return done();
         }
 
+        // A new account logged in through LoginUI and RegisterUI, up to the main screen.
+        public void LogIn(string name)
+        {
+            LoginTests.EnterGame(this);
+            LoginTests.CreateRole(this, name);
+            LoginTests.MainScreenName(this);
+        }
+
         public void Dispose()
         {
             EngineHost.Quit();

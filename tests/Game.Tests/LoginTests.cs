@@ -1,8 +1,4 @@
 using System;
-using System.Diagnostics;
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using Game.Messages;
 using Game.UI;
 using UnityEngine.UI;
@@ -14,72 +10,34 @@ namespace Game.Tests
     [Collection("Transport")]
     public class LoginTests : IDisposable
     {
-        Process mServer;
+        StandInServer mServer = new StandInServer();
         string mLoginUrl;
 
         public LoginTests()
         {
-            int http = FreePort(), game = FreePort();
-            mLoginUrl = "http://127.0.0.1:" + http + "/";
-            string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "GameServer.exe");
-            mServer = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" http_port=" + http + " game_port=" + game)
-            {
-                UseShellExecute = false,
-                RedirectStandardOutput = true,
-                RedirectStandardError = true,
-            });
-            mServer.OutputDataReceived += delegate { };
-            mServer.ErrorDataReceived += delegate { };
-            mServer.BeginOutputReadLine();
-            mServer.BeginErrorReadLine();
-            DateTime end = DateTime.Now.AddSeconds(20);
-            while (!Listening(http) && DateTime.Now < end)
-                System.Threading.Thread.Sleep(100);
-        }
-
-        static bool Listening(int port)
-        {
-            try
-            {
-                using (new TcpClient("127.0.0.1", port))
-                    return true;
-            }
-            catch (SocketException)
-            {
-                return false;
-            }
+            mLoginUrl = mServer.LoginUrl;
         }
 
         public void Dispose()
         {
-            mServer.Kill();
-            mServer.WaitForExit();
-        }
-
-        static int FreePort()
-        {
-            TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            int port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            return port;
+            mServer.Dispose();
         }
 
         // Boot, wait for the login server's answer, then "enter game".
-        static void EnterGame(ClientRun client)
+        public static void EnterGame(ClientRun client)
         {
             Assert.True(client.RunUntil(() => Platform.PlatformMgr.singleton.curSDK != null && Platform.PlatformMgr.singleton.curSDK.loginData != null, 15));
             client.Type("LoginUI(Clone) OnEnterGameClick");
         }
 
-        static void CreateRole(ClientRun client, string name)
+        public static void CreateRole(ClientRun client, string name)
         {
             Assert.True(client.RunUntil(() => UIMgr.singleton.Find("RegisterUI") != null));
             client.Type("type RegisterUI(Clone)/inputName " + name);
             client.Type("RegisterUI(Clone) OnOkClick");
         }
 
-        static string MainScreenName(ClientRun client)
+        public static string MainScreenName(ClientRun client)
         {
             Assert.True(client.RunUntil(() => UIMgr.singleton.FindView<MainUI>() != null));
             return UnityEngine.GameObject.Find("MainUI(Clone)/txtName").GetComponent<Text>().text;

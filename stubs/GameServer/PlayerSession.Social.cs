@@ -11,6 +11,12 @@ namespace GameServer
         private Game.Collections.Queue<BattleRecords> mRecords = new Game.Collections.Queue<BattleRecords>();
         private Dictionary<int, int> mBattleDatas = new Dictionary<int, int>();
 
+        // a battle this player played has ended
+        public void AddBattleRecord(BattleRecords record)
+        {
+            mRecords.Enqueue(record);
+        }
+
         public void SendToWorldFriend(Guid guid, SysBuffer buff)
         {
             client.Send("WorldFriendResult", guid, new SysBuffer());

@@ -1,0 +1,21 @@
+// A stand-in for the game's game server, not the real one: a room it keeps in memory.
+using System;
+using System.Collections.Generic;
+
+namespace GameServer
+{
+    public class Room
+    {
+        // the room's number, which JoinRoom and the invitations carry
+        public int number;
+        // the room table's id: its type and rules
+        public int roomId;
+        public string password = string.Empty;
+        public Guid owner;
+        // seats in all, bots filling those that no player takes
+        public int size;
+        public List<PlayerSession> players = new List<PlayerSession>();
+        // the battle once the room's scene is open
+        public BattleRound round;
+    }
+}

@@ -1,6 +1,7 @@
 #!/usr/bin/env bash
 # Starts the stand-in servers (stubs/GameServer, log in server.log) and the client through the stand-in
 # Unity player (stubs/UnityPlayer). Typed lines go to the player: see README.md.
+# ./start.sh android runs the client as the Android build (Java SDK stand-ins of stubs/AndroidSdk, config isPc off).
 set -euo pipefail
 cd "$(dirname "$0")"
 export MONO_IOMAP=all

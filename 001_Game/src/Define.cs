@@ -56,6 +56,8 @@ namespace Game
 
         WarZoneServerNetObject= 31,                             //战区服务器网络同步对象
 
+        WorldPlayerFromClient = 32,                             //客户端经世界转发给玩家对象的消息(组队)
+
         WorldFriendFromServer = 34,
 
         ServerFromWorldFriend = 35,

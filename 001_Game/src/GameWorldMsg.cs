@@ -52,5 +52,8 @@ namespace Game
         CostClearPunishTime = 44,
         CheckPunishtime = 45,
         ByFaceUItem = 46,
+        SetFrame = 47,
+        TeamStart = 48,
+        TeamExit = 49,
     }
 }

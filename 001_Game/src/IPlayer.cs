@@ -209,5 +209,14 @@ namespace Game
 
     [Game.Messages.MsgMethod((ushort)GameWorldMsg.ByFaceUItem)]
     BuyMengyanRes ByFaceUItem(int item_id);
+
+    [Game.Messages.MsgMethod((ushort)GameWorldMsg.SetFrame)]
+    void SetFrame(int frame);
+
+    [Game.Messages.MsgMethod((ushort)GameWorldMsg.TeamStart)]
+    void TeamStart();
+
+    [Game.Messages.MsgMethod((ushort)GameWorldMsg.TeamExit)]
+    void TeamExit();
     };
 }

@@ -287,8 +287,10 @@ public class GameMain : MonoBehaviour, ISingleton
             }
         }, string.Empty);
         // May call ReLogin and return early when the big version has changed; the rest of InitEnd
-        // still runs after it returns.
+        // is then left to the GameMain that the reloaded Login scene starts.
         this.LoadBundleFileList();
+        if (s_singleton != this)
+            return;
         TableMgr.singleton.LoadTables(TableMgr.singleton.CollectClientTables(new List<TableBaseMgr.TableLoader>()));
         TableMgr.singleton.InitUnInitTables(TableInitType.Client);
         NameCheckMgr.singleton.Init();
@@ -632,9 +634,9 @@ public class GameMain : MonoBehaviour, ISingleton
     void LoadBundleFileList()
     {
         Config config = GameConfig.singleton.config;
-        _ResourceMgr.singleton.SetBigVersionName(config.BigVersionName);
 
         //如果大版本号变化，则删除所有下载文件
+        // bundleRootPath is still the saved (old) big version's folder here: _ResourceMgr was built with it.
         if (!string.IsNullOrEmpty(personalData.BigVersionName) && personalData.BigVersionName != config.BigVersionName)
         {
             try
@@ -652,6 +654,7 @@ public class GameMain : MonoBehaviour, ISingleton
             this.ReLogin();
             return;
         }
+        _ResourceMgr.singleton.SetBigVersionName(config.BigVersionName);
         PersonalInfo data = personalData;
         string ver = data.mVersion;
         // An empty mVersion means no download has been applied, so the resources packaged with the

@@ -6,6 +6,8 @@ public class NotifiSDKBehaviour : MonoBehaviour
 {
 	// Use this for initialization
 	void Awake () {
+        if (Singleton<NotifiSDKMgr>.singleton == null)
+            new NotifiSDKMgr();   // nothing else makes the manager; it is the first to ask
         Singleton<NotifiSDKMgr>.singleton.GetNotifiSDK.Clear();
         Debug.Log("NotifiSDKBehaviour Awake clear");
 	}

@@ -590,6 +590,7 @@ namespace Game
 			mSerder = mNetQueueObject.CreateSender(typeof(IPlayer));
 			mWorldFriendSender = mNetQueueObject.CreateSender(typeof(IWorldFriendFromServer));
 			mWorldSender = mNetQueueObject.CreateSender(typeof(IWorldFromClient));
+			mWorldPlayerSender = mNetQueueObject.CreateSender(typeof(IWorldPlayerFromClient));
 			transSenderHelper = new TranseSenderHelper(null);
 		}
 

@@ -2,12 +2,12 @@
  * Player head images. A player shows either a built-in icon (a row of the HeadIcon table: a local
  * image path, and a URL for the chat SDK) or a custom picture, named by the URL stored in
  * customIcon. Custom pictures are fetched with WWW on a GameMain coroutine and kept per URL for
- * the session. SetDate stores a new picture under persistentDataPath/icon and reports its URL.
+ * the session. SetDate uploads a new picture to the picture store (image/upload beside the login
+ * server) and reports the URL the store keeps it under.
  */
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -90,21 +90,22 @@ namespace Game
         /// </summary>
         public static void SetDate(RawImage image, byte[] data, Action<bool, string> onDone)
         {
-            string url;
-            try
+            GameMain.singleton.AddCoroutine(Upload(image, data, onDone));
+        }
+
+        static IEnumerator Upload(RawImage image, byte[] data, Action<bool, string> onDone)
+        {
+            Dictionary<string, string> headers = new Dictionary<string, string>();
+            headers["Content-Type"] = "image/png";
+            WWW www = new WWW(GameConfig.singleton.config.LoginUrl + "image/upload", data, headers);
+            yield return www;
+            string url = www.text;
+            if (!string.IsNullOrEmpty(www.error) || string.IsNullOrEmpty(url))
             {
-                string dir = Application.persistentDataPath + "/icon/";
-                Directory.CreateDirectory(dir);
-                string file = dir + StringUtil.GetMD5ByANSI(Convert.ToBase64String(data)) + ".png";
-                File.WriteAllBytes(file, data);
-                url = new Uri(file).AbsoluteUri;
-            }
-            catch (Exception e)
-            {
-                MyLog.LogError("SetDate error:{0}", e.Message);
+                MyLog.LogError("SetDate error:{0}", www.error);
                 if (onDone != null)
                     onDone(false, string.Empty);
-                return;
+                yield break;
             }
             if (image != null)
                 GetTextureNet(image, url, string.Empty, 0, 0);

@@ -101,6 +101,7 @@ namespace GameServer
         private void Login(PlayerSession player)
         {
             player.NewQueue(server.send_pool);
+            player.RollGiftPackDay();
             Attach(player);
             mToClient.PostSend("SysTime", DateTime.Now);
             mToClient.PostSend("Login", player.data);

@@ -22,23 +22,30 @@ namespace GameServer
         private int mNextUserId = 10001;
 
         public Settings settings { get; private set; }
+        public RoomMgr rooms { get; private set; }
+        // the battle server beside it
+        public BattleHost battle { get; private set; }
 
         public GameHost(Settings _settings)
             : base(MainLogic.singleton.pool_2K)
         {
             settings = _settings;
             mHttp = new LoginHttp(this, settings);
+            rooms = new RoomMgr(this);
+            battle = new BattleHost(this);
         }
 
         public void Start()
         {
             Start("game", settings.Int("game_port"));
             mHttp.Start();
+            battle.Start();
         }
 
         public override void Stop()
         {
             mHttp.Stop();
+            battle.Stop();
             base.Stop();
         }
 
@@ -91,6 +98,23 @@ namespace GameServer
             }
         }
 
+        // every account's player, as a list of its own
+        public List<PlayerSession> Players()
+        {
+            lock (mAccounts)
+            {
+                var list = new List<PlayerSession>();
+                foreach (Account acc in mAccounts.Values)
+                {
+                    if (acc.player != null)
+                    {
+                        list.Add(acc.player);
+                    }
+                }
+                return list;
+            }
+        }
+
         public eCreatePlayerResult CheckName(string name, PlayerSession self)
         {
             if (string.IsNullOrEmpty(name) || name.Trim().Length == 0)
@@ -113,6 +137,7 @@ namespace GameServer
         public PlayerSession CreatePlayer(Account acc, string name, string customIcon, int iconId)
         {
             acc.player = new PlayerSession(this, acc.name, mNextUserId++, name, customIcon, iconId);
+            acc.player.InitProfile();
             return acc.player;
         }
     }

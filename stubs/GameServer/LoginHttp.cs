@@ -1,6 +1,7 @@
 // A stand-in for the game's login web server, not the real one: api/GetIP answers the caller's
 // address, api/Login_V2 answers LoginData_V1 with a fresh check token that the game server then
-// accepts, the game server's address from the settings and a downloadData that starts no download.
+// accepts, the game server's address from the settings and the downloadData of ResourceVersion
+// (none by default); res/... serve its resource version.
 using System;
 using System.Net;
 using System.Text;
@@ -15,11 +16,13 @@ namespace GameServer
         private GameHost mHost;
         private Settings mSettings;
         private HttpListener mListener = new HttpListener();
+        private SdkAccounts mAccounts;
 
         public LoginHttp(GameHost host, Settings settings)
         {
             mHost = host;
             mSettings = settings;
+            mAccounts = new SdkAccounts(settings);
         }
 
         public void Start()
@@ -62,6 +65,8 @@ namespace GameServer
         private void Answer(HttpListenerContext context)
         {
             string path = context.Request.Url.AbsolutePath.Trim('/');
+            if (path.StartsWith("image/") && ImageStore.Answer(context, path.Substring(6))) return;
+            if (path.StartsWith("res/") && ResourceVersion.Answer(context, mSettings, path.Substring(4))) return;
             string text;
             if (path == "api/GetIP")
             {
@@ -70,6 +75,10 @@ namespace GameServer
             else if (path == "api/Login_V2")
             {
                 text = Login(ArgOf(context.Request.RawUrl));
+            }
+            else if (path.StartsWith("drabevia/"))
+            {
+                text = mAccounts.drabeVia.Answer(path, context.Request);
             }
             else
             {
@@ -100,6 +109,7 @@ namespace GameServer
                 KVInfo kv = request.config.Find(item => item.key == "account");
                 account = kv != null ? kv.v : null;
             }
+            account = mAccounts.AccountOf(request, account);
             var reply = new LoginData_V1
             {
                 public_ip = mSettings["host"],
@@ -109,7 +119,7 @@ namespace GameServer
                 msg = string.Empty,
                 nickname = account ?? string.Empty,
                 headimgurl = string.Empty,
-                downloadData = new DownLoadData { exeVersion = string.Empty, resVersion = string.Empty, exeUrl = string.Empty, resUrl = string.Empty },
+                downloadData = ResourceVersion.Offer(mSettings, request),
             };
             if (string.IsNullOrEmpty(account))
             {

@@ -1,4 +1,7 @@
 // A stand-in for the game's game server, not the real one: the player's profile, head and frame, customization, area, punishment, announcements and anchors.
+// Customization items are bought with red diamonds at the avatar table's price. A player whose name the
+// punish_names setting lists starts punished for punish_seconds; the anchors are the players the
+// anchor_names setting names, and the supports given to them are kept while the server runs.
 using System;
 using System.Collections.Generic;
 using Game;
@@ -8,6 +11,36 @@ namespace GameServer
 {
     public partial class PlayerSession
     {
+        // the anchors this player supports
+        private List<Guid> mSupported = new List<Guid>();
+        private int mSupportCount;
+
+        // a new player's clears of a punishment, and the punishment of one the settings list
+        public void InitProfile()
+        {
+            data.remain_Clear_Punish_Time = TableBaseMgr.singleton.values.remain_Clear_Punish_Time;
+            if (Array.IndexOf(mHost.settings["punish_names"].Split(','), data.baseInfo.name) >= 0)
+            {
+                Punish(mHost.settings.Int("punish_seconds"));
+            }
+        }
+
+        // the punishment ends seconds from now (the time the client counts down to); a player online is told at once
+        public void Punish(int seconds)
+        {
+            data.nTipoffTime = TimeMgr.singleton.second + seconds;
+            if (client != null)
+            {
+                client.Send("SynchronizePunishState", data.nTipoffTime);
+                client.Send("ReceivePunish", seconds);
+            }
+        }
+
+        public void SetFrame(int frame)
+        {
+            data.baseInfo.frame_id = frame;
+        }
+
         public void SetIcon(int icon, string customIcon)
         {
             data.baseInfo.icon_id = icon;
@@ -37,8 +70,10 @@ namespace GameServer
             return ChatInfo();
         }
 
+        // the area is the player's place in the address table, which his profile shows
         public void SetArea(int id)
         {
+            SetCustomizationAddress(id.ToString());
         }
 
         public void ChangePlayerName(string name)
@@ -77,6 +112,12 @@ namespace GameServer
 
         public UseItemResult SetCustomizationData(GameItemType type, int nId)
         {
+            // only what the player owns, and the VIP frame while he is a VIP; 0 takes the item off
+            bool vipFrame = type == GameItemType.HeadFrame && nId == TableBaseMgr.singleton.values.vip_frame && TimeMgr.singleton.second <= data.baseInfo.vip_ent_time;
+            if (nId != 0 && !vipFrame && !Items(type).ContainsKey(nId))
+            {
+                return UseItemResult.UseItemResult_NotOwned;
+            }
             switch (type)
             {
                 case GameItemType.JoinEff:
@@ -116,12 +157,25 @@ namespace GameServer
 
         public List<Guid> GetPlayerDrabeViaInfo()
         {
-            return new List<Guid>();
+            return mSupported;
         }
 
+        // one support per player, for an anchor other than himself
         public int SupportAnchor(Guid id)
         {
+            PlayerSession anchor = mHost.FindPlayer(id);
+            if (anchor == null || anchor == this || mSupported.Count > 0 || !anchor.IsAnchor())
+            {
+                return -1;
+            }
+            mSupported.Add(id);
+            anchor.mSupportCount++;
             return 0;
+        }
+
+        private bool IsAnchor()
+        {
+            return Array.IndexOf(mHost.settings["anchor_names"].Split(','), data.baseInfo.name) >= 0;
         }
 
         public Dictionary<int, int> GetPlayerCustomData(GameItemType type)
@@ -129,23 +183,51 @@ namespace GameServer
             return Items(type);
         }
 
+        // an avatar row with a price of -1 is not sold (an achievement gives it)
         public int BuyCustomizationItem(int item_id)
         {
-            return (int)ByItemRetResult.RetResult_MoneyNotEnough;
+            Avatar_TableItem item = TableBaseMgr.singleton._Avatar_Table.GetItemByID(item_id);
+            if (item == null || item.price < 0)
+            {
+                return (int)ByItemRetResult.RetResult_NotHaveItem;
+            }
+            Dictionary<int, int> owned = Items((GameItemType)item.type);
+            if (owned.ContainsKey(item_id))
+            {
+                return (int)ByItemRetResult.RetResult_AlreadyHave;
+            }
+            if (data.red_money < item.price)
+            {
+                return (int)ByItemRetResult.RetResult_MoneyNotEnough;
+            }
+            data.red_money -= item.price;
+            owned[item_id] = 1;
+            client.Send("UpdatePlayerRedMoney", data.red_money);
+            return (int)ByItemRetResult.RetResult_Success;
         }
 
         public void ClearPunishTime()
         {
+            data.nTipoffTime = 0;
+            client.Send("SynchronizePunishState", data.nTipoffTime);
         }
 
+        // spends one of the player's clears: the clears left, or -1 when none is left
         public int CostClearPunishTime()
         {
-            return -1;
+            if (data.remain_Clear_Punish_Time <= 0)
+            {
+                return -1;
+            }
+            data.remain_Clear_Punish_Time--;
+            data.nTipoffTime = 0;
+            return data.remain_Clear_Punish_Time;
         }
 
+        // the seconds of punishment left
         public int CheckPunishtime()
         {
-            return 0;
+            return Math.Max(0, data.nTipoffTime - TimeMgr.singleton.second);
         }
 
         public void GetChatPlayerInfo(Guid plyid)
@@ -159,7 +241,36 @@ namespace GameServer
 
         public List<AnchorInfo> GetAnchorInfoList()
         {
-            return new List<AnchorInfo>();
+            var list = new List<AnchorInfo>();
+            foreach (PlayerSession player in mHost.Players())
+            {
+                if (player.IsAnchor())
+                {
+                    list.Add(player.AnchorInfo(list.Count));
+                }
+            }
+            return list;
+        }
+
+        private AnchorInfo AnchorInfo(int pos)
+        {
+            PlayerInfo info = data.baseInfo;
+            return new AnchorInfo
+            {
+                id = pos + 1,
+                valid = true,
+                playerID = info.guid,
+                anchorID = info.user_id.ToString(),
+                anchorIcon = info.customIcon,
+                anchorName = info.name,
+                drabeviaAccount = info.drabeviaid,
+                supportCount = mSupportCount,
+                // EumValue.AnchorState.Idle
+                state = 0,
+                gameName = info.name,
+                pos = pos,
+                Sign = data.customizationdata.m_sDeclaration,
+            };
         }
 
         public bool DateIsValid()
@@ -169,7 +280,7 @@ namespace GameServer
 
         public string GetActivityDesc()
         {
-            return string.Empty;
+            return mHost.settings["activity_desc"];
         }
 
         public void GetPlayerCustomizationInfo(Guid plyid)

@@ -33,7 +33,8 @@ namespace GameServer
                 customIcon = customIcon ?? string.Empty,
                 icon_id = iconId,
                 level = 1,
-                token = string.Empty,
+                rmb = host.settings.Int("start_rmb"),
+                token = ChatToken(host, account),
                 drabeviaid = string.Empty,
                 m_sAddress = host.settings["player_address"],
             };

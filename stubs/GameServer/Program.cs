@@ -18,6 +18,8 @@ namespace GameServer
             new MainLogic();
             new GameRemotingTypeMgr();
             GameRemotingTypeMgr.singleton.RegAssembly(typeof(IPlayer).Assembly);
+            ServerTables.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources"));
+            new AchievementMgr();
 
             var host = new GameHost(settings);
             host.Start();
@@ -27,6 +29,7 @@ namespace GameServer
                 MainLogic.singleton.UpdateRun();
                 TimeMgr.singleton.Update();
                 host.Update(TimeMgr.singleton.curTime);
+                host.battle.Update(TimeMgr.singleton.curTime);
                 Thread.Sleep(10);
             }
         }

@@ -75,5 +75,7 @@ namespace UnityEngine
         public AndroidJavaClass(string className) : base(Lookup(className), null) { }
 
         public static void Register(string className, Type standIn) { sClasses[className] = standIn; }
+        // The host of a build without Java (the desktop) forgets them all.
+        public static void UnregisterAll() { sClasses.Clear(); }
     }
 }

@@ -28,7 +28,8 @@ namespace UnityEngine
             set { sPersistentDataPath = value; }
         }
         public static string version { get; set; } = "1.0.0";
-        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+        // The platform the player reports: set by the host (a Linux desktop player unless it runs as the Android build).
+        public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
         public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 
         public static void Quit() { EngineHost.quitRequested = true; }

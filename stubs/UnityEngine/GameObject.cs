@@ -63,8 +63,11 @@ namespace UnityEngine
         {
             foreach (Component c in mComponents)
                 if (type.IsInstanceOfType(c) && !c.mDestroyed) return c;
-            if (isPlaceholder && Placeholders.CanMake(type)) return AddComponent(type);
-            return null;
+            if (!isPlaceholder || !Placeholders.CanMake(type)) return null;
+            // a prefab's script has its serialized fields set even while its object is inactive
+            Component made = AddComponent(type);
+            Placeholders.FillFields(made);
+            return made;
         }
         public Component GetComponent(string type)
         {

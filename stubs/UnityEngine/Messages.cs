@@ -27,9 +27,12 @@ namespace UnityEngine
         {
             MethodInfo m = Find(b.GetType(), name);
             if (m == null) return null;
+            ParameterInfo[] ps = m.GetParameters();
+            // Text (the host's typed line) for a number or flag parameter is read as one, as a button's serialized argument is.
+            if (ps.Length == 1 && arg is string && ps[0].ParameterType.IsPrimitive) arg = Convert.ChangeType(arg, ps[0].ParameterType);
             try
             {
-                return m.Invoke(b, m.GetParameters().Length == 0 ? null : new[] { arg });
+                return m.Invoke(b, ps.Length == 0 ? null : new[] { arg });
             }
             catch (TargetInvocationException e)
             {

@@ -23,7 +23,8 @@ namespace UnityEngine
         public byte[] bytes { get { return mBytes; } }
         public string text { get { return mDone ? Encoding.UTF8.GetString(mBytes) : ""; } }
         public Texture2D texture { get { return mTexture ?? (mTexture = new Texture2D(2, 2) { name = url }); } }
-        public AssetBundle assetBundle { get { return null; } }
+        AssetBundle mBundle;
+        public AssetBundle assetBundle { get { return mBundle ?? (mBundle = mDone ? AssetBundle.Read(mBytes, url) : null); } }
 
         public WWW(string url) : this(url, null, null) { }
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
@@ -36,7 +37,8 @@ namespace UnityEngine
         {
             try
             {
-                WebRequest request = WebRequest.Create(url);
+                // Unity also takes "file:///" + an absolute path, four slashes on Unix.
+                WebRequest request = WebRequest.Create(url.StartsWith("file:") ? "file:///" + url.Substring(5).TrimStart('/') : url);
                 if (request is HttpWebRequest && headers != null)
                     foreach (var h in headers)
                         if (h.Key == "Content-Type") ((HttpWebRequest)request).ContentType = h.Value;

@@ -16,9 +16,13 @@ namespace UnityPlayer
         public const float FrameSeconds = 1f / 30f;
 
         // The boot scene as the client's project holds it: GameMain with an AudioSource, and a child UICamera.
-        public static void Boot()
+        // android: run as the Android build (the platform it reports, the Java SDKs' stand-ins, a config whose isPc is off).
+        public static void Boot(bool android = false)
         {
             Resources.root = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources");
+            Application.platform = android ? RuntimePlatform.Android : RuntimePlatform.LinuxPlayer;
+            if (android) AndroidSdk.Java.Register();
+            else AndroidJavaClass.UnregisterAll();
             SceneManager.RegisterScene("Login", () =>
             {
                 GameObject main = new GameObject("GameMain");
@@ -27,12 +31,25 @@ namespace UnityPlayer
                 camera.AddComponent<Camera>();
                 camera.transform.SetParent(main.transform);
                 main.AddComponent<Game.GameMain>();
+                // The objects the native SDKs send their answers to (UnitySendMessage), by these names.
+                Child(main, "SDKCallBack").AddComponent<Game.Platform.SDKCallBack>();
+                Child(main, "ChatCallback").AddComponent<Game.Platform.ChatCallback>();
+                Child(main, "VideoCallback").AddComponent(typeof(Game.GameMain).Assembly.GetType("Game.Platform.VideoCallback"));
+                Child(main, "NotifiSDK").AddComponent<NotifiSDKBehaviour>();
             });
             // The client's other scenes hold only art, which is not built here: they load empty.
             foreach (string scene in new[] { "Switch", "MainScene", "BattleScene" })
                 SceneManager.RegisterScene(scene, () => { });
             SceneManager.LoadScene("Login");
             EngineHost.Tick(FrameSeconds);
+            if (android) Game.GameConfig.singleton.config.isPc = false;
+        }
+
+        static GameObject Child(GameObject parent, string name)
+        {
+            GameObject child = new GameObject(name);
+            child.transform.SetParent(parent.transform);
+            return child;
         }
 
         // One typed line: `<object name> <method> [argument]`, `type <object name> <text>`, `dump`, `quit`.
@@ -92,7 +109,7 @@ namespace UnityPlayer
 
         public static int Main(string[] args)
         {
-            Boot();
+            Boot(Array.IndexOf(args, "android") >= 0);
             BlockingCollection<string> lines = new BlockingCollection<string>();
             Thread reader = new Thread(() =>
             {

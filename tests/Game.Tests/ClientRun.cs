@@ -7,10 +7,10 @@ namespace Game.Tests
     // The client as the host starts it: the boot scene with GameMain, run frame by frame.
     public sealed class ClientRun : IDisposable
     {
-        public ClientRun(string loginUrl = null, string dataPath = null)
+        public ClientRun(string loginUrl = null, string dataPath = null, bool android = false)
         {
             Application.persistentDataPath = dataPath ?? NewDataPath();
-            UnityPlayer.Player.Boot();
+            UnityPlayer.Player.Boot(android);
             if (loginUrl != null)
                 GameConfig.singleton.config.LoginUrl = loginUrl;
         }

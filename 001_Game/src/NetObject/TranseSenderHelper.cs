@@ -141,6 +141,8 @@ namespace Game.NetObject
                 tempMsg.Load(reader);
                 if (tempMsg.method != null)
                     tempMsg.method.AddReciveSize(buff.length);
+                // the reused message's run values are the last call's: this call's come from its own params
+                tempMsg.runParams = ArrayPool<object>.zero;
 
                 var result = tempMsg.invoke(this.transformContext, _isEnsure, target);
                 if (result == null)

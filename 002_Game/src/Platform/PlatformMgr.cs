@@ -64,6 +64,8 @@ namespace Game.Platform
             {
                 case PlatformId.DE:
                     return new PlatDesktop();
+                case PlatformId.Welnodor:
+                    return new PlatWelnodorAndroid();
                 case PlatformId.Hujiao:
                     return new PlatDrabeVia();
                 case PlatformId.WeChat:

@@ -165,5 +165,10 @@ namespace Game.Platform {
             MyLog.Log.Invoke("SetIOSIP:{0}", v);
             MyLog.Log.Invoke("SetIOSIPTime:{0}", Time.realtimeSinceStartup - ReyunHttpSDK.InitStartTime);
         }
+        // the ScreenShot plugin's picture (camera or album), in base64: the head screens upload it
+        public void ImageScreenShot(string param)
+        {
+            Singleton<UIMgr>.singleton.BoradCast("ImageScreenShot", Convert.FromBase64String(param));
+        }
     }
 }

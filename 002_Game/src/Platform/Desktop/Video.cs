@@ -1,7 +1,8 @@
 /*
  * Video and voice room of the desktop build. There is no RTC engine here: creating and joining a
  * room succeed, and their success events arrive on a later frame (through MainLogic), as the
- * native SDKs report them; audio calls succeed, and no frames are ever available.
+ * native SDKs report them; audio calls succeed, and no frames are ever available. Beauty and
+ * FaceU stickers are taken (the preview and the FaceU screens open), with nothing drawn.
  */
 using System;
 
@@ -145,12 +146,12 @@ namespace Game.Platform.Desktop
 
         public override bool deviceIsSupportBeauty()
         {
-            return false;
+            return true;
         }
 
         public override bool deviceIsSupportFaceu()
         {
-            return false;
+            return true;
         }
 
         public override void startDetectFace()

@@ -145,6 +145,7 @@ namespace GameServer
 
         public void PlayerChangeGameMode(int mode)
         {
+            mRound.ChangeGameMode(this, mode);
         }
 
         public void AddTalkTime()
@@ -164,7 +165,7 @@ namespace GameServer
 
         public int TipoffVictim(int pos, int nReason)
         {
-            return 0;
+            return mRound.Tipoff(this, pos, nReason);
         }
 
         public void BuyRole(int role_id)

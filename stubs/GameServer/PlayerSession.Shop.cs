@@ -116,6 +116,7 @@ namespace GameServer
                 return false;
             }
             Add(other.data.mReceiveGift, gift_id, 1);
+            ShowInBattle("PlayerGiveGift", other, GameItemType.Gift, gift_id);
             return true;
         }
 
@@ -169,6 +170,7 @@ namespace GameServer
                 return false;
             }
             Add(other.Items(GameItemType.MengYan), face_id, 1);
+            ShowInBattle("PlayerGiveGift", other, GameItemType.MengYan, face_id);
             return true;
         }
 

@@ -50,7 +50,7 @@ namespace Game.Tests
             using (ClientRun client = Android())
             {
                 if (click != null) client.Type(click);
-                else GameMain.singleton.InitPlatform((int)PlatformId.QQ);
+                else GameMain.singleton.InitPlatform((int)PlatformId.QQ);   // QQ has no button on this screen
                 ToMainScreen(client);
                 Assert.StartsWith(account, Player.Me.baseInfo.account);
             }

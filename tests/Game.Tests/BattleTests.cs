@@ -1,0 +1,126 @@
+using System;
+using System.Linq;
+using Game.Battles.Scenes;
+using Game.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    // A round in the 6-seat room (room table id 1: 2 farmers, 2 wolves, a seer, a witch) from quick match,
+    // the player in seat 1 and bots in the rest. battle_seed=2 deals seat 1 the seer, seats 2 and 6 the
+    // wolves, seat 3 the witch; the stages run at a tenth of their table times.
+    [Collection("Transport")]
+    public class BattleTests : IDisposable
+    {
+        StandInServer mServer = new StandInServer("battle_seed=2", "battle_time_percent=10", "quick_match_wait=1");
+
+        public void Dispose()
+        {
+            mServer.Dispose();
+        }
+
+        static BattleMainUI Ui
+        {
+            get { return UIMgr.singleton.FindView<BattleMainUI>(); }
+        }
+
+        static string Stage
+        {
+            get { return Ui != null ? Ui.stage_txt.text : null; }
+        }
+
+        // from the main screen's first room type to the waiting room of a new quick room, then ready
+        static ClientRun Ready(string loginUrl, string name)
+        {
+            ClientRun client = new ClientRun(loginUrl);
+            client.LogIn(name);
+            // the room type has started (its Start fills the level tip) before it takes a click
+            Assert.True(client.RunUntil(() => UnityEngine.GameObject.Find("MainUI(Clone)/RoomType1/levelTip").GetComponent<UnityEngine.UI.Text>().text.Length > 0));
+            Console.WriteLine("DEBUG me={0} data={1}", Player.Me != null, Player.Me != null && Player.Me.data != null);
+            client.Type("MainUI(Clone)/RoomType1 OnClickOpenSelectRoom 1");
+            Assert.True(client.RunUntil(() => Ui != null && Ui.mMyInfo != null && Ui.talk_ui.ready_btn.activeSelf, 20));
+            client.Type("BattleMainUI(Clone)/talk_ui OnReadyClick");
+            return client;
+        }
+
+        static void Click(int pos)
+        {
+            Ui.mBattleIcons.icon_list[pos - 1].OnClick();
+        }
+
+        [Fact]
+        public void TheWaitingRoomStartsARoundWhenThePlayerIsReady()
+        {
+            using (ClientRun client = Ready(mServer.LoginUrl, "round1"))
+            {
+                Assert.True(client.RunUntil(() => UIMgr.singleton.Find("PlayerRoleUI") != null, 20));
+                Assert.Equal(1, Ui.mMyInfo.pos);
+                Assert.Equal(3, Ui.mMyInfo.ply_id);
+                Assert.True(client.RunUntil(() => Ui.night_opt_ui.gameObject.activeSelf, 10));
+            }
+        }
+
+        [Fact]
+        public void TheSeersCheckReachesTheServerAndShowsTheGroup()
+        {
+            using (ClientRun client = Ready(mServer.LoginUrl, "round2"))
+            {
+                Assert.True(client.RunUntil(() => Ui.choose_ui.gameObject.activeSelf && Ui.mBattleIcons.icon_list[1].OptIcon.gameObject.activeSelf, 30));
+                Click(2);
+                Assert.True(client.RunUntil(() => UIMgr.singleton.Find("checkUI") != null, 10));
+                Assert.Equal(ClientString.singleton.GetClientString(10055), Ui.GetPlayerInfo(2).icon.RoleName.text);
+            }
+        }
+
+        [Fact]
+        public void TheDayVoteShowsVoteResultUIWithTheCountsSent()
+        {
+            using (ClientRun client = Ready(mServer.LoginUrl, "round3"))
+            {
+                // night 1: the wolves' kill on seat 1 is saved by the witch; day 1: the player speaks, then votes seat 6
+                Assert.True(client.RunUntil(() => Ui.mTalkPos == 1, 60));
+                client.Type("BattleMainUI(Clone) OnTalkEnd");
+                Assert.True(client.RunUntil(() => Ui.mBattleIcons.icon_list[5].OptIcon.gameObject.activeSelf, 30));
+                Click(6);
+                Assert.True(client.RunUntil(() => Ui.vote_rst_ui.gameObject.activeSelf, 20));
+                // seats 3, 4, 5 and the player voted 6; the wolves 2 and 6 voted 1
+                string[] counts = Ui.vote_rst_ui.content.GetComponentsInChildren<VoteIconsUI>().Select(v => v.count.text).ToArray();
+                Assert.Equal(new[] { "4票", "2票" }, counts);
+            }
+        }
+
+        [Fact]
+        public void BattleOverShowsTheResultAndTheRoomWaitsAgain()
+        {
+            using (ClientRun client = Ready(mServer.LoginUrl, "round4"))
+            {
+                Assert.True(client.RunUntil(() => UIMgr.singleton.Find("winlose") != null, 120));
+                // the seer is good; the wolves kill it on night 2 and win by killing the gods
+                Assert.False(UIMgr.singleton.FindView<WinloseUI>().win.activeSelf);
+                Assert.True(client.RunUntil(() => UIMgr.singleton.Find("GameresultUI") != null, 30));
+                Assert.True(Ui.talk_ui.ready_btn.activeSelf);
+            }
+        }
+
+        [Fact]
+        public void ExitBattleLeadsHomeAndTheRoundsEndBringsItsRecord()
+        {
+            using (ClientRun client = Ready(mServer.LoginUrl, "round5"))
+            {
+                // the player is killed on night 2; the dead may leave through the battle menu
+                Assert.True(client.RunUntil(() => Ui != null && Ui.mMyInfo.dead, 120));
+                client.Type("BattleMainUI(Clone) OnSystemClick");
+                Assert.True(client.RunUntil(() => UIMgr.singleton.Find("BattleSystemUI") != null));
+                client.Type("BattleSystemUI(Clone) OnExitClick");
+                Assert.True(client.RunUntil(() => UIMgr.singleton.Find("MessageBox") != null));
+                client.Type("MessageBox(Clone) OnOKClick");
+                Assert.True(client.RunUntil(() => SceneMgr.singleton.curScene is Homeland && UIMgr.singleton.FindView<MainUI>() != null, 20));
+                // left alone, the bots end the round: the record opens at home, and closing it goes home again
+                Assert.True(client.RunUntil(() => UIMgr.singleton.Find("BattleLogInfo") != null, 20));
+                Assert.Equal(2, UIMgr.singleton.FindView<BattleLogInfo>().battleRecord.win_group);
+                client.Type("BattleLogInfo(Clone) OnCloseClick");
+                Assert.True(client.RunUntil(() => UIMgr.singleton.Find("BattleLogInfo") == null && UIMgr.singleton.FindView<MainUI>() != null, 20));
+            }
+        }
+    }
+}

@@ -4,7 +4,6 @@
 // takes the player in and sets its seat's queue as Next.
 using System;
 using Game;
-using Game.Battles.Datas;
 using Game.Net;
 using Game.NetObject;
 

@@ -17,6 +17,8 @@ namespace GameServer
         private const float BotTalk = 3;
         // how long a shot's, a badge's or a sheriff's result shows
         private const float ResultTime = 3;
+        // the speaker does not let the others cut in
+        private bool mForbid;
 
         #region the sheriff
         private void PoliceApplyStage()
@@ -265,6 +267,7 @@ namespace GameServer
         private void NextSpeaker()
         {
             mSpeaker = -1;
+            mForbid = false;
             if (mSpeakers.Count == 0)
             {
                 mAfterTalk();
@@ -301,7 +304,21 @@ namespace GameServer
         {
             if (seat.pos == mSpeaker)
             {
+                mForbid = is_forbid;
                 All("ForbidPlayerTalk", seat.pos, is_forbid);
+            }
+        }
+
+        // a player's voice out of turn: push-to-talk in the waiting room, or cutting into a speech
+        public void Audio(BattleSeat seat, bool play)
+        {
+            if (!play)
+            {
+                All("StopAudio", seat.data.info.guid);
+            }
+            else if (!mForbid || seat.pos == mSpeaker)
+            {
+                All("PlayAudio", seat.data.info.guid, TimeMgr.singleton.second + TableBaseMgr.singleton.values.player_talk_time);
             }
         }
 
@@ -517,6 +534,10 @@ namespace GameServer
                 BattleRecords record = Record(win, players, left.Value);
                 left.Key.AddBattleRecord(record);
                 left.Key.client.Send("BattleEndRecord", record);
+                if (mHost.rooms.RoomOf(left.Key) == mRoom)
+                {
+                    mHost.rooms.Leave(left.Key);
+                }
             }
             mLeft.Clear();
         }
@@ -547,14 +568,6 @@ namespace GameServer
             Stage(LangRenSha_Stage.Stage_Begin_Ready, 0, null);
         }
 
-        // no player is left in the round: the bots play it out at once
-        private void PlayOut()
-        {
-            for (int i = 0; i < 10000 && started && mOnEnd != null; i++)
-            {
-                Advance();
-            }
-        }
         #endregion
     }
 }

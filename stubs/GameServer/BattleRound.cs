@@ -324,33 +324,28 @@ namespace GameServer
             return true;
         }
 
-        // the seat's player is out of the room; its client keeps the old seat's queue until it goes
+        // the seat's player is out: while the room waits its seat goes to a bot at once; once the
+        // round has begun the seat plays on by the bots' rule and the player stays in the room until
+        // the round's end. Its client keeps the old seat's queue until it goes.
         private void Out(BattleSeat seat)
         {
-            int owner = OwnerPos();
-            PlayerSession player = seat.player;
-            mHost.rooms.Leave(player);
-            BattleSeat next = started ? new BattleSeat(this, seat.data, null) : Bot(seat.pos);
             if (started)
             {
+                BattleSeat next = new BattleSeat(this, seat.data, null);
                 mSeats[seat.pos - 1] = next;
                 int i = mActors.IndexOf(seat);
                 if (i >= 0)
                 {
                     mActors[i] = next;
                 }
+                return;
             }
-            else
-            {
-                Replace(seat, next);
-            }
+            int owner = OwnerPos();
+            mHost.rooms.Leave(seat.player);
+            Replace(seat, Bot(seat.pos));
             if (owner == seat.pos && OwnerPos() > 0)
             {
                 All("OwnerPlayer", OwnerPos());
-            }
-            if (started && !mSeats.Exists(s => s.player != null))
-            {
-                PlayOut();
             }
         }
         #endregion

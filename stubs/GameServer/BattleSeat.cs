@@ -117,10 +117,12 @@ namespace GameServer
 
         public void PlayAudio()
         {
+            mRound.Audio(this, true);
         }
 
         public void StopAudio()
         {
+            mRound.Audio(this, false);
         }
 
         public void ShowVote()

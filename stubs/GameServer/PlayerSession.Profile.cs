@@ -252,9 +252,12 @@ namespace GameServer
             return list;
         }
 
+        // an anchor in a room that has not begun can be joined (EumValue.AnchorState Idle 0, Playing 1, Punishing 2)
         private AnchorInfo AnchorInfo(int pos)
         {
             PlayerInfo info = data.baseInfo;
+            Room room = mHost.rooms.RoomOf(this);
+            int state = CheckPunishtime() > 0 ? 2 : room != null && room.round != null && room.round.started ? 1 : 0;
             return new AnchorInfo
             {
                 id = pos + 1,
@@ -265,8 +268,9 @@ namespace GameServer
                 anchorName = info.name,
                 drabeviaAccount = info.drabeviaid,
                 supportCount = mSupportCount,
-                // EumValue.AnchorState.Idle
-                state = 0,
+                state = state,
+                roomID = room != null ? room.number : 0,
+                roomKey = room != null && room.password.Length > 0 ? int.Parse(room.password) : 0,
                 gameName = info.name,
                 pos = pos,
                 Sign = data.customizationdata.m_sDeclaration,

@@ -1,8 +1,6 @@
 // A stand-in for the game's game server, not the real one: the player's rooms: quick match, creating and joining a room, invitations.
 using System;
-using System.Collections.Generic;
 using Game;
-using Game.Data;
 
 namespace GameServer
 {

@@ -144,7 +144,7 @@ namespace GameServer
             player.client.Send("EnterBattleScene", mHost.settings["host"], mHost.settings.Int("battle_port"), room.round.sceneGuid, check);
         }
 
-        // out of the room it is in (but for keep) and out of the quick-match queues; an empty room is dropped
+        // out of the room it is in (but for keep) and out of the quick-match queues
         public void Leave(PlayerSession player, Room keep = null)
         {
             Dequeue(player);
@@ -154,11 +154,7 @@ namespace GameServer
                 return;
             }
             room.players.Remove(player);
-            if (room.players.Count == 0)
-            {
-                mRooms.Remove(room.number);
-            }
-            else if (room.owner == player.guid)
+            if (room.players.Count > 0 && room.owner == player.guid)
             {
                 room.owner = room.players[0].guid;
             }
@@ -219,8 +215,16 @@ namespace GameServer
             }
         }
 
+        // an empty room is dropped once no round plays on in it
         public void Update()
         {
+            foreach (Room room in Rooms())
+            {
+                if (room.players.Count == 0 && (room.round == null || !room.round.started))
+                {
+                    mRooms.Remove(room.number);
+                }
+            }
             double wait = mHost.settings.Int("quick_match_wait");
             foreach (int roomId in new List<int>(mQueues.Keys))
             {

@@ -36,7 +36,6 @@ namespace Game.Tests
             client.LogIn(name);
             // the room type has started (its Start fills the level tip) before it takes a click
             Assert.True(client.RunUntil(() => UnityEngine.GameObject.Find("MainUI(Clone)/RoomType1/levelTip").GetComponent<UnityEngine.UI.Text>().text.Length > 0));
-            Console.WriteLine("DEBUG me={0} data={1}", Player.Me != null, Player.Me != null && Player.Me.data != null);
             client.Type("MainUI(Clone)/RoomType1 OnClickOpenSelectRoom 1");
             Assert.True(client.RunUntil(() => Ui != null && Ui.mMyInfo != null && Ui.talk_ui.ready_btn.activeSelf, 20));
             client.Type("BattleMainUI(Clone)/talk_ui OnReadyClick");

@@ -16,7 +16,7 @@ namespace Game.Tests
     [Collection("Transport")]
     public class RoomTests : IDisposable
     {
-        StandInServer mServer = new StandInServer("quick_match_wait=1");
+        StandInServer mServer = new StandInServer("quick_match_wait=2");
 
         public void Dispose()
         {
@@ -57,6 +57,23 @@ namespace Game.Tests
                 BattleMainUI ui = Battle(client);
                 Assert.Equal(1, ui.scene.data.room_id);
                 Assert.Equal(6, ui.scene.players.Count());
+            }
+        }
+
+        [Fact]
+        public void LeavingTheQuickMatchStartsItsCooldown()
+        {
+            using (ClientRun client = new ClientRun(mServer.LoginUrl))
+            {
+                client.LogIn("急性子");
+                client.RunUntil(() => false, 0.5); // the tiles' Start runs on a later frame
+                client.Type("MainUI(Clone)/RoomType1 OnClickOpenSelectRoom 0");
+                Assert.True(client.RunUntil(() => UIMgr.singleton.FindView<QuicklyLoadingUI>() != null));
+                client.Type("QuicklyLoading(Clone) OnExitClick");
+                Assert.True(client.RunUntil(() => Player.Me.quicklyCDTime > TimeMgr.singleton.second));
+                client.Type("MainUI(Clone) OnJoinGameClick");
+                Assert.True(client.RunUntil(() => UIMgr.singleton.FindView<QuicklyCdUI>() != null));
+                Assert.False(client.RunUntil(() => UIMgr.singleton.FindView<BattleMainUI>() != null, 3));
             }
         }
 

@@ -2302,7 +2302,7 @@ public class BattleMainUI : View {
 	    if (win != null) {
 		m_BattleMainUI = win.view as BattleMainUI;
 	    }
-	    return;
+	    if (m_BattleMainUI == null) return;
 	}
        
 	StartCoroutine (FaceIE (oriPos , targetPos , giftID));

@@ -269,7 +269,7 @@ namespace Game.UI
 
         public void RefreshView(int index, GameObject currentPanel)
         {
-            var gulidItem = Singleton<TableMgr>.singleton.guild_TableItem;
+            var gulidItem = TableMgr.singleton.guild_TableItem;
             var guildItems = new _Table<Guild_TableItem>();
             foreach (Guild_TableItem mes in gulidItem.getEnumeratorT())
             {

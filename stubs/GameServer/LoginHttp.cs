@@ -1,7 +1,7 @@
 // A stand-in for the game's login web server, not the real one: api/GetIP answers the caller's
 // address, api/Login_V2 answers LoginData_V1 with a fresh check token that the game server then
 // accepts, the game server's address from the settings and the downloadData of ResourceVersion
-// (none by default); res/... serve its resource version.
+// (none by default); res/... serve its resource version; image/... is the picture store (ImageStore).
 using System;
 using System.Net;
 using System.Text;

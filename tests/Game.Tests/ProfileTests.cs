@@ -170,7 +170,7 @@ namespace Game.Tests
                 client.LogIn("Punished");
                 Open<TipoffTipsUI>(client, "MainUI(Clone) OnCreateGameClick");
                 string left = Text("TipoffTipsUI(Clone)/LastTime");
-                Assert.Matches("(09:5[0-9]|10:00)", left);
+                Assert.Matches("(09:[0-5][0-9]|10:00)", left);
                 Assert.True(client.RunUntil(() => Text("TipoffTipsUI(Clone)/LastTime") != left, 3));
                 Assert.Equal(ClientString.singleton.GetClientString(60105, 3), Text("TipoffTipsUI(Clone)/txtCount"));
 

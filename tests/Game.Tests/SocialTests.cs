@@ -1,16 +1,19 @@
 using System;
 using System.Linq;
+using Game.Battles.Scenes;
 using Game.UI;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
 {
     // Friends, rankings, achievements and the battle log: the client from GameMain against the stand-in server,
-    // two accounts as sequential logins on one server (it keeps its players while it runs).
+    // two accounts as sequential logins on one server (it keeps its players while it runs). A round from quick
+    // match in the 6-seat room: battle_seed=2 deals seat 1 the seer, and the wolves win while the player idles.
     [Collection("Transport")]
     public class SocialTests : IDisposable
     {
-        StandInServer mServer = new StandInServer();
+        StandInServer mServer = new StandInServer("battle_seed=2", "battle_time_percent=5", "quick_match_wait=1");
 
         public void Dispose()
         {
@@ -83,6 +86,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void SearchByAnUnknownNameShowsItsMessage()
+        {
+            using (ClientRun client = new ClientRun(mServer.LoginUrl))
+            {
+                client.LogIn("小周");
+                client.Type("MainUI(Clone) OnFriendClick");
+                Assert.True(client.RunUntil(() => UIMgr.singleton.FindView<FriendUI>() != null));
+                client.Type("FriendUI(Clone) ClickTypeBtn 3");
+                client.Type("type search_input 无此人");
+                client.Type("FriendUI(Clone) OnSearchClick");
+                Assert.True(client.RunUntil(() => UIMgr.singleton.Find("MessageBox") != null));
+                Assert.Contains(TableMgr.singleton._Msgbox.GetItemByID(37).m_msg, UIMgr.singleton.FindView<MessageBox>().GetComponentsInChildren<Text>().Select(t => t.text));
+                Assert.Empty(Items());
+            }
+        }
+
+        [Fact]
         public void ReachedAchievementPrizeIsReceivedOnce()
         {
             string[] paths = MakeFriends(mServer, "阿明", "阿芳");
@@ -103,6 +123,91 @@ namespace Game.Tests
                 Assert.True(b.RunUntil(() => again != null));
                 Assert.False((bool)again);
                 Assert.Equal(rmb + 10, Player.Me.baseInfo.rmb);
+            }
+        }
+
+        static BattleMainUI Battle
+        {
+            get { return UIMgr.singleton.FindView<BattleMainUI>(); }
+        }
+
+        // rounds from quick match in the 6-seat room, each played to its end, then home through the battle menu
+        static void PlayRounds(ClientRun client, int rounds)
+        {
+            // the tile has read its room type (its Start has run)
+            Assert.True(client.RunUntil(() => UnityEngine.GameObject.Find("MainUI(Clone)/RoomType1/levelTip").GetComponent<Text>().text != ""));
+            client.Type("MainUI(Clone)/RoomType1 OnClickOpenSelectRoom 1");
+            for (int i = 0; i < rounds; i++)
+            {
+                Assert.True(client.RunUntil(() => Battle != null && Battle.mMyInfo != null && Battle.talk_ui.ready_btn.activeSelf, 20));
+                client.Type("BattleMainUI(Clone)/talk_ui OnReadyClick");
+                Assert.True(client.RunUntil(() => SceneMgr.singleton.curScene.battleStart, 20));
+                Assert.True(client.RunUntil(() => !SceneMgr.singleton.curScene.battleStart, 90));
+            }
+            client.Type("BattleMainUI(Clone) OnSystemClick");
+            Assert.True(client.RunUntil(() => UIMgr.singleton.Find("BattleSystemUI") != null));
+            client.Type("BattleSystemUI(Clone) OnExitClick");
+            Assert.True(client.RunUntil(() => UIMgr.singleton.Find("MessageBox") != null));
+            client.Type("MessageBox(Clone) OnOKClick");
+            Assert.True(client.RunUntil(() => SceneMgr.singleton.curScene is Homeland && UIMgr.singleton.FindView<MainUI>() != null, 20));
+        }
+
+        [Fact]
+        public void PlayedBattleIsInTheLogAndItsReplayShowsItsRounds()
+        {
+            using (ClientRun client = new ClientRun(mServer.LoginUrl))
+            {
+                client.LogIn("老李");
+                PlayRounds(client, 1);
+                client.Type("MainUI(Clone) OnOpenBattleLog");
+                BattleLog row = null;
+                Assert.True(client.RunUntil(() => UIMgr.singleton.FindView<BattleLogUI>() != null
+                    && (row = UIMgr.singleton.FindView<BattleLogUI>().GetComponentsInChildren<BattleLog>().FirstOrDefault()) != null));
+                Data.BattleRecords record = row.battleRecord;
+                Assert.Equal(2, record.win_group);
+                Assert.True(row.lose.activeSelf);
+                Assert.True(record.data_list.Count > 0);
+
+                row.GetComponent<Button>().onClick.Invoke();
+                BattlePlayBack playBack = null;
+                Assert.True(client.RunUntil(() => (playBack = UIMgr.singleton.FindView<BattlePlayBack>()) != null));
+                Assert.Same(record, playBack.battleRecord);
+                // a night and a day a round (the first night titled as the first), in the record's order
+                string[] titles = playBack.parentLogPanel.GetComponentsInChildren<Text>().Where(t => t.name == "Title").Select(t => t.text).ToArray();
+                string[] expected = Enumerable.Range(0, record.data_list.Count).SelectMany(i => new[]
+                {
+                    i == 0 ? TableMgr.singleton._String[11001].m_value : TableMgr.singleton._String[11004].m_value.Replace("{0}", i.ToString()),
+                    TableMgr.singleton._String[11003].m_value.Replace("{0}", (i + 1).ToString()),
+                }).ToArray();
+                Assert.Equal(expected, titles);
+            }
+        }
+
+        [Fact]
+        public void RankingListsThePlayersInOrderOfTheirRecords()
+        {
+            using (ClientRun a = new ClientRun(mServer.LoginUrl))
+            {
+                a.LogIn("阿甲");
+                PlayRounds(a, 1);
+            }
+            using (ClientRun b = new ClientRun(mServer.LoginUrl))
+            {
+                b.LogIn("阿乙");
+                PlayRounds(b, 2);
+                b.Type("MainUI(Clone) OnBattleDataClick");
+                Assert.True(b.RunUntil(() => UIMgr.singleton.FindView<DatasRankingUI>() != null
+                    && UnityEngine.GameObject.Find("DatasRankingUI(Clone)/all_data/GameCount").GetComponent<Text>().text == "2"));
+                // the overall card's ranking panel: a placeholder's starts open (the prefab's closed), so it closes, then opens
+                b.Type("all_data OnBtnClick");
+                b.Type("all_data OnBtnClick");
+                // its first row, the games played, to that statistic's ranking
+                b.Type("DataRankingItem(Clone) OnClick");
+                RankingsSmallItem[] rows = null;
+                Assert.True(b.RunUntil(() => UIMgr.singleton.FindView<RankingSamllUI>() != null
+                    && (rows = UIMgr.singleton.FindView<RankingSamllUI>().content.GetComponentsInChildren<RankingsSmallItem>()).Length == 2));
+                Assert.Equal(new[] { "阿乙 1 2", "阿甲 2 1" }, rows.Select(r => r.Name.text + " " + r.Ranking.text + " " + r.Score.text).ToArray());
+                Assert.Equal("1", UIMgr.singleton.FindView<RankingSamllUI>().my_ranking.Ranking.text);
             }
         }
     }

@@ -56,6 +56,7 @@ namespace GameServer
         // each loop of the server
         public void Update()
         {
+            CreateLater();
             if (!started)
             {
                 Seat();

@@ -20,6 +20,7 @@ namespace GameServer
         // the scene's video room, which the first player in the scene was asked to create
         private string mVideoRoom = string.Empty;
         private bool mVideoAsked;
+        private List<KeyValuePair<DateTime, BattleSeat>> mCreates = new List<KeyValuePair<DateTime, BattleSeat>>();
 
         public Guid sceneGuid = Guid.NewGuid();
 
@@ -173,7 +174,8 @@ namespace GameServer
             }
         }
 
-        // a new occupant for a seat; the others see the old one go and the new one come
+        // a new occupant for a seat; the others see the old one go and, a moment later, the new one come
+        // (a client drops a destroyed character on a later frame, and would drop the newcomer's seat with it)
         private void Replace(BattleSeat old, BattleSeat seat)
         {
             mSeats[old.pos - 1] = seat;
@@ -182,7 +184,20 @@ namespace GameServer
                 if (other != seat)
                 {
                     other.Scene("DestroyCharacter", old.data.id);
-                    other.Scene("CreateObject", seat.data);
+                }
+            }
+            mCreates.Add(new KeyValuePair<DateTime, BattleSeat>(DateTime.UtcNow.AddSeconds(0.3), seat));
+        }
+
+        // the newcomers' CreateObject, once their moment has passed, for those still seated
+        private void CreateLater()
+        {
+            foreach (KeyValuePair<DateTime, BattleSeat> create in mCreates.FindAll(c => c.Key <= DateTime.UtcNow))
+            {
+                mCreates.Remove(create);
+                if (mSeats.Contains(create.Value))
+                {
+                    Others(create.Value, "CreateObject", create.Value.data);
                 }
             }
         }

@@ -24,20 +24,20 @@ namespace Game.Tests
         }
 
         // Boot, wait for the login server's answer, then "enter game".
-        public static void EnterGame(ClientRun client)
+        internal static void EnterGame(ClientRun client)
         {
             Assert.True(client.RunUntil(() => Platform.PlatformMgr.singleton.curSDK != null && Platform.PlatformMgr.singleton.curSDK.loginData != null, 15));
             client.Type("LoginUI(Clone) OnEnterGameClick");
         }
 
-        public static void CreateRole(ClientRun client, string name)
+        internal static void CreateRole(ClientRun client, string name)
         {
             Assert.True(client.RunUntil(() => UIMgr.singleton.Find("RegisterUI") != null));
             client.Type("type RegisterUI(Clone)/inputName " + name);
             client.Type("RegisterUI(Clone) OnOkClick");
         }
 
-        public static string MainScreenName(ClientRun client)
+        internal static string MainScreenName(ClientRun client)
         {
             Assert.True(client.RunUntil(() => UIMgr.singleton.FindView<MainUI>() != null));
             return UnityEngine.GameObject.Find("MainUI(Clone)/txtName").GetComponent<Text>().text;

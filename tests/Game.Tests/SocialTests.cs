@@ -27,7 +27,7 @@ namespace Game.Tests
         }
 
         // An account that played before, back on the main screen with its friend list open.
-        public static ClientRun Again(StandInServer server, string dataPath)
+        internal static ClientRun Again(StandInServer server, string dataPath)
         {
             ClientRun client = new ClientRun(server.LoginUrl, dataPath);
             LoginTests.EnterGame(client);
@@ -38,7 +38,7 @@ namespace Game.Tests
         }
 
         // B is found by its #id and asked by A; B agrees on the requests tab. Returns the two data folders.
-        public static string[] MakeFriends(StandInServer server, string nameA, string nameB)
+        internal static string[] MakeFriends(StandInServer server, string nameA, string nameB)
         {
             string pathA = ClientRun.NewDataPath(), pathB = ClientRun.NewDataPath();
             int idB;

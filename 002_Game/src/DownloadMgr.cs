@@ -4,8 +4,7 @@
  * <resUrl><big version>/<platform>/<bundle version>/<name>.unity3d. DownloadConfig fetches the file
  * list on a pool thread and reports (on that thread) which downloadable bundles are missing here.
  * StartDownloadBundles queues one DownloadToFileTask per bundle on GameMain's task manager; Update
- * collects their results on the main thread and queues failed ones again (a second later, while the
- * login screen's timeout box tells of no progress). WaitDownload ends the
+ * collects their results on the main thread and queues failed ones again. WaitDownload ends the
  * job: it writes the file list into the version's folder, makes it the player's resource version
  * and raises OnEnd.
  */
@@ -182,9 +181,6 @@ namespace Game
                 rootUrl = mRootUrl,
                 onFinish = (AssetBundleData data, bool success) =>
                 {
-                    // On the task thread: a failed bundle goes again a second later, not at once.
-                    if (!success)
-                        Thread.Sleep(1000);
                     lock (mFinished)
                     {
                         mFinished.Add(new KeyValuePair<AssetBundleData, bool>(data, success));

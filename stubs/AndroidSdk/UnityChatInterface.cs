@@ -1,7 +1,8 @@
 // A stand-in for the chat SDK (com.welnodor.unitychat.UnityChatInterface, a RongCloud-style IM), not the real one. connect
 // takes the chat token the game server signed for the user (else it asks for a new one: ChatCallback.reGetToken). Messages
 // go through a mailbox folder that all clients on this machine share (one file of lines per receiver); the unread counts
-// answer ChatCallback.onTotalUnReadCount / onRecevieUnReadCount; openConversation shows a conversation as the object
+// answer ChatCallback.onTotalUnReadCount / onRecevieUnReadCount, and a message that arrives while connected raises
+// onTotalUnReadCount as the service's push does; openConversation shows a conversation as the object
 // "ChatConversation", whose OnMessageClick(index) is the user's tap on an invitation (ChatCallback.onMessageClick).
 using System;
 using System.Collections.Generic;
@@ -16,6 +17,8 @@ namespace AndroidSdk
         public static string mailbox = Path.Combine(Path.GetTempPath(), "standin-chat");
         static readonly UnityChatInterface sInstance = new UnityChatInterface();
         string mUid;
+        // the size of the user's mailbox at the last look
+        long mLength;
 
         public static UnityChatInterface getInstance() { return sInstance; }
 
@@ -35,6 +38,8 @@ namespace AndroidSdk
                 return -1;
             }
             mUid = uid;
+            mLength = Length();
+            if (GameObject.Find("ChatPush") == null) UnityEngine.Object.DontDestroyOnLoad(new GameObject("ChatPush").AddComponent<ChatPush>());
             return 0;
         }
 
@@ -103,6 +108,16 @@ namespace AndroidSdk
             return 0;
         }
 
+        // Each frame (ChatPush): a message that came into the mailbox since the last look raises the unread count.
+        internal void Receive()
+        {
+            long length = Length();
+            if (length > mLength) totalUnReadCount();
+            mLength = length;
+        }
+
+        long Length() { return mUid != null && File.Exists(Box(mUid)) ? new FileInfo(Box(mUid)).Length : 0; }
+
         string Box(string uid) { return Path.Combine(mailbox, Uri.EscapeDataString(uid) + ".txt"); }
 
         List<string[]> Unread()
@@ -116,6 +131,12 @@ namespace AndroidSdk
             if (mUid != null && File.Exists(Box(mUid)))
                 File.WriteAllLines(Box(mUid), messages.Select(m => string.Join("\t", m)).ToArray());
         }
+    }
+
+    // The chat service's push: looks at the connected user's mailbox each frame.
+    public class ChatPush : MonoBehaviour
+    {
+        void Update() { UnityChatInterface.getInstance().Receive(); }
     }
 
     // The chat SDK's conversation screen: one Text per message; a tap on one joins the room it invites to.

@@ -58,8 +58,8 @@ namespace GameServer
             {
                 return;
             }
-            mToClient.PostSend("EnterSceneEnd", mRoom.round.PlayersData(mPlayer));
             mRoom.round.Enter(this, mPlayer);
+            mToClient.PostSend("EnterSceneEnd", mRoom.round.PlayersData(mPlayer));
         }
 
         public void VideoLog(string msg)

@@ -49,12 +49,11 @@ namespace GameServer
                 }
                 mCandidates.Add(seat.pos);
                 mApplied.Add(seat.pos);
-                mDatas[seat.pos - 1].police_number++;
-                mDatas[seat.pos - 1].apply_numbers.Add(mDay);
+                mDatas.Last().apply_numbers.Add(seat.pos);
             }
             else if (mCandidates.Remove(seat.pos))
             {
-                mDatas[seat.pos - 1].giveup_apply_numbers.Add(mDay);
+                mDatas.Last().giveup_apply_numbers.Add(seat.pos);
                 All("PlayerPoliceGiveUp", seat.pos);
             }
         }
@@ -116,6 +115,7 @@ namespace GameServer
         private void PoliceResult(int pos)
         {
             mPolice = pos;
+            mDatas.Last().police_number = pos;
             Stage(LangRenSha_Stage.Stage_Police_Vote_Result, ResultTime, () => KillResult(Day));
             All("PolicePlayer", pos);
         }
@@ -132,7 +132,7 @@ namespace GameServer
                     police.choice = heir != null ? heir.pos : -1;
                 }
                 police.Player("SkillOptEnd");
-                mDatas[police.pos - 1].change_police_number++;
+                mDatas.Last().change_police_number = police.choice;
                 mPolice = police.choice;
                 mActors.Clear();
                 Wait(ResultTime, then);
@@ -150,7 +150,6 @@ namespace GameServer
             if (seat != null && !seat.dead)
             {
                 seat.data.dead = true;
-                mDatas[pos - 1].dead_numbers.Add(mDay);
             }
         }
 
@@ -208,8 +207,8 @@ namespace GameServer
                     return;
                 }
                 Die(hunter.choice);
-                mDatas[hunter.pos - 1].skill_kill_number++;
-                mDatas[hunter.choice - 1].skill_player_number++;
+                mDatas.Last().skill_player_number = hunter.pos;
+                mDatas.Last().skill_kill_number = hunter.choice;
                 Wait(ResultTime, () =>
                 {
                     if (!Over())
@@ -234,7 +233,7 @@ namespace GameServer
             }
             mSpeakers.Clear();
             Die(seat.pos);
-            mDatas[seat.pos - 1].kill_self_number++;
+            mDatas.Last().kill_self_number = seat.pos;
             All("PlayerKillSelf", seat.pos);
             Stage(LangRenSha_Stage.Stage_Kill_Self, () =>
             {
@@ -442,7 +441,7 @@ namespace GameServer
             {
                 dead.Add(pos);
                 Die(pos);
-                mDatas[pos - 1].out_number++;
+                mDatas.Last().out_number = pos;
             }
             Stage(LangRenSha_Stage.Stage_Vote_Out, () =>
             {
@@ -533,6 +532,7 @@ namespace GameServer
             {
                 BattleRecords record = Record(win, players, left.Value);
                 left.Key.AddBattleRecord(record);
+                left.Key.SendExpLv();
                 left.Key.client.Send("BattleEndRecord", record);
                 if (mHost.rooms.RoomOf(left.Key) == mRoom)
                 {
@@ -564,7 +564,21 @@ namespace GameServer
             {
                 seat.data.dead = false;
                 seat.data.is_ready = seat.player == null;
+                if (seat.player != null)
+                {
+                    seat.player.SendExpLv();
+                }
             }
+            // who left after the round's end had the record in the scene; it leaves the room now
+            foreach (PlayerSession left in mLeft.Keys)
+            {
+                left.SendExpLv();
+                if (mHost.rooms.RoomOf(left) == mRoom)
+                {
+                    mHost.rooms.Leave(left);
+                }
+            }
+            mLeft.Clear();
             Stage(LangRenSha_Stage.Stage_Begin_Ready, 0, null);
         }
 

@@ -49,7 +49,8 @@ namespace GameServer
         private Dictionary<int, List<int>> mVotes;
         private List<int> mVoteResult;
         private bool mVotePolice;
-        private BattleData[] mDatas;
+        // the record, a BattleData a day (the night before it and the day) with seat numbers
+        private List<BattleData> mDatas;
         // who left during the round, and their seats
         private Dictionary<PlayerSession, int> mLeft = new Dictionary<PlayerSession, int>();
 
@@ -158,12 +159,11 @@ namespace GameServer
                 roles.Add((int)PlayerType.Farmer);
             }
             roles = roles.OrderBy(r => mRandom.Next()).ToList();
-            mDatas = new BattleData[mSeats.Count];
+            mDatas = new List<BattleData>();
             foreach (BattleSeat seat in mSeats)
             {
                 seat.data.ply_id = roles[seat.pos - 1];
                 seat.data.dead = false;
-                mDatas[seat.pos - 1] = new BattleData { is_good = Group(seat.role) == (int)PlayerGroup.GoodMan };
             }
             mDay = 0;
             mPolice = -1;
@@ -194,10 +194,9 @@ namespace GameServer
                 return;
             }
             seat.player.data.baseInfo.rmb -= item.price;
+            seat.player.client.Send("UpdatePlayerRmb", seat.player.data.baseInfo.rmb);
             other.data.ply_id = seat.role;
             seat.data.ply_id = role_id;
-            mDatas[seat.pos - 1].is_good = Group(seat.role) == (int)PlayerGroup.GoodMan;
-            mDatas[other.pos - 1].is_good = Group(other.role) == (int)PlayerGroup.GoodMan;
         }
 
         // every seat's role: the client shows its own and, to a wolf, the wolves'
@@ -239,6 +238,7 @@ namespace GameServer
             mSaved = false;
             mNightShown = false;
             mNightDead.Clear();
+            mDatas.Add(new BattleData());
             Room_TableItem row = mRoom.row;
             Stage(LangRenSha_Stage.Stage_Night_Before, row != null && row.night_time > 0 ? row.night_time : Time(LangRenSha_Stage.Stage_Night_Before), NightAfter);
             int wolfTime = (int)((row != null && row.wolf_time > 0 ? row.wolf_time : Time(LangRenSha_Stage.Stage_Night_Before)) * mScale);
@@ -278,13 +278,7 @@ namespace GameServer
             BattleSeat guard = Role(PlayerType.Guard);
             mGuard = guard != null ? guard.choice : -1;
             mLastGuard = mGuard;
-            foreach (BattleSeat wolf in mSeats.FindAll(s => s.role == (int)PlayerType.Wolf && !s.dead))
-            {
-                if (mKill > 0)
-                {
-                    mDatas[wolf.pos - 1].kill_number++;
-                }
-            }
+            mDatas.Last().kill_number = mKill;
             Stage(LangRenSha_Stage.Stage_Night_After, NightEnd);
             BattleSeat witch = Role(PlayerType.Witch);
             mWitchDrug = mSaveUsed;
@@ -353,6 +347,7 @@ namespace GameServer
             {
                 Die(pos);
             }
+            mDatas.Last().dead_numbers.AddRange(mNightDead);
             All("DeadList", new List<int>(mNightDead));
         }
 
@@ -389,7 +384,7 @@ namespace GameServer
                     }
                     if (aim != null)
                     {
-                        mDatas[seat.pos - 1].guard_number++;
+                        mDatas.Last().guard_number = target;
                     }
                     break;
                 case PlayerSkillType.Save:
@@ -454,7 +449,8 @@ namespace GameServer
         private void Check(BattleSeat seer, BattleSeat aim)
         {
             mChecked.Add(aim.pos);
-            mDatas[seer.pos - 1].check_number++;
+            mDatas.Last().check_number = aim.pos;
+            mDatas.Last().is_good = Group(aim.role) == (int)PlayerGroup.GoodMan;
             seer.Player("PlayerGroup", aim.pos, Group(aim.role));
         }
 
@@ -462,17 +458,17 @@ namespace GameServer
         {
             mSaved = true;
             mSaveUsed = true;
-            mDatas[witch.pos - 1].save_number++;
+            mDatas.Last().save_number = mKill;
         }
 
         private void Poison(BattleSeat witch, int target)
         {
             mPoison = target;
             mDrugUsed = true;
-            mDatas[witch.pos - 1].drug_number++;
+            mDatas.Last().drug_number = target;
         }
 
-        // the bots' night: wolves follow a player wolf's pick or kill the lowest good seat; the guard
+        // the bots' night: wolves follow a living player wolf's pick of this night or kill the lowest good seat; the guard
         // guards the lowest seat it did not guard last; the seer checks the lowest unchecked seat;
         // the witch saves the first kill that is not her own and keeps her poison
         private void BotNight(BattleSeat seat)
@@ -480,7 +476,7 @@ namespace GameServer
             switch ((PlayerType)seat.role)
             {
                 case PlayerType.Wolf:
-                    BattleSeat led = mSeats.Find(s => s.role == (int)PlayerType.Wolf && s.online && s.acted && s.choice > 0);
+                    BattleSeat led = mSeats.Find(s => s.role == (int)PlayerType.Wolf && mActors.Contains(s) && s.online && s.acted && s.choice > 0);
                     BattleSeat prey = Alive().Find(s => s.role != (int)PlayerType.Wolf);
                     seat.choice = led != null ? led.choice : prey != null ? prey.pos : -1;
                     break;
@@ -489,7 +485,7 @@ namespace GameServer
                     seat.choice = ward != null ? ward.pos : -1;
                     if (ward != null)
                     {
-                        mDatas[seat.pos - 1].guard_number++;
+                        mDatas.Last().guard_number = ward.pos;
                     }
                     break;
                 case PlayerType.Seer:

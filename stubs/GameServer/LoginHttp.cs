@@ -1,7 +1,8 @@
 // A stand-in for the game's login web server, not the real one: api/GetIP answers the caller's
 // address, api/Login_V2 answers LoginData_V1 with a fresh check token that the game server then
 // accepts, the game server's address from the settings and the downloadData of ResourceVersion
-// (none by default); res/... serve its resource version; image/... is the picture store (ImageStore).
+// (none by default); res/... serve its resource version; image/... is the picture store (ImageStore); / is the game's
+// web page (the share link's, the update's and the activity table's web row's).
 using System;
 using System.Net;
 using System.Text;
@@ -75,6 +76,10 @@ namespace GameServer
             else if (path == "api/Login_V2")
             {
                 text = Login(ArgOf(context.Request.RawUrl));
+            }
+            else if (path == string.Empty)
+            {
+                text = "狼人杀";
             }
             else if (path.StartsWith("drabevia/"))
             {

@@ -23,9 +23,10 @@ namespace GameServer
             client.Send("RefreshRongTokenR", data.baseInfo.token);
         }
 
+        // the share page's address alone: ShareUI adds "/?roomNo=…&roomPassword=…"
         public string GetWeChatShareUrl()
         {
-            return data.shareURL;
+            return data.shareURL.Split('?')[0].TrimEnd('/');
         }
     }
 }

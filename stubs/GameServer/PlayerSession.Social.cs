@@ -13,6 +13,8 @@ namespace GameServer
     {
         private Game.Collections.Queue<BattleRecords> mRecords = new Game.Collections.Queue<BattleRecords>();
         private Dictionary<int, int> mBattleDatas = new Dictionary<int, int>();
+        // the figures before the last round: GameresultUI, in the room, adds that round itself
+        private Dictionary<int, int> mBeforeRound;
         private TranseSenderHelper mFriendRelay = new TranseSenderHelper(null);
         // the other player's guid -> the relation as this player sees it
         private Dictionary<Guid, FriendInfo> mFriends = new Dictionary<Guid, FriendInfo>();
@@ -38,7 +40,32 @@ namespace GameServer
                 result.fail++;
             }
             data.mBattleResult[role] = result;
+            mBeforeRound = new Dictionary<int, int>(mBattleDatas);
             CountBattleDatas(record, role, win);
+            if (win)
+            {
+                RaiseExp();
+            }
+        }
+
+        // a win is a point of exp; the level's victory count of them raises the level, as WinloseUI shows
+        private void RaiseExp()
+        {
+            Rolelevel_TableItem level = TableBaseMgr.singleton._Rolelevel_Table.GetItemByID(data.baseInfo.level);
+            if (level == null || TableBaseMgr.singleton._Rolelevel_Table.GetItemByID(data.baseInfo.level + 1) == null)
+            {
+                return;
+            }
+            if (++data.baseInfo.exp >= level.victory)
+            {
+                data.baseInfo.level++;
+                data.baseInfo.exp = 0;
+            }
+        }
+
+        public void SendExpLv()
+        {
+            client.Send("PlayerExpLv", data.baseInfo.exp, data.baseInfo.level);
         }
 
         // the record's winning group is the group of this player's role
@@ -114,7 +141,7 @@ namespace GameServer
 
         public Dictionary<int, int> GetBattleDatas()
         {
-            return mBattleDatas;
+            return mBeforeRound != null && mHost.rooms.RoomOf(this) != null ? mBeforeRound : mBattleDatas;
         }
 
         public PlayerRankData GetPlayerRankData(int type)
@@ -172,7 +199,7 @@ namespace GameServer
                     ranked.Add(new KeyValuePair<PlayerSession, int[]>(p, new[] { wins, games }));
                 }
             }
-            ranked.Sort((a, b) => a.Value[0] != b.Value[0] ? b.Value[0].CompareTo(a.Value[0]) : (a.Value[0] * b.Value[1]).CompareTo(b.Value[0] * a.Value[1]));
+            ranked.Sort((a, b) => a.Value[0] != b.Value[0] ? b.Value[0].CompareTo(a.Value[0]) : (b.Value[0] * a.Value[1]).CompareTo(a.Value[0] * b.Value[1]));
             return ranked.ConvertAll(kv => kv.Key);
         }
 

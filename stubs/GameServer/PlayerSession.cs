@@ -32,7 +32,7 @@ namespace GameServer
                 user_id = userId,
                 customIcon = customIcon ?? string.Empty,
                 icon_id = iconId,
-                level = 1,
+                level = host.settings.Int("start_level"),
                 rmb = host.settings.Int("start_rmb"),
                 token = ChatToken(host, account),
                 drabeviaid = string.Empty,

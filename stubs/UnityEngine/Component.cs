@@ -10,7 +10,7 @@ namespace UnityEngine
         public T GetComponent<T>() { return mGameObject.GetComponent<T>(); }
         public Component GetComponent(string type) { return mGameObject.GetComponent(type); }
         public T GetComponentInChildren<T>() { return mGameObject.GetComponentInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>() { return mGameObject.GetComponentsInChildren<T>(); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return mGameObject.GetComponentsInChildren<T>(includeInactive); }
         public void SendMessage(string methodName) { mGameObject.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { mGameObject.SendMessage(methodName, value); }
     }

@@ -9,6 +9,8 @@ namespace UnityEngine
         internal readonly List<Component> mComponents = new List<Component>();
         internal bool mActiveSelf = true, mIsAsset, mDontDestroy;
         internal int mFillDepth;
+        // Set on a prefab asset given its scripts (by the map) and on its clones: it makes no other game script when asked.
+        internal bool mScripted;
         // Set on objects built from the prefab map (and their clones): a child or component asked of such an object and missing is made on the spot.
         public bool isPlaceholder;
         public int layer;
@@ -47,6 +49,11 @@ namespace UnityEngine
 
         public Component AddComponent(Type type)
         {
+            if (mIsAsset) mScripted = true;
+            return Add(type);
+        }
+        Component Add(Type type)
+        {
             Component c = (Component)Activator.CreateInstance(type, true);
             Attach(c);
             if (!mIsAsset)
@@ -63,9 +70,9 @@ namespace UnityEngine
         {
             foreach (Component c in mComponents)
                 if (type.IsInstanceOfType(c) && !c.mDestroyed) return c;
-            if (!isPlaceholder || !Placeholders.CanMake(type)) return null;
+            if (!isPlaceholder || !Placeholders.CanMake(type) || mScripted && type.Assembly.GetName().Name.EndsWith("_Game")) return null;
             // a prefab's script has its serialized fields set even while its object is inactive
-            Component made = AddComponent(type);
+            Component made = Add(type);
             Placeholders.FillFields(made);
             return made;
         }
@@ -74,7 +81,7 @@ namespace UnityEngine
             foreach (Component c in mComponents)
                 if (c.GetType().Name == type && !c.mDestroyed) return c;
             Type t = isPlaceholder ? Placeholders.FindType(type) : null;
-            return t != null && Placeholders.CanMake(t) ? AddComponent(t) : null;
+            return t != null && Placeholders.CanMake(t) ? Add(t) : null;
         }
         public T[] GetComponents<T>()
         {
@@ -87,22 +94,22 @@ namespace UnityEngine
         {
             T[] all = GetComponentsInChildren<T>();
             if (all.Length > 0) return all[0];
-            return isPlaceholder && Placeholders.CanMake(typeof(T)) ? (T)(object)AddComponent(typeof(T)) : default(T);
+            return isPlaceholder && Placeholders.CanMake(typeof(T)) ? (T)(object)Add(typeof(T)) : default(T);
         }
-        // Only active objects, as in Unity (a prefab asset counts as active).
-        public T[] GetComponentsInChildren<T>()
+        // Only active objects unless asked for all, as in Unity (a prefab asset counts as active).
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var list = new List<T>();
-            Collect(list);
+            Collect(list, includeInactive);
             return list.ToArray();
         }
-        void Collect<T>(List<T> list)
+        void Collect<T>(List<T> list, bool includeInactive)
         {
-            if (!activeInHierarchy && !mIsAsset) return;
+            if (!activeInHierarchy && !mIsAsset && !includeInactive) return;
             foreach (Component c in mComponents)
                 if (c is T && !c.mDestroyed) list.Add((T)(object)c);
             foreach (Transform child in transform.mChildren)
-                if (child.gameObject.mActiveSelf) child.gameObject.Collect(list);
+                if (child.gameObject.mActiveSelf || includeInactive) child.gameObject.Collect(list, includeInactive);
         }
 
         public void SendMessage(string methodName) { SendMessage(methodName, null); }
@@ -120,6 +127,12 @@ namespace UnityEngine
 
         public static GameObject Find(string name)
         {
+            // "name#n" (a typed line): the n-th active object of that name, in the order dump shows them
+            int hash = name.LastIndexOf('#'), n;
+            if (hash > 0 && int.TryParse(name.Substring(hash + 1), out n))
+                foreach (GameObject root in EngineHost.Roots())
+                    foreach (Transform t in root.GetComponentsInChildren<Transform>())
+                        if (t.name == name.Substring(0, hash) && --n == 0) return t.gameObject;
             foreach (GameObject go in EngineHost.sObjects.ToArray())
             {
                 if (!go.activeInHierarchy || go.transform.mParent != null) continue;

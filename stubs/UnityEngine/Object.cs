@@ -88,6 +88,7 @@ namespace UnityEngine
             go.mActiveSelf = src.mActiveSelf;
             go.layer = src.layer;
             go.isPlaceholder = src.isPlaceholder;
+            go.mScripted = src.mScripted;
             go.mFillDepth = src.mFillDepth;
             map[src] = go;
             Transform st = src.transform, t = go.transform;

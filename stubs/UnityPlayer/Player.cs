@@ -52,7 +52,7 @@ namespace UnityPlayer
             return child;
         }
 
-        // One typed line: `<object name> <method> [argument]`, `type <object name> <text>`, `dump`, `quit`.
+        // One typed line: `<object name> <method> [argument]`, `type <object name> <text>`, `dump`, `quit`; a name `name#n` is the n-th of that name.
         // Returns false when the program should end.
         public static bool Command(string line, TextWriter output)
         {

@@ -1,4 +1,5 @@
 // A stand-in for PagedRect (UI.Pagination, a third-party Unity script no registry serves): pages are child objects, nothing scrolls.
+// A page is named Page1, Page2, ..., a name a typed line can give.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -10,7 +11,7 @@ namespace UI.Pagination
 
         public Page AddPageUsingTemplate()
         {
-            GameObject go = new GameObject("Page " + (mPages.Count + 1)) { isPlaceholder = gameObject.isPlaceholder };
+            GameObject go = new GameObject("Page" + (mPages.Count + 1)) { isPlaceholder = gameObject.isPlaceholder };
             go.transform.SetParent(transform, false);
             Page page = go.AddComponent<Page>();
             mPages.Add(page);

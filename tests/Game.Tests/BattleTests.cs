@@ -29,14 +29,20 @@ namespace Game.Tests
             get { return Ui != null ? Ui.stage_txt.text : null; }
         }
 
-        // from the main screen's first room type to the waiting room of a new quick room, then ready
-        static ClientRun Ready(string loginUrl, string name)
+        // from the main screen's first room type to the waiting room of a new quick room (or the room of a
+        // row of another type's list), then ready
+        static ClientRun Ready(string loginUrl, string name, int roomType = 1, string row = null)
         {
             ClientRun client = new ClientRun(loginUrl);
             client.LogIn(name);
             // the room type has started (its Start fills the level tip) before it takes a click
-            Assert.True(client.RunUntil(() => UnityEngine.GameObject.Find("MainUI(Clone)/RoomType1/levelTip").GetComponent<UnityEngine.UI.Text>().text.Length > 0));
-            client.Type("MainUI(Clone)/RoomType1 OnClickOpenSelectRoom 1");
+            Assert.True(client.RunUntil(() => UnityEngine.GameObject.Find("MainUI(Clone)/RoomType" + roomType + "/levelTip").GetComponent<UnityEngine.UI.Text>().text.Length > 0));
+            client.Type("MainUI(Clone)/RoomType" + roomType + " OnClickOpenSelectRoom 1");
+            if (row != null)
+            {
+                Assert.True(client.RunUntil(() => UnityEngine.GameObject.Find(row) != null));
+                client.Type(row + " OnClickJoinRoom");
+            }
             Assert.True(client.RunUntil(() => Ui != null && Ui.mMyInfo != null && Ui.talk_ui.ready_btn.activeSelf, 20));
             client.Type("BattleMainUI(Clone)/talk_ui OnReadyClick");
             return client;
@@ -64,10 +70,11 @@ namespace Game.Tests
         {
             using (ClientRun client = Ready(mServer.LoginUrl, "round2"))
             {
-                Assert.True(client.RunUntil(() => Ui.choose_ui.gameObject.activeSelf && Ui.mBattleIcons.icon_list[1].OptIcon.gameObject.activeSelf, 30));
-                Click(2);
+                // seat 3, the witch: the bots' rule would check seat 2
+                Assert.True(client.RunUntil(() => Ui.choose_ui.gameObject.activeSelf && Ui.mBattleIcons.icon_list[2].OptIcon.gameObject.activeSelf, 30));
+                Click(3);
                 Assert.True(client.RunUntil(() => UIMgr.singleton.Find("checkUI") != null, 10));
-                Assert.Equal(ClientString.singleton.GetClientString(10055), Ui.GetPlayerInfo(2).icon.RoleName.text);
+                Assert.Equal(ClientString.singleton.GetClientString(10064), Ui.GetPlayerInfo(3).icon.RoleName.text);
             }
         }
 
@@ -98,6 +105,38 @@ namespace Game.Tests
                 Assert.False(UIMgr.singleton.FindView<WinloseUI>().win.activeSelf);
                 Assert.True(client.RunUntil(() => UIMgr.singleton.Find("GameresultUI") != null, 30));
                 Assert.True(Ui.talk_ui.ready_btn.activeSelf);
+            }
+        }
+
+        // battle_seed=5 deals the player in seat 1 a wolf, and the wolves win
+        [Fact]
+        public void AWinCountsOnceInTheResultAndRaisesTheExp()
+        {
+            using (StandInServer server = new StandInServer("battle_seed=5", "battle_time_percent=10", "quick_match_wait=1"))
+            using (ClientRun client = Ready(server.LoginUrl, "winner1"))
+            {
+                Assert.True(client.RunUntil(() => UIMgr.singleton.Find("GameresultUI") != null, 120));
+                // GameresultUI adds the round to the figures it fetched
+                int games;
+                global::CSingleton<GameresultModel>.Instance.m_dic.TryGetValue(0, out games);
+                Assert.Equal(0, games);
+                Assert.True(client.RunUntil(() => Player.Me.baseInfo.exp == 1));
+            }
+        }
+
+        // room 3 (9 seats with a sheriff, the second row of room type 2): battle_seed=6 deals the player in seat 1
+        // the witch; the wolves kill seat 1 on night 1 and the seats that never applied vote the lowest candidate
+        [Fact]
+        public void ADeadSheriffHandsTheBadgeToTheSeatChosen()
+        {
+            using (StandInServer server = new StandInServer("battle_seed=6", "battle_time_percent=10"))
+            using (ClientRun client = Ready(server.LoginUrl, "sheriff1", 2, "playingmethodItem(Clone)#2"))
+            {
+                Assert.True(client.RunUntil(() => Ui.choose_ui.gameObject.activeSelf && Ui.choose_ui.ui_res.id == 9, 60));
+                client.Type("BattleMainUI(Clone)/choose_ui OnRBtnClick");
+                Assert.True(client.RunUntil(() => Ui.mMyInfo.dead && Ui.mBattleIcons.icon_list[1].OptIcon.gameObject.activeSelf, 90));
+                Click(3);
+                Assert.True(client.RunUntil(() => Ui.mBattleIcons.icon_list[2].Police.activeSelf, 20));
             }
         }
 

@@ -175,7 +175,7 @@ namespace Game.Tests
                 FaceUItem ears = Item<FaceUItem>(client, "MengyanUIPreview(Clone)/PageRoot", f => f.ID == 2);
                 Assert.False((bool)Ask(client, "UseFaceU", 2));
 
-                ears.OnFaceUClick();
+                client.Type("mengyanItem(Clone)#3 OnFaceUClick");
                 client.Type("MengyanUIPreview(Clone) buy");
                 Assert.True(client.RunUntil(() => TextOf("MengyanUIPreview(Clone)/zuan") == "40"));
                 Assert.Equal(ClientString.singleton.GetClientString(70200), ears.desc.text);

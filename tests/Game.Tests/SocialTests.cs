@@ -8,12 +8,12 @@ using Xunit;
 namespace Game.Tests
 {
     // Friends, rankings, achievements and the battle log: the client from GameMain against the stand-in server,
-    // two accounts as sequential logins on one server (it keeps its players while it runs). A round from quick
-    // match in the 6-seat room: battle_seed=2 deals seat 1 the seer, and the wolves win while the player idles.
+    // two accounts as sequential logins on one server (it keeps its players while it runs). Rounds from quick
+    // match in the 6-seat room: battle_seed=5 deals seat 1 a wolf, then the witch, and the wolves win while the player idles.
     [Collection("Transport")]
     public class SocialTests : IDisposable
     {
-        StandInServer mServer = new StandInServer("battle_seed=2", "battle_time_percent=5", "quick_match_wait=1");
+        StandInServer mServer = new StandInServer("battle_seed=5", "battle_time_percent=5", "quick_match_wait=1");
 
         public void Dispose()
         {
@@ -144,6 +144,8 @@ namespace Game.Tests
                 Assert.True(client.RunUntil(() => SceneMgr.singleton.curScene.battleStart, 20));
                 Assert.True(client.RunUntil(() => !SceneMgr.singleton.curScene.battleStart, 90));
             }
+            // a living player leaves once the room waits again
+            Assert.True(client.RunUntil(() => Battle.talk_ui.ready_btn.activeSelf, 20));
             client.Type("BattleMainUI(Clone) OnSystemClick");
             Assert.True(client.RunUntil(() => UIMgr.singleton.Find("BattleSystemUI") != null));
             client.Type("BattleSystemUI(Clone) OnExitClick");
@@ -165,8 +167,11 @@ namespace Game.Tests
                     && (row = UIMgr.singleton.FindView<BattleLogUI>().GetComponentsInChildren<BattleLog>().FirstOrDefault()) != null));
                 Data.BattleRecords record = row.battleRecord;
                 Assert.Equal(2, record.win_group);
-                Assert.True(row.lose.activeSelf);
-                Assert.True(record.data_list.Count > 0);
+                Assert.True(row.win.activeSelf);
+                // a BattleData a day, with seats: the round ended on day 3, and its dead are the days' dead and exiled
+                Assert.Equal("比赛第3天，结束", row.endMessage.text);
+                Assert.Equal(record.player_dic.Where(p => p.Value.dead).Select(p => p.Key).OrderBy(n => n), record.data_list
+                    .SelectMany(d => d.dead_numbers.Concat(new[] { d.out_number, d.kill_self_number, d.skill_kill_number })).Where(n => n > 0).OrderBy(n => n));
 
                 row.GetComponent<Button>().onClick.Invoke();
                 BattlePlayBack playBack = null;
@@ -208,6 +213,12 @@ namespace Game.Tests
                     && (rows = UIMgr.singleton.FindView<RankingSamllUI>().content.GetComponentsInChildren<RankingsSmallItem>()).Length == 2));
                 Assert.Equal(new[] { "阿乙 1 2", "阿甲 2 1" }, rows.Select(r => r.Name.text + " " + r.Ranking.text + " " + r.Score.text).ToArray());
                 Assert.Equal("1", UIMgr.singleton.FindView<RankingSamllUI>().my_ranking.Ranking.text);
+                // the wins ranking (its 6-seat tab): a win each, the better rate (阿甲's 1 of 1) first
+                b.Type("MainUI(Clone) OnRankingClick");
+                RankingWinsItem[] wins = null;
+                Assert.True(b.RunUntil(() => UIMgr.singleton.FindView<RankingsUI>() != null
+                    && (wins = UIMgr.singleton.FindView<RankingsUI>().content.GetComponentsInChildren<RankingWinsItem>()).Length == 2));
+                Assert.Equal(new[] { "阿甲", "阿乙" }, wins.Select(r => r.Name.text).ToArray());
             }
         }
     }

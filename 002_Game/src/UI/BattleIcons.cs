@@ -168,7 +168,7 @@ namespace Game.UI
                         }
                         break;
                     case PlayerSkillType.Badge:
-                        if (i + 1 != not_choose_pos)
+                        if (i + 1 == my_pos)
                         {
                             continue;
                         }

@@ -1250,7 +1250,7 @@ public class BattleMainUI : View {
 	foreach (var kp in vote_dic) {
 	    kp.Value.Sort ();
 	}
-	var childArray = vote_rst_ui.content.GetComponentsInChildren<VoteIconsUI> ();
+	var childArray = vote_rst_ui.content.GetComponentsInChildren<VoteIconsUI> (true);
 	for (int i = 0;i < childArray.Length;i++) {
 	    resources.DeleteInstance (childArray [i].gameObject , false);
 	}

@@ -1,8 +1,8 @@
 namespace Game.UI
 {
     /// <summary>
-    /// Special values of BattleData.change_police_number, which otherwise counts the times the
-    /// police badge changed hands.
+    /// Special values of BattleData.change_police_number, which otherwise is the seat the police
+    /// badge went to that day.
     /// </summary>
     public enum ELEC_CHANGE_TYPE
     {

@@ -49,7 +49,10 @@ namespace Game
 
         protected override bool FillData()
         {
-            base.FillData();
+            if (!base.FillData())
+            {
+                return false;
+            }
             foreach (BattleData_TableItem each in getEnumeratorT())
             {
                 // Rows with order zero or below stay in the base table but never reach data_dic.

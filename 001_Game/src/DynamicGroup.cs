@@ -85,7 +85,7 @@ namespace Game
         {
             foreach (var group_2 in groups)
             {
-                SetDoubleState(state, group_1, group_2);
+                SetSingleState(state, inverseState, group_1, group_2);
             }
         }
 

@@ -19,10 +19,7 @@ namespace Game.Messages
             }
             public void SetResult(eEventResultType rType, object[] objs)
             {
-                if (rType == eEventResultType.TimeOut)
-                {
-                    this.mgr.RemoveResult(this);
-                }
+                this.mgr.RemoveResult(this);
                 this.mgr.OnEventResult(this, rType, objs);
                 if (this.onResult != null)
                 {

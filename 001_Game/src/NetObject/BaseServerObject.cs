@@ -85,6 +85,10 @@ namespace Game.NetObject
 
                         hasReturnMessageBuff = info.netSink.ProcessReciveMessageUnSafe(info.msg);
                     }
+                    else
+                    {
+                        hasReturnMessageBuff = false;
+                    }
                 }
                 catch (System.Exception e)
                 {

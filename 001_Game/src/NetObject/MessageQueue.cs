@@ -335,7 +335,10 @@ namespace Game.NetObject
                 else
                 {
                     mAllMsgs.Dequeue();
+                    bool isLast = msg.id == nextReciveMsgID;
                     MessageAlloc.DestroyMessage(msg);
+                    if (isLast)
+                        break;
                 }
             }
         }
@@ -586,7 +589,7 @@ namespace Game.NetObject
             //如果对象找不到（对象还没有激活），则加入等待队列
             //如果找到对象，则调用对象方法
             NetQueueBaseObject net = _FindMsgNet(msg);
-            if (net != null)
+            if (net != null && (mNoActiveMsgCatch == null || mNoActiveMsgCatch.Count == 0 || !(msg is MessageCallBase)))
             {
                 net.CallReciveMessageUnSafe(msg);
                 return true;

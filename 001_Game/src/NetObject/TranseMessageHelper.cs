@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Game.IO;
 using Game.Messages;
 
@@ -46,6 +47,8 @@ namespace Game.NetObject
 
         public void RemoveMessage(Guid msg_guid, SysBuffer buff)
         {
+            if (!MessageInfos.Any(m => m.guid == msg_guid))
+                return;
             while (MessageInfos.Count > 0)
             {
                 var info = MessageInfos.Dequeue();

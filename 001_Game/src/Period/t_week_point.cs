@@ -73,9 +73,11 @@ namespace Game.Period
             if (_ty < 0)
                 return 0;
             long current = Get(_ty);
+            long mul = 1;
             for (eWeekType ty = _ty; ty > 0; ty--)
             {
-                current = Get(ty - 1) * GetTypeMaxValue(ty) + current;
+                mul = mul * GetTypeMaxValue(ty);
+                current = Get(ty - 1) * mul + current;
             }
             return current;
         }

@@ -91,7 +91,7 @@ namespace Game
 			public long GetCycleCount( TimeInfo _tNow )
 			{
 				int m = (_tNow.now.Year - mStartTime.Year) * 12 + (_tNow.now.Month - mStartTime.Month);
-				DateTime t = new DateTime( _tNow.now.Year , _tNow.now.Month , mStartTime.Day , mStartTime.Hour , mStartTime.Minute , mStartTime.Second );
+				DateTime t = new DateTime( _tNow.now.Year , _tNow.now.Month , Math.Min( mStartTime.Day , DateTime.DaysInMonth( _tNow.now.Year , _tNow.now.Month ) ) , mStartTime.Hour , mStartTime.Minute , mStartTime.Second );
 				if ( _tNow.now >= t )
 				{
 					return m + 1;
@@ -106,7 +106,7 @@ namespace Game
 				int allt = year * 12 + month;
 				allt += iNexCycleCount;
 
-				DateTime t = new DateTime( _tNow.now.Year , _tNow.now.Month , mStartTime.Day , mStartTime.Hour , mStartTime.Minute , mStartTime.Second );
+				DateTime t = new DateTime( _tNow.now.Year , _tNow.now.Month , Math.Min( mStartTime.Day , DateTime.DaysInMonth( _tNow.now.Year , _tNow.now.Month ) ) , mStartTime.Hour , mStartTime.Minute , mStartTime.Second );
 				if ( _tNow.now < t )
 				{
 					allt--;
@@ -114,7 +114,7 @@ namespace Game
 				year = allt / 12;
 				month = allt - year * 12;
 				month++;
-				return new TimeInfo( new DateTime( year , month , mStartTime.Day , mStartTime.Hour , mStartTime.Minute , mStartTime.Second ) );
+				return new TimeInfo( new DateTime( year , month , Math.Min( mStartTime.Day , DateTime.DaysInMonth( year , month ) ) , mStartTime.Hour , mStartTime.Minute , mStartTime.Second ) );
 			}
 		}
 		// 指定相对时间刷新
@@ -211,6 +211,7 @@ namespace Game
 		{
 			base.FillData();
 			m_LoopItems.Clear();
+			m_LoopItemMap.Clear();
 			foreach ( Refresh_TableItem rt in getEnumeratorT() )
 			{
 				int i_id = rt.year;

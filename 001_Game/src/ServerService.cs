@@ -85,6 +85,10 @@ namespace Game
             {
                 if (logic != null)
                 {
+                    ServerServiceLogic cur;
+                    if (service._logics.TryGetValue(logic.guid, out cur) && cur == logic)
+                        service._logics.Remove(logic.guid);
+                    logic.net = null;
                     logic.Close();
                     logic = null;
                 }

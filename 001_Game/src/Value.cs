@@ -215,7 +215,7 @@ namespace Game
             world_match_max_time = ParseInt(64, 10);
             player_offline_max_time = ParseInt(65, 100);
 
-            free_draw_cd_time = ParseInt(66, 100);
+            free_draw_cd_time = ParseInt(66, free_draw_cd_time);
             failed_order_try_time = ParseInt(67, 600);
             pay_time_out = ParseInt(68, 30);
             buy_role_min_rmb = ParseInt(69, 100);

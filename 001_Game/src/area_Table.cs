@@ -83,9 +83,9 @@ namespace Game
             if (t == null)
                 return false;
 
-            // Entry is accepted only when ncomplain is no greater than isprison and nLevel is no
-            // greater than needlevel.
-            if (t.isprison < ncomplain)
+            // Entry is accepted only when isprison is -1 or ncomplain is no greater than isprison,
+            // and nLevel is no greater than needlevel.
+            if (t.isprison != -1 && t.isprison < ncomplain)
                 return false;
             
             if (t.needlevel < nLevel)

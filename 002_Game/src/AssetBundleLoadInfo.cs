@@ -102,6 +102,8 @@ namespace Game {
             if (mAssetObj == null)
             {
                 MyLog.Log("load asset error! {0}", assetName);
+                mLoadedState = LoadState.Error;
+                return false;
             }
 
             mLoadedState = LoadState.Loded;

@@ -44,8 +44,9 @@ namespace Game
             mAssetBundles.TryGetValue(_item.data.name, out res);
             if (res != null)
             {
-                // A reused entry gets no extra reference here. If it is unfinished, the callback
+                // A reused entry gets an extra reference here. If it is unfinished, the callback
                 // is queued on OnLoadEnd; if it is finished, the callback runs at once.
+                res.AddRef();
                 if (res.complete == false)
                 {
                     res.OnLoadEnd += callBack;

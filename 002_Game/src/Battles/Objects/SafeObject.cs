@@ -63,7 +63,7 @@ namespace Game.Battles.Objects
 
         public override int GetHashCode()
         {
-            return scene.GetHashCode() ^ id;
+            return (scene != null ? scene.GetHashCode() : 0) ^ id;
         }
 
         public int CompareTo(SafeObject<T> other)
@@ -71,6 +71,9 @@ namespace Game.Battles.Objects
             int res = this.id.CompareTo(other.id);
             if (res != 0)
                 return res;
+
+            if (this.scene == null || other.scene == null)
+                return (this.scene == null ? 0 : 1) - (other.scene == null ? 0 : 1);
 
             return this.scene.guid.CompareTo(other.scene.guid);
         }

@@ -9,7 +9,7 @@ using System.Threading;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         volatile bool mDone;
         byte[] mBytes = new byte[0];
@@ -80,6 +80,9 @@ namespace UnityEngine
                 mBytes = m.ToArray();
             }
         }
+
+        // Nothing native to free off Unity.
+        public void Dispose() { }
 
         public static string EscapeURL(string s) { return Uri.EscapeDataString(s).Replace("%20", "+"); }
     }

@@ -48,6 +48,7 @@ namespace Game.Battles.Scenes
                     yield return www;
 
                     AssetBundle bundle = www.assetBundle;
+                    www.Dispose();
                     MyLog.Log("www path assetBundle end");
                     mAssessBundles.Add(Game._ResourceMgr.singleton.assetBundleMgr.Create(fileItem.bundle, bundle));
                 }

@@ -51,7 +51,7 @@ namespace Game.Battles.Scenes
             Dictionary<Guid, Platform.Video.StartAudio>.Enumerator ite = audioStartCommands.GetEnumerator();
             while (ite.MoveNext()) {
                 var it = ite.Current;
-                if (it.Value.isEnd)
+                if (!it.Value.isEnd)
                     it.Value.ToCancel();
             }
             audioStartCommands.Clear();
@@ -250,7 +250,7 @@ namespace Game.Battles.Scenes
 
                     if (msg == null)
 			        {
-				        MyLog.LogError.Invoke("create video room error,msg:null pos:{0}", msg, player_pos);
+				        MyLog.LogError.Invoke("create video room error,msg:null pos:{0}", player_pos);
 				        return;
 			        }
                     player.SendR("CreateVideoRoomResultError", msg);
@@ -470,7 +470,7 @@ namespace Game.Battles.Scenes
             if (ply != null) {
                 Platform.Video.StartAudio sa;
                 if (audioStartCommands.TryGetValue(ply.guid, out sa)) {
-                    if(sa.isEnd)
+                    if(!sa.isEnd)
                         sa.ToCancel();
                     audioStartCommands.Remove(ply.guid);
                 }
@@ -555,7 +555,7 @@ namespace Game.Battles.Scenes
                 playInfo.end_time = end_time;
                 MyLog.Log.Invoke("PlayAudio restart guid:{0},end_time:{1}", plyGuid, end_time);
             }
-            Singleton<UIMgr>.singleton.BoradCast("PlayerStartAudio", guid);
+            Singleton<UIMgr>.singleton.BoradCast("PlayerStartAudio", plyGuid);
             MyLog.Log.Invoke("Send PlayerStartAudio success");
         }
 

@@ -368,12 +368,12 @@ namespace Game.Battles.Scenes
             {
                 foreach (ObjectBattleAsyncData obac in players.PlayerDatas)
                 {
-                    // A failed creation returns at once, so the remaining entries are not created
-                    // and the count log below is not written.
+                    // A failed creation skips only that entry; the remaining entries are still
+                    // created and the count log below is still written.
                     BaseObject _ply = objCreater.CreateCharacter(obac);
                     if (_ply == null)
                     {
-                        return;
+                        continue;
                     }
 
                     // Uses the same guid test as CreateCharacter, so player is the PlayerObj built

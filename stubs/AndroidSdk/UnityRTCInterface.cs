@@ -64,8 +64,6 @@ namespace AndroidSdk
             return 0;
         }
 
-        public void LeaveRoom() { leaveRoom(); }
-
         bool Member(string sn)
         {
             return mRoom != null && System.IO.File.Exists(File(mRoom)) && System.IO.File.ReadAllLines(File(mRoom)).Any(l => l.StartsWith(sn + "\t"));

@@ -35,7 +35,7 @@ namespace Game.Platform.Android
 
         public override void Destroy()
         {
-            AndroidMgr.SafeCall(room, "LeaveRoom");
+            AndroidMgr.SafeCall(room, "leaveRoom");
         }
 
         public override int GetWidth()

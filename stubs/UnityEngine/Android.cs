@@ -13,7 +13,7 @@ namespace UnityEngine
         public AndroidJavaException(string message) : base(message) { }
     }
 
-    public class AndroidJavaObject
+    public class AndroidJavaObject : IDisposable
     {
         internal static readonly Dictionary<string, Type> sClasses = new Dictionary<string, Type>();
         const BindingFlags Static = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
@@ -67,6 +67,8 @@ namespace UnityEngine
         public void CallStatic(string methodName, params object[] args) { Invoke(mType, null, methodName, args, Static); }
         public T CallStatic<T>(string methodName, params object[] args) { return Convert<T>(Invoke(mType, null, methodName, args, Static)); }
         public T GetStatic<T>(string fieldName) { return Convert<T>(Field(mType, null, fieldName, Static)); }
+        // No Java reference to drop off a phone.
+        public void Dispose() { }
         public override string ToString() { return mTarget != null ? mTarget.ToString() : mType.FullName; }
     }
 

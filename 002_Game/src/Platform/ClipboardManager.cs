@@ -13,6 +13,7 @@ namespace Game.Platform
             {
 
             }
+            javaClass.Dispose();
         }
     }
 }

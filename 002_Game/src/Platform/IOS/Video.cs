@@ -147,7 +147,7 @@ namespace Game.Platform.IOS
 
         public override void startDetectFace()
         {
-            DLL.stopDetectFace();
+            DLL.startDetectFace();
         }
 
         public override int stopDetectFace()

@@ -53,7 +53,7 @@ namespace Game.Platform
 				MyLog.LogError.Invoke("ConvertUser {0}",e);
 			}
 			
-			return 0;
+			return ret;
 		}
 
         public abstract bool Create();

@@ -53,8 +53,8 @@ namespace Game.Platform {
         public void WelnodorIosLoginCallBack(string param)
         {
             Debug.Log ("unity receive WelnodorIosLoginCallBack");
-            WriteLog (1,param);
             WelnodorIosUser user = JsonUtility.FromJson<WelnodorIosUser> (param);
+            WriteLog (1,user.qid);
             System.Collections.Generic.Dictionary<string, string> datas =  new System.Collections.Generic.Dictionary<string, string> ();
             datas.Add ("token", user.access_token);
             datas.Add ("qid", user.qid);

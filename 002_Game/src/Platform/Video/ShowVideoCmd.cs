@@ -46,13 +46,13 @@ namespace Game.Platform.Video
         {
             if (!hasStart && ui.inVideoRoom)
             {
-                hasStart = true;
                 if (string.IsNullOrEmpty(this.info.data.video_sn))
                 {
                     MyLog.LogWarning.Invoke("ShowVideoCmd video_sn = null {0},pos:{1}", this.info.data.video_uid, this.info.pos);
                 }
                 else
                 {
+                    hasStart = true;
                     video.ConvertUser(info.data.video_uid, info.data.video_sn, isVideo);
                 }
             }
@@ -83,6 +83,10 @@ namespace Game.Platform.Video
 
                     if (!image || image.width != width || image.height != height)
                     {
+						if (image)
+						{
+							Object.Destroy(image);
+						}
 						image = Texture2D.CreateExternalTexture(width, height, GetFormat(), false, true, System.IntPtr.Zero);
 						ui.video_big_ui.texture = image;
 

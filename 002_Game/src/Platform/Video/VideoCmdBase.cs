@@ -56,7 +56,7 @@ namespace Game.Platform.Video
 					MyLog.Log.Invoke("use local video ({0},{1},{2},{3})",calcX,calcY,calcWidth,calcHeight);
                     if (texture2d != null)
                     {
-                       image.sprite = UnityEngine.Sprite.Create(texture2d, new UnityEngine.Rect(calcX, 0, calcWidth, calcHeight), new UnityEngine.Vector2(0.5f,0.5f));
+                       image.sprite = UnityEngine.Sprite.Create(texture2d, new UnityEngine.Rect(calcX, calcY, calcWidth, calcHeight), new UnityEngine.Vector2(0.5f,0.5f));
                     }else
                     {
                         image.sprite = null;
@@ -97,7 +97,7 @@ namespace Game.Platform.Video
                         int calcX = (video.GetLocalWidth() - calcWidth) / 2;
                         int calcY = (video.GetLocalHeight() - calcHeight) / 2;
 						MyLog.Log.Invoke("use local video ({0},{1},{2},{3})",calcX,calcY,calcWidth,calcHeight);
-                        image.sprite = UnityEngine.Sprite.Create(texture2d, new UnityEngine.Rect(calcX, 0, calcWidth, calcHeight), new UnityEngine.Vector2(0.5f,0.5f));
+                        image.sprite = UnityEngine.Sprite.Create(texture2d, new UnityEngine.Rect(calcX, calcY, calcWidth, calcHeight), new UnityEngine.Vector2(0.5f,0.5f));
                     }
                     var videoData = video.GetLocalTextureData();
                     if (videoData != System.IntPtr.Zero)

@@ -90,12 +90,15 @@ namespace Game
 		public IMessageSender mWorldSender;
 		TranseSenderHelper transSenderHelper;
 		private IInvoke invoker;
+		private IInvoke roomInviteInvoker;
 
 		public List<ServerListSysData> GetRoomList( int typeid)
         {
             List<ServerListSysData> datas;
 
             ServerListSysDataKey key = GetRoomType(typeid);
+            if (key == null)
+                return null;
 
             serverListData.TryGetValue(key, out datas);
 
@@ -325,7 +328,7 @@ namespace Game
         {
             bool bIsVip=Me.IsVip;
             baseInfo.vip_ent_time = vip_end_time;
-            if (!bIsVip)
+            if (!bIsVip && Me.IsVip)
             {
                UIMgr.singleton.BoradCast("BecomeVip");
             }
@@ -1044,7 +1047,11 @@ namespace Game
                 }
             }
 
-            GameMain.singleton.invoker.Invoke(3f, delegate
+            if (roomInviteInvoker != null)
+            {
+                roomInviteInvoker.Cancel();
+            }
+            roomInviteInvoker = GameMain.singleton.invoker.Invoke(3f, delegate
                 {
                      
                     ReceiveInviteEnterRoom inviteUI = Singleton<UIMgr>.singleton.FindView<ReceiveInviteEnterRoom>();

@@ -55,6 +55,14 @@ namespace Game
                 }
                 return;
             }
+			if (this.roomType == null)
+			{
+				MyLog.LogError.Invoke("OnClickOpenSelectRoom roomType==null,typeid={0}", new object[]
+				{
+					this.typeid
+				});
+				return;
+			}
 			if (Player.Me.data.baseInfo.level < this.roomType.level)
 			{
 				Singleton<UI.TipMgr>.singleton.ShowItem(Singleton<ClientString>.singleton.GetClientString(50080, new object[]

@@ -272,10 +272,8 @@ namespace Game.UI
             opt_pos = pos;
             if (choose_ui != null && choose_ui.ui_res != null && choose_ui.ui_res.confirm == 1)
             {
-                choose_ui.OnRightBtnClick += () =>
-                {
-                    SendUseSkill(opt_pos);
-                };
+                choose_ui.OnRightBtnClick -= OnConfirmClick;
+                choose_ui.OnRightBtnClick += OnConfirmClick;
             }
             else
             {
@@ -296,6 +294,15 @@ namespace Game.UI
                     icon_list[i].SetMenu(false);
                 }
             }
+        }
+
+        private void OnConfirmClick()
+        {
+            if (choose_ui != null)
+            {
+                choose_ui.OnRightBtnClick -= OnConfirmClick;
+            }
+            SendUseSkill(opt_pos);
         }
 
         void SendUseSkill(int pos)

@@ -83,6 +83,7 @@ namespace Game.UI
             }
             if (PlayersPanel != null)
             {
+                if (battleRecord.player_dic != null)
                 foreach (KeyValuePair<int, BattleRecordPlayer> pair in battleRecord.player_dic)
                 {
                     GameObject player_go = null;

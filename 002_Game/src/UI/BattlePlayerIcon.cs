@@ -188,6 +188,8 @@ namespace Game.UI
                 return;
 			if(!string.IsNullOrEmpty(eff))
 			{
+                if (choose_eff != null && choose_eff.GetComponent<AutoDestroy>() == null)
+                    resources.DeleteInstance(choose_eff);
                 choose_eff = resources.AddGameInstanceAsSubObject(eff, transform);
 			}
 			else if (choose_eff != null && choose_eff.GetComponent<AutoDestroy>() == null)

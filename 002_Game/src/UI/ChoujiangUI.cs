@@ -140,7 +140,9 @@ namespace Game.UI
                 MessageBoxMgr.singleton.Open(req);
                 return;
             }
-            Player.Me.SendR("DrawBox", currentBoxId).OnResult = delegate (object obj)
+            int sentBoxId = currentBoxId;
+            GameObject sentMesh = curMesh;
+            Player.Me.SendR("DrawBox", sentBoxId).OnResult = delegate (object obj)
             {
                 if (obj == null)
                 {
@@ -148,11 +150,11 @@ namespace Game.UI
                 }
                 // Every successful box 3 draw stamps the local free-draw time with the current
                 // second, so the countdown restarts when RefreshMoney runs below.
-                if (currentBoxId == 3)
+                if (sentBoxId == 3)
                 {
                     Player.Me.data.mLastFreeDrawTime = TimeMgr.singleton.secondL;
                 }
-                curMesh.GetComponent<Animation>().Play();
+                sentMesh.GetComponent<Animation>().Play();
 
                 // The animation has already started, so a payload that isn't a DrawData list still
                 // plays it but shows no rewards.

@@ -17,6 +17,12 @@ namespace DG.Tweening
             target.localPosition = new Vector3(p.x, endValue, p.z);
         }
 
+        // Tweens end at once, so none is left running to kill.
+        public static int DOKill(this Component target, bool complete = false)
+        {
+            return 0;
+        }
+
         public static void DOFade(this Image target, float endValue, float duration)
         {
             Color c = target.color;

@@ -282,7 +282,7 @@ namespace Game.UI
         }
         void SideBgOnClick()
         {
-            StartCoroutine(Out());
+            StartCoroutine("Out");
         }
         // 设置界面
         void SettingOnClick()
@@ -311,11 +311,11 @@ namespace Game.UI
             m_btnBubble.transform.FindChild("touxiangkuang/touxiangkuang").gameObject.GetComponent<Animation>().Play("In");
             m_btnMicrophone.transform.FindChild("touxiangkuang/touxiangkuang").gameObject.GetComponent<Animation>().Play("In");
             m_btnHomePage.transform.FindChild("touxiangkuang/touxiangkuang").gameObject.GetComponent<Animation>().Play("In");
+            In = false;
 
             yield return new WaitForSeconds(0.5f);
             m_rtSide.gameObject.SetActive(false);
             m_btnSidebg.gameObject.SetActive(false);
-            In = false;
         }
         void ChangeState(GameItemType type)
         {
@@ -325,6 +325,8 @@ namespace Game.UI
                 return;
             }
 
+            StopCoroutine("Out");
+            m_rtSide.DOKill();
             m_rtSide.DOLocalMove(v3in, 0.5f, false);
             m_rtSide.gameObject.SetActive(true);
             m_btnSidebg.gameObject.SetActive(true);
@@ -394,9 +396,11 @@ namespace Game.UI
         }
         void ReqList(Action<Dictionary<int, int>> action)
         {
-            var call = Player.Me.SendR("GetPlayerCustomData", eCurChooseType);
+            var reqType = eCurChooseType;
+            var call = Player.Me.SendR("GetPlayerCustomData", reqType);
             call.OnResult = (obj) =>
             {
+                if (reqType != eCurChooseType) return;
                 Dictionary<int, int> dic = (Dictionary<int, int>)obj;
                 action(dic);
             };

@@ -204,7 +204,7 @@ namespace Game.UI
 
                     if (mBattleDatas.TryGetValue(30, out speaker_victory) == false)
                         speaker_victory = 0;
-                    if (speaker_count == 0)
+                    if (speaker_count == 0 || speaker_count - speaker_victory == 0)
                         return "0%";
                     else
                     {
@@ -236,7 +236,7 @@ namespace Game.UI
 
                     if (mBattleDatas.TryGetValue(22, out fate_victory) == false)
                         fate_victory = 0;
-                    if (fate_count == 0)
+                    if (fate_count == 0 || fate_count - fate_victory == 0)
                         return "0%";
                     else
                     {

@@ -356,6 +356,10 @@ namespace Game.UI
             {
                 Player.Me.SendR("UseFaceU", ID).OnResult += delegate (object obj)
                 {
+                    if (this == null || parentUI == null || !(obj is bool) || !(bool)obj)
+                    {
+                        return;
+                    }
                     if (itemConfig.type == FaceUItem.tab_type_times)
                     {
                         parentUI.buyInfo[ID]--;

@@ -33,6 +33,7 @@ namespace Game.UI
         public Dictionary<int, int> buyInfo;
 
         private int curChoiceIndex = 1;
+        private int requestSerial = 0;
 
         private string language1
         {
@@ -89,6 +90,7 @@ namespace Game.UI
                 {
                     Singleton<Game.UI.TipMgr>.singleton.ShowItem(language5);
                     this.Close();
+                    return;
                 }
 
                 Game.Commands.BaseCommand cmd = scene.TurnOnVideo(preview_image);
@@ -146,6 +148,7 @@ namespace Game.UI
                 preview_price.gameObject.SetActive(false);
             }
             PageRoot.RemoveAllPages(true);
+            int serial = ++requestSerial;
             initTabShow();
             zuan.text = Player.Me.baseInfo.rmb.ToString();
             if (faceUmode == FaceUMode.FIGHT)
@@ -182,6 +185,11 @@ namespace Game.UI
             Player.Me.SendR("GetPlayerFaceU").OnResult += delegate (object obj)
             {
                 if (this == null)
+                {
+                    return;
+                }
+
+                if (serial != requestSerial)
                 {
                     return;
                 }

@@ -119,7 +119,8 @@ namespace Game.UI
                         Gift_TableItem gift = TableMgr.singleton.gift_table.GetItemByID(_packs.items[i].props);
                         if (gift == null)
                         {
-                            return;
+                            gameObj.SetActive(false);
+                            continue;
                         }
 
                         item.SetGiftUIData(_packs.items[i].number, gift.path);
@@ -129,7 +130,8 @@ namespace Game.UI
                         FaceUConfig faceUConfig = TableMgr.singleton._FaceU_Config.GetItemByID(_packs.items[i].props);
                         if (faceUConfig == null)
                         {
-                            return;
+                            gameObj.SetActive(false);
+                            continue;
                         }
 
                         item.SetGiftUIData(_packs.items[i].number, faceUConfig.icon);
@@ -139,7 +141,8 @@ namespace Game.UI
                         Item_TableItem item_table = TableMgr.singleton.item_table.GetItemByID(_packs.items[i].props);
                         if (item_table == null)
                         {
-                            return;
+                            gameObj.SetActive(false);
+                            continue;
                         }
                        
                         item.SetGiftUIData(_packs.items[i].number, item_table.path);
@@ -149,7 +152,8 @@ namespace Game.UI
                         Avatar_TableItem avatar_table = TableMgr.singleton._Avatar_Table.GetItemByID(_packs.items[i].props);
                         if (avatar_table == null)
                         {
-                            return;
+                            gameObj.SetActive(false);
+                            continue;
                         }
 
                         item.SetGiftUIData(_packs.items[i].number, avatar_table.icon);

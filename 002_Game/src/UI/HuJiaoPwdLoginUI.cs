@@ -131,10 +131,12 @@ namespace Game.UI
 
         public IEnumerator Loadimage(string url)
         {
-            WWW www = new WWW(url);
-            yield return www;
+            using (WWW www = new WWW(url))
+            {
+                yield return www;
 
-            imageCode.texture = www.texture;
+                imageCode.texture = www.texture;
+            }
         }
 
         public void OnClickChangeImage()

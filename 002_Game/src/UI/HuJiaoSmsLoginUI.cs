@@ -78,6 +78,10 @@ namespace Game.UI
 	            MessageBoxMgr.singleton.ShowSimpleMsgbox(25);
 	            return;
 	        }
+	        if (mobileCode == null)
+	        {
+	            return;
+	        }
 	        mobile = string.Format("{0}{1}", mobileCode.code, txtMobile.text);
 	        string ret = DrabeViaTool.singleton.GetMobiCode(mobile);
 	        if (!string.IsNullOrEmpty(ret))
@@ -101,6 +105,10 @@ namespace Game.UI
 	        if (string.IsNullOrEmpty(txtCode.text))
 	        {
                 MessageBoxMgr.singleton.ShowSimpleMsgbox(30);
+	            return;
+	        }
+	        if (mobileCode == null)
+	        {
 	            return;
 	        }
 	        mobile = string.Format("{0}{1}", mobileCode.code, txtMobile.text);

@@ -87,8 +87,10 @@ namespace Game.UI
                     || !string.IsNullOrEmpty(GameMain.singleton.loginData.downloadData.resUrl))
                 {
                     MyLog.Log("OnEnterGameClick CheckDoowload");
-                    CheckDoowload(GameMain.singleton.loginData.downloadData);
-                    return;
+                    if (!CheckDoowload(GameMain.singleton.loginData.downloadData))
+                    {
+                        return;
+                    }
                 }
             }
             if (!PlatformMgr.singleton.curSDK.HasAccount())
@@ -201,7 +203,7 @@ namespace Game.UI
                     }
                     break;
 	        }
-            if (command != null)
+            if (command != null && sevent != "LoginGoonGame")
             {
                 command.ToCancel();
                 command = null;
@@ -227,7 +229,7 @@ namespace Game.UI
         {
             WWW www = new WWW(url);
             yield return www;
-            if (www.bytes != null)
+            if (string.IsNullOrEmpty(www.error) && www.bytes != null)
             {
                 Resource360StoreHelper.SetDate(null, www.bytes, (bool ret, string path) =>
                 {
@@ -243,6 +245,7 @@ namespace Game.UI
                     }
                 });
             }
+            www.Dispose();
         }
 
         public bool CheckDoowload(DownLoadData data)
@@ -308,6 +311,10 @@ namespace Game.UI
                 {
                     MainLogic.singleton.AddRun(delegate()
                     {
+                        if (downloadMgr == null)
+                        {
+                            return;
+                        }
                         Debug.Log(downloadMgr.TotolDownloadSize);
                         if (downloadMgr.TotolDownloadSize > TableMgr.singleton.values.total_size)
                         {

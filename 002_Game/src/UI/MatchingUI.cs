@@ -48,7 +48,7 @@ namespace Game.UI
                     Close();
                 }
             }
-            if (wait_time <= TableMgr.singleton.values.ready_time && !isPlayerAudio)
+            if (wait_time > 0 && wait_time <= TableMgr.singleton.values.ready_time && !isPlayerAudio)
             {
                 isPlayerAudio = true;
                 PlayerAudio();

@@ -64,6 +64,7 @@ namespace Game.UI
                 if (null == Item)
                 {
                     m_MessgeBoxs.RemoveAt(i);
+                    i--;
                     continue;
                 }
                 if (Item.HasEnd())

@@ -366,9 +366,9 @@ namespace Game.UI
                 else
                 {
                     this.imageCustomBg.gameObject.SetActive(true);
-                    if (this.imageCustomBg)
+                    if (this.mParentCustomBg)
                     {
-                        this.DestroyTrans(this.imageCustomBg.transform, false, 0);
+                        this.DestroyTrans(this.mParentCustomBg.transform, false, 0);
                     }
                     GameObject obj2 = base.resources.AddGameInstanceAsSubObject(itemByID.path, this.mParentCustomBg.transform);
                 }

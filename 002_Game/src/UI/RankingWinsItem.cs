@@ -56,6 +56,7 @@ namespace Game.UI
             if (Icon != null)
             {
                 Ranking.gameObject.SetActive(false);
+                Icon.gameObject.SetActive(true);
                 if(data.ranking == 1)
                 {
                     resources.LoadImage(Icon, "Image/NormalIcon/uiimg_icon_ranking_1", string.Empty);

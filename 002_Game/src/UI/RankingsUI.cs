@@ -21,8 +21,8 @@ namespace Game.UI
         private List<PlayerRanking> mRankingDatas;
         /// <summary>
         /// The callbacks read this field when the replies arrive, so it always holds the most
-        /// recently requested type. A late reply to an earlier request is drawn with the newer
-        /// type.
+        /// recently requested type. A late reply to an earlier request of another type is
+        /// ignored.
         /// </summary>
         private RankingType rank_type;
 
@@ -73,6 +73,7 @@ namespace Game.UI
             rank_type = type;
             Player.Me.SendR("AskRinking", (int)type).OnResult = (obj) =>
             {
+                if (type != rank_type) return;
                 mRankingDatas = obj as List<PlayerRanking>;
                 if (mRankingDatas == null) return;
 
@@ -82,6 +83,7 @@ namespace Game.UI
             // The player's own entry goes into my_ranking with its split line hidden.
             Player.Me.SendR("GetPlayerRanking", type).OnResult = (obj) =>
             {
+                if (type != rank_type) return;
                 PlayerRanking data = obj as PlayerRanking;
                 if (data == null) return;
 

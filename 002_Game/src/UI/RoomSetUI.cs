@@ -111,6 +111,10 @@ namespace Game.UI
 
         public void OnConfirmClick()
         {
+            if (this.list == null || this.list.Count == 0)
+            {
+                return;
+            }
             int id = 0;
             if (this.roomItem1.Check)
             {

@@ -87,8 +87,13 @@ namespace Game.Tests
                 Assert.Equal(head.texture.name, Player.Me.baseInfo.customIcon);
                 Assert.Equal(picture, new WebClient().DownloadData(head.texture.name));
 
+                // a rename alone keeps the sex set before
+                Player.Me.Send("SetCustomizationSex", 1);
+                Assert.True(client.RunUntil(() => Player.Me.data.customizationdata.m_nSex == 1));
                 Rename(client, "NewName");
                 Assert.True(client.RunUntil(() => Text("MainUI(Clone)/txtName") == "NewName"));
+                client.RunUntil(() => false, 0.5);
+                Assert.Equal(1, Player.Me.data.customizationdata.m_nSex);
             }
         }
 

@@ -67,6 +67,7 @@ namespace Game.UI
             m_texAddress.text = TableMgr.singleton._Address_Table.getProvinceName(province_id);
 
             configurationUI.SetSexFunf(Player.Me.data.customizationdata.m_nSex);
+            m_nSexID = configurationUI.custom_info.m_nSex;
 
             foreach (headIcon res in TableMgr.singleton._headIcon.items)
             {
@@ -233,12 +234,13 @@ namespace Game.UI
                 };
             }
 
-            if (int.Parse(m_inputBrith.text) != configurationUI.custom_info.m_nAge)
+            int age;
+            if (int.TryParse(m_inputBrith.text, out age) && age != configurationUI.custom_info.m_nAge)
             {
-                Player.Me.SendR("SetCustomizationAge", int.Parse(m_inputBrith.text)).OnResult = obj =>
+                Player.Me.SendR("SetCustomizationAge", age).OnResult = obj =>
                 {
-                    Player.Me.data.customizationdata.m_nAge = int.Parse(m_inputBrith.text);
-                    Singleton<UIMgr>.singleton.BoradCast("Event_SetAge", int.Parse(m_inputBrith.text));
+                    Player.Me.data.customizationdata.m_nAge = age;
+                    Singleton<UIMgr>.singleton.BoradCast("Event_SetAge", age);
                     Debug.Log("设置年龄成功：" + m_inputBrith.text);
                 };
             }

@@ -47,7 +47,7 @@ namespace Game.UI
                 pwd);
             Player.Me.SendToWorld("GetWeChatShareUrl").OnResult += (obj) =>
             {
-                Game.Platform.WeChatShare.WeChatShareCore(obj as string+ "/?roomNo="+ inviteFriendUI.room_msg.roomid+ "&roomPassword=" + inviteFriendUI.room_msg.password, title, content, 0, null, 0);
+                Game.Platform.WeChatShare.WeChatShareCore(obj as string+ "/?roomNo="+ inviteFriendUI.room_msg.roomid+ "&roomPassword=" + System.Uri.EscapeDataString(inviteFriendUI.room_msg.password ?? ""), title, content, 0, null, 0);
             };
         }
 
@@ -67,7 +67,7 @@ namespace Game.UI
             string title = Singleton<ClientString>.singleton.GetClientString(51000);
             Player.Me.SendToWorld("GetWeChatShareUrl").OnResult += (obj) =>
             {
-                Game.Platform.WeChatShare.WeChatShareCore(obj as string+ "/?roomNo=" + inviteFriendUI.room_msg.roomid + "&roomPassword=" + inviteFriendUI.room_msg.password, title, content, 1, null, 0);
+                Game.Platform.WeChatShare.WeChatShareCore(obj as string+ "/?roomNo=" + inviteFriendUI.room_msg.roomid + "&roomPassword=" + System.Uri.EscapeDataString(inviteFriendUI.room_msg.password ?? ""), title, content, 1, null, 0);
             };
         }
 

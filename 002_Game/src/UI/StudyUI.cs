@@ -37,9 +37,10 @@ namespace Game.UI
         public void ClearItem(List<Transform> parentTras)
         {
             var itemCount = gulidItem == null ? 0 : gulidItem.itemCount;
-            if (parentTras.Count - 1 > itemCount)
+            int offset = this is OtherStudyShow ? 1 : 0;
+            if (parentTras.Count - offset > itemCount)
             {
-                for (int i = itemCount; i < parentTras.Count; i++)
+                for (int i = itemCount + offset; i < parentTras.Count; i++)
                 {
                     UnityEngine.Object.Destroy(parentPanel.transform.GetChild(i).gameObject);
                 }
@@ -202,7 +203,7 @@ namespace Game.UI
                 }
                 else
                 {
-                    itemList[lastIndex - 1].AddData(mes);
+                    itemList[itemList.Count - 1].AddData(mes);
                 }
                 lastIndex = mes.nameid;
             }

@@ -76,7 +76,7 @@ namespace Game.UI
             no_exp.SetActive(true);
             golden.SetActive(false);
             uplv.gameObject.SetActive(false);
-            title.gameObject.SetActive(false);
+            title.transform.parent.gameObject.SetActive(false);
             level.gameObject.SetActive(false);
         }
     }

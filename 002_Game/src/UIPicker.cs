@@ -245,7 +245,8 @@ public class UIPicker : MonoBehaviour
             {
                 n = dicItem.Count - 2;
             }
-            return dicItem[(n + 1)].pickerItem;
+            if (n + 1 >= 0)
+                return dicItem[(n + 1)].pickerItem;
         }
         
         UIPickerItem tItem;

@@ -264,7 +264,10 @@ namespace Game
                 downLoadPath.Remove(path);
 
             if (downLoadPath.Count == 0 && this.curhandle != null)
+            {
                 this.curhandle.Close();
+                this.curhandle = null;
+            }
         }
         
         public BaseLoadInfo ResourceLoadAsync(string path, OnLoadEnd _onLoadEnd)

@@ -168,9 +168,11 @@ namespace Game.Period
                 return 0;
 
             long _count = t_time_point.Get(t, _ty);
+            long _mul = 1;
             for (eTimeType _cur = _ty; _cur > 0; --_cur)
             {
-                _count = t_time_point.Get(t, _cur - 1) * GetTypeMaxValue(_cur) + _count;
+                _mul *= GetTypeMaxValue(_cur);
+                _count = t_time_point.Get(t, _cur - 1) * _mul + _count;
             }
             return _count;
         }
@@ -187,9 +189,11 @@ namespace Game.Period
                 return 0;
 
             long _count = t_time_point.Get(t, _ty);
+            long _mul = 1;
             for (eTimeType _cur = _ty; _cur > 0; --_cur)
             {
-                _count = t_time_point.Get(t, _cur - 1) * GetTypeMaxValue(_cur) + _count;
+                _mul *= GetTypeMaxValue(_cur);
+                _count = t_time_point.Get(t, _cur - 1) * _mul + _count;
             }
             return _count;
         }

@@ -77,7 +77,7 @@ namespace Game.UI
         {
             if (roomTable != null)
             {
-                StringBuilder builder = new StringBuilder(Singleton<ClientString>.singleton.GetClientString(30027, new object[] { roomTable == null ? 0 : allPersonCount }));
+                StringBuilder builder = new StringBuilder(Singleton<ClientString>.singleton.GetClientString(30027, roomTable == null ? 0 : allPersonCount));
                 for (int i = 0; i < roomTable.players.Length; i++)
                 {
                     int count = roomTable.players[i];

@@ -122,10 +122,10 @@ namespace Game.UI
                     return;
             }
 
-            Singleton<_ResourceMgr>.singleton.ResourceLoadAsync(item.resource, new _ResourceMgr.OnLoadEnd((BaseLoadInfo obj) =>
+            Singleton<_ResourceMgr>.singleton.ResourceLoadAsync(item.resource, (BaseLoadInfo obj) =>
             {
                 Open(name, val);
-            }));
+            });
         }
 
         public View Open(string name, object val = null)

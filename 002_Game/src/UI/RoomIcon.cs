@@ -18,9 +18,9 @@ namespace Game.UI
         {
             resources.LoadImage(this.image, imgPath, string.Empty);
             this.levelText.text = ClientString.singleton.GetClientString(11036, requeLevel);
-            bool tf = Player.Me.data.baseInfo.level < requeLevel;
-            this.obj.SetActive(tf);
-            this.disableImg.SetGray(tf);
+            bool levelTooLow = Player.Me.data.baseInfo.level < requeLevel;
+            this.obj.SetActive(levelTooLow);
+            this.disableImg.SetGray(levelTooLow);
         }
     }
 }

@@ -73,17 +73,17 @@ namespace Game.UI
             }
             transform.GetComponent<RectTransform>().sizeDelta = new Vector2(transform.GetComponent<RectTransform>().sizeDelta.x, growSize.x - growSize.y + growSize.y * gulidItem.itemCount);
 
-            int a = 0;
+            int entryIndex = 0;
             foreach (Guild_TableItem mes in gulidItem.getEnumeratorT())
             {
-                if (a == 0)
+                if (entryIndex == 0)
                 {
                     CharacterTypeTxt.text = mes.name;
                 }
                 GameObject cardGo;
-                if (trafList.Count > a)
+                if (trafList.Count > entryIndex)
                 {
-                    cardGo = trafList[a].gameObject;
+                    cardGo = trafList[entryIndex].gameObject;
                 }
                 else
                 {
@@ -96,7 +96,7 @@ namespace Game.UI
                 TitleTxt.text = mes.text1;
                 DecTxt.text = mes.text2.Replace("\\n", "\n");
                 resources.LoadImage(Icon, mes.icon);
-                a++;
+                entryIndex++;
             }
 
             ClearItem(trafList);
@@ -130,17 +130,17 @@ namespace Game.UI
             }
             else
             {
-                int a = 0;
+                int entryIndex = 0;
                 foreach (Guild_TableItem mes in gulidItem.getEnumeratorT())
                 {
-                    if (a == 0)
+                    if (entryIndex == 0)
                     {
                         CharacterTypeTxt.text = mes.name;
                     }
                     GameObject cardGo;
-                    if (trafList.Count - 1 > a)
+                    if (trafList.Count - 1 > entryIndex)
                     {
-                        cardGo = trafList[a + 1].gameObject;
+                        cardGo = trafList[entryIndex + 1].gameObject;
                     }
                     else
                     {
@@ -160,7 +160,7 @@ namespace Game.UI
                     cardGo.GetComponent<RectTransform>().sizeDelta = new Vector2(cardGo.GetComponent<RectTransform>().sizeDelta.x, padding + DecTxt.GetComponent<RectTransform>().sizeDelta.y);
 
                     otherStudySize += cardGo.GetComponent<RectTransform>().sizeDelta.y + spacing;
-                    a++;
+                    entryIndex++;
                 }
             }
 

@@ -63,10 +63,7 @@ namespace Game.Messages
             this.mLastMethod = this.mMethod;
             if (this.method == null)
             {
-                SafeLog.LogError.Invoke("make message error! not find method,{0}", new object[]
-                {
-                    Environment.StackTrace
-                });
+                SafeLog.LogError.Invoke("make message error! not find method,{0}", Environment.StackTrace);
             }
         }
         public uint id

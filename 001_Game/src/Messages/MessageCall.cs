@@ -182,8 +182,7 @@ namespace Game.Messages
 		protected override void WriteParams(Stream s)
 		{
 			base.WriteParams(s);
-			int num = this.mParams.Length;
-			if (num > 0)
+			if (this.mParams.Length > 0)
 			{
 				this.mMethod.inParamsSerializer.Serialize(s, this.mParams);
 			}

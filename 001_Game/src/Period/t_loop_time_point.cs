@@ -295,7 +295,7 @@ namespace Game.Period
         {
             for (eTimeType _ty = eTimeType.eYear; _ty < eTimeType.eNUM; ++_ty)
             {
-                if (t_time_point.Get(t, (eTimeType)_ty) >= 0)
+                if (t_time_point.Get(t, _ty) >= 0)
                     return _ty;
             }
             return eTimeType.eNUM;

@@ -13,9 +13,9 @@ namespace Game.Messages
         public byte msgType;
         public void Load(BinaryReader reader)
         {
-            uint num = reader.ReadUInt32();
-            this.length = (int)(num & 1073741823u);
-            this.msgType = (byte)(num >> 30);
+            uint packed = reader.ReadUInt32();
+            this.length = (int)(packed & 1073741823u);
+            this.msgType = (byte)(packed >> 30);
             if (this.length > MAX_BYTE_COUNT)
             {
                 throw new Exception(string.Format("message length error! length = {0}", this.length));
@@ -23,9 +23,9 @@ namespace Game.Messages
         }
         public void Save(BinaryWriter writer)
         {
-            uint num = (uint)this.length;
-            num |= (uint)((uint)this.msgType << 30);
-            writer.Write(num);
+            uint packed = (uint)this.length;
+            packed |= (uint)((uint)this.msgType << 30);
+            writer.Write(packed);
         }
         public static MessageHeder make(int _size, MessageType msgType)
         {
@@ -141,8 +141,8 @@ namespace Game.Messages
                 this.ReciveBuffStream = new ChunkedMemoryStream(SocketHandler.BufferPool);
                 this.ReciveReader = new BinaryReader(this.ReciveBuffStream);
             }
-            int num = sock.ReadInCatch(this.ReciveBuffStream, this.AsycReadBuffLenth);
-            this.AsycReadBuffLenth -= num;
+            int readCount = sock.ReadInCatch(this.ReciveBuffStream, this.AsycReadBuffLenth);
+            this.AsycReadBuffLenth -= readCount;
         }
         public void Clear()
         {
@@ -237,54 +237,54 @@ namespace Game.Messages
         public static void WriteMessage(BinaryWriter writer, IMessage msg)
         {
             Stream baseStream = writer.BaseStream;
-            long num = 0L;
+            long bodyLength = 0L;
             ChunkedMemoryStream chunkedMemoryStream = baseStream as ChunkedMemoryStream;
             MessageHeder messageHeder = MessageHeder.make(0, msg.GetMsgType());
             if (chunkedMemoryStream != null)
             {
-                ChunkedMemoryStream.ChunkInfo positionInfo = chunkedMemoryStream.PositionInfo;
+                ChunkedMemoryStream.ChunkInfo headerInfo = chunkedMemoryStream.PositionInfo;
                 messageHeder.Save(writer);
-                long position = chunkedMemoryStream.Position;
+                long bodyStart = chunkedMemoryStream.Position;
                 msg.Save(writer);
-                ChunkedMemoryStream.ChunkInfo positionInfo2 = chunkedMemoryStream.PositionInfo;
-                num = positionInfo2.pos - position;
-                if (num > 10485760L)
+                ChunkedMemoryStream.ChunkInfo endInfo = chunkedMemoryStream.PositionInfo;
+                bodyLength = endInfo.pos - bodyStart;
+                if (bodyLength > 10485760L)
                 {
                     SafeLog.LogWarning.Invoke("{0} ChannelSink.WriteMessage too long.size = {1}", new object[]
                     {
                         msg.contexInfo,
-                        num
+                        bodyLength
                     });
                 }
-                chunkedMemoryStream.PositionInfo = positionInfo;
-                messageHeder.length = (int)num;
+                chunkedMemoryStream.PositionInfo = headerInfo;
+                messageHeder.length = (int)bodyLength;
                 messageHeder.Save(writer);
-                chunkedMemoryStream.PositionInfo = positionInfo2;
+                chunkedMemoryStream.PositionInfo = endInfo;
             }
             else
             {
                 messageHeder.Save(writer);
-                long position2 = baseStream.Position;
-                long position3 = position2 - MessageHeder.MSG_HEDER_LENGTH;
+                long bodyStart = baseStream.Position;
+                long headerStart = bodyStart - MessageHeder.MSG_HEDER_LENGTH;
                 msg.Save(writer);
-                long position4 = baseStream.Position;
-                num = position4 - position2;
-                if (num > 10485760L)
+                long bodyEnd = baseStream.Position;
+                bodyLength = bodyEnd - bodyStart;
+                if (bodyLength > 10485760L)
                 {
                     SafeLog.LogWarning.Invoke("{0} ChannelSink.WriteMessage too long.size = {1}", new object[]
                     {
                         msg.contexInfo,
-                        num
+                        bodyLength
                     });
                 }
-                baseStream.Position = position3;
-                messageHeder.length = (int)num;
+                baseStream.Position = headerStart;
+                messageHeder.length = (int)bodyLength;
                 messageHeder.Save(writer);
-                baseStream.Position = position4;
+                baseStream.Position = bodyEnd;
             }
             if (msg.method != null)
             {
-                msg.method.AddWriteSize(num);
+                msg.method.AddWriteSize(bodyLength);
             }
         }
         public static void Send(IChannel channel, Game.IO.ChunkedQueueMemoryStream stream)

@@ -44,17 +44,17 @@ namespace Game.Messages
 					stringBuilder.Append("(");
 					if (this.mParams != null)
 					{
-						bool flag = true;
-						object[] array = this.mParams;
-						for (int i = 0; i < array.Length; i++)
+						bool isFirst = true;
+						object[] values = this.mParams;
+						for (int i = 0; i < values.Length; i++)
 						{
-							object obj = array[i];
-							if (!flag)
+							object param = values[i];
+							if (!isFirst)
 							{
 								stringBuilder.Append(",");
 							}
-							stringBuilder.Append(obj);
-							flag = false;
+							stringBuilder.Append(param);
+							isFirst = false;
 						}
 					}
 					else
@@ -143,8 +143,8 @@ namespace Game.Messages
 			{
 				this.runParams = this.method.paramsTransform.transe_to_run(context, this.mParams);
 			}
-			object obj = this.method.Invoke(tatget, this.runParams);
-			if (obj == null)
+			object returnValue = this.method.Invoke(tatget, this.runParams);
+			if (returnValue == null)
 			{
 				return null;
 			}
@@ -153,7 +153,7 @@ namespace Game.Messages
 				return null;
 			}
 			MessageCallResult messageCallResult = MessageAlloc.CreateMessageCallResult();
-			messageCallResult.Init(this.mID, _isEnsure, this.method, obj);
+			messageCallResult.Init(this.mID, _isEnsure, this.method, returnValue);
 			return messageCallResult;
 		}
 		protected override void SaveImp(BinaryWriter writer)

@@ -21,12 +21,12 @@ namespace Game.Messages
         protected uint mID = 255u;
         public static bool InSameCycle(uint id, uint min)
         {
-            uint num = min + 127u;
+            uint cycleEnd = min + 127u;
             if (id < min)
             {
                 id += 255u;
             }
-            return min <= id && id < num;
+            return min <= id && id < cycleEnd;
         }
         public static uint NexID(uint id)
         {
@@ -173,8 +173,8 @@ namespace Game.Messages
                     _ov |= flag;
                     return;
                 }
-                uint num = ~(uint)flag;
-                _ov &= (byte)num;
+                uint mask = ~(uint)flag;
+                _ov &= (byte)mask;
             }
             public static bool GetFlag(byte _ov, byte flag)
             {

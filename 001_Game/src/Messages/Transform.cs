@@ -82,15 +82,15 @@ namespace Game.Messages
             Delegate del = resV as Delegate;
             if (del != null)
             {
-                EventMgrBase.Event event2 = context.productEvent.ProductEvent(this.action);
-                event2.onResult += delegate(int id, eEventResultType rType, object[] objs)
+                EventMgrBase.Event sentEvent = context.productEvent.ProductEvent(this.action);
+                sentEvent.onResult += delegate(int id, eEventResultType rType, object[] objs)
                 {
                     if (rType == eEventResultType.OK)
                     {
                         del.DynamicInvoke(objs);
                     }
                 };
-                return event2.id;
+                return sentEvent.id;
             }
             return -1;
         }
@@ -99,18 +99,18 @@ namespace Game.Messages
     {
         public static IParamsTransform MakeTransform(MethodCallInfo method)
         {
-            bool flag = false;
+            bool hasDelegate = false;
             ParameterInfo[] args = method.args;
             for (int i = 0; i < args.Length; i++)
             {
                 ParameterInfo parameterInfo = args[i];
                 if (parameterInfo.parameterType.IsSubclassOf(typeof(Delegate)))
                 {
-                    flag = true;
+                    hasDelegate = true;
                     break;
                 }
             }
-            if (!flag)
+            if (!hasDelegate)
             {
                 return new DirectlyParamsTransform(method);
             }
@@ -124,49 +124,49 @@ namespace Game.Messages
         public RunTypeParamsTransform(MethodCallInfo method)
         {
             this.method = method;
-            List<MethodCallInfo.ActionInfo> list = null;
+            List<MethodCallInfo.ActionInfo> actionList = null;
             this.trans = new ITransformType[method.args.Length];
             for (int i = 0; i < method.args.Length; i++)
             {
                 ParameterInfo parameterInfo = method.args[i];
                 if (parameterInfo.parameterType.IsSubclassOf(typeof(Delegate)))
                 {
-                    if (list == null)
+                    if (actionList == null)
                     {
-                        list = new List<MethodCallInfo.ActionInfo>();
+                        actionList = new List<MethodCallInfo.ActionInfo>();
                     }
-                    byte id = (byte)list.Count;
+                    byte id = (byte)actionList.Count;
                     MethodCallInfo.ActionInfo actionInfo = new MethodCallInfo.ActionInfo(method, id, (byte)i, parameterInfo.parameterType);
                     this.trans[i] = new MessageDelegateTransform(actionInfo);
-                    list.Add(actionInfo);
+                    actionList.Add(actionInfo);
                 }
                 else
                 {
                     this.trans[i] = new OnlyCopyTrans();
                 }
             }
-            if (list != null)
+            if (actionList != null)
             {
-                method.actions = list.ToArray();
+                method.actions = actionList.ToArray();
             }
         }
         public object[] transe_to_run(TransformContext context, object[] _args)
         {
-            object[] array = new object[_args.Length];
+            object[] runArgs = new object[_args.Length];
             for (int i = 0; i < _args.Length; i++)
             {
-                array[i] = this.trans[i].transe_to_run(context, _args[i]);
+                runArgs[i] = this.trans[i].transe_to_run(context, _args[i]);
             }
-            return array;
+            return runArgs;
         }
         public object[] transe_to_seralse(TransformContext context, object[] _args)
         {
-            object[] array = new object[_args.Length];
+            object[] sentArgs = new object[_args.Length];
             for (int i = 0; i < _args.Length; i++)
             {
-                array[i] = this.trans[i].transe_to_seralse(context, _args[i]);
+                sentArgs[i] = this.trans[i].transe_to_seralse(context, _args[i]);
             }
-            return array;
+            return sentArgs;
         }
     }
 }

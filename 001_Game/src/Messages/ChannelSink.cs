@@ -130,7 +130,7 @@ namespace Game.Messages
             }
             if (message.method != null)
             {
-                message.method.AddReciveSize(heder.length + 4);
+                message.method.AddReciveSize(heder.length + MessageHeder.MSG_HEDER_LENGTH);
             }
             this.OnReciveMessage(sock, message);
         }
@@ -167,7 +167,7 @@ namespace Game.Messages
             message.Load(this.ReciveReader);
             if (message.method != null)
             {
-                message.method.AddReciveSize(heder.length + 4);
+                message.method.AddReciveSize(heder.length + MessageHeder.MSG_HEDER_LENGTH);
             }
             this.OnReciveMessage(sock, message);
         }
@@ -206,7 +206,7 @@ namespace Game.Messages
             {
                 if (this.AsycReadBuffLenth <= 0)
                 {
-                    if (sock.dataCount >= 4)
+                    if (sock.dataCount >= MessageHeder.MSG_HEDER_LENGTH)
                     {
                         MessageHeder messageHeder = MessageHeder.make(binaryReader);
                         if (sock.dataCount >= messageHeder.length)
@@ -223,7 +223,7 @@ namespace Game.Messages
                     }
                     else
                     {
-                        this.AsycReadBuffLenth = 4;
+                        this.AsycReadBuffLenth = MessageHeder.MSG_HEDER_LENGTH;
                         this.ReadMoreAsyc(sock);
                     }
                 }
@@ -248,7 +248,7 @@ namespace Game.Messages
                 msg.Save(writer);
                 ChunkedMemoryStream.ChunkInfo endInfo = chunkedMemoryStream.PositionInfo;
                 bodyLength = endInfo.pos - bodyStart;
-                if (bodyLength > 10485760L)
+                if (bodyLength > MessageHeder.MAX_BYTE_COUNT)
                 {
                     SafeLog.LogWarning.Invoke("{0} ChannelSink.WriteMessage too long.size = {1}", new object[]
                     {
@@ -269,7 +269,7 @@ namespace Game.Messages
                 msg.Save(writer);
                 long bodyEnd = baseStream.Position;
                 bodyLength = bodyEnd - bodyStart;
-                if (bodyLength > 10485760L)
+                if (bodyLength > MessageHeder.MAX_BYTE_COUNT)
                 {
                     SafeLog.LogWarning.Invoke("{0} ChannelSink.WriteMessage too long.size = {1}", new object[]
                     {

@@ -298,7 +298,7 @@ public class BattleMainUI : View {
 	    return;
 	}
 
-	var data = (SceneAsyncData)scene.data;
+	var data = scene.data;
 
 	LocalRoom.SetRoonNumber (data.number , data.password);
 
@@ -381,7 +381,7 @@ public class BattleMainUI : View {
 
 	foreach (KeyValuePair<int , BattlePlayerInfo> kvp in mPlayerDic) {
 	    if (kvp.Value.data.info.guid == Player.Me.guid) {	
-		enterTime = (double)kvp.Value.enterRoomTime;
+		enterTime = kvp.Value.enterRoomTime;
 		break;
 	    }
 	}

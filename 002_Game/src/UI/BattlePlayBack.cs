@@ -108,7 +108,7 @@ namespace Game.UI
 
                     Text name_text = player_go.transform.FindChild("zhiyeIcon/Text").GetComponent<Text>();
 
-                    name_text.text = ClientString.singleton.GetClientString(TableMgr.s_singleton._Player_Table[(int)pair.Value.ply_id].simple_name);
+                    name_text.text = ClientString.singleton.GetClientString(TableMgr.s_singleton._Player_Table[pair.Value.ply_id].simple_name);
                     if (pair.Value.guid == Player.Me.guid)
                     {
                         m_headIcon.SetPlayerIcon(pair.Value);
@@ -125,7 +125,7 @@ namespace Game.UI
                 StringBuilder g_sb = new StringBuilder();
                 foreach (KeyValuePair<int, BattleRecordPlayer> pair in battleRecord.player_dic)
                 {
-                    Player_TableItem ply_item = TableMgr.singleton._Player_Table.GetItemByID((int)pair.Value.ply_id);
+                    Player_TableItem ply_item = TableMgr.singleton._Player_Table.GetItemByID(pair.Value.ply_id);
                     if (ply_item == null)
                     {
                         continue;

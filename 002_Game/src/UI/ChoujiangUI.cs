@@ -81,7 +81,7 @@ namespace Game.UI
             ((Text)currentBox.transform.FindChild("boxName").GetComponent("Text")).text = boxName;
             ((Text)currentBox.transform.FindChild("priceIcon/PriceTxt").GetComponent("Text")).text = drawTableItem.cost + "";
             RawImage icon = ((RawImage)currentBox.transform.FindChild("boxIcon").GetComponent("RawImage"));
-            GameObject mesh = ((Transform)transform.FindChild("mesh" + drawTableItem.id)).gameObject;
+            GameObject mesh = transform.FindChild("mesh" + drawTableItem.id).gameObject;
 
             // All boxes go back to normal scale and all meshes are hidden; then only this box gets
             // the xuanzhong highlight and a 1.1 scale, its mesh is reset and shown, and the result
@@ -90,8 +90,8 @@ namespace Game.UI
                 for (int i = 0; i < boxes.Length; i++)
                 {
                     boxes[i].transform.localScale = Vector3.one;
-                    ((Transform)boxes[i].transform.FindChild("xuanzhong")).gameObject.SetActive(i == drawTableItem.id - 1);
-                    ((Transform)transform.FindChild("mesh" + (i + 1))).gameObject.SetActive(false);
+                    boxes[i].transform.FindChild("xuanzhong").gameObject.SetActive(i == drawTableItem.id - 1);
+                    transform.FindChild("mesh" + (i + 1)).gameObject.SetActive(false);
                 }
                 currentBox.transform.localScale = Vector3.one*1.1f;
                 mesh.GetComponent<ChouJiangAnimControl>().ResetAnim();
@@ -129,13 +129,13 @@ namespace Game.UI
                 // Short of rmb: a message box opens, only the Yes answer opens the recharge
                 // window, and no draw request is sent.
                 MessgeBoxRequest req = new MessgeBoxRequest(48, true);
-                req.MessageBoxEvent += (MessgeBoxRequest.MessageBoxHandle)((MessgeBoxRequest.eEvent _event) =>
+                req.MessageBoxEvent += (MessgeBoxRequest.eEvent _event) =>
                 {
                     if (_event != MessgeBoxRequest.eEvent.eEventOK)
                         return;
 
                     UIMgr.singleton.Open("RechargeUI");
-                });
+                };
 
                 MessageBoxMgr.singleton.Open(req);
                 return;
@@ -193,9 +193,9 @@ namespace Game.UI
                 GameObject itemObj = resources.CreatItemAtParent(darwItem, parentPanel);
                 itemObj.SetActive(true);
                 ((Text)itemObj.transform.FindChild("name").GetComponent("Text")).text = avatarTableStr[drawDatas[i].m_id].name;
-                ((Transform)itemObj.transform.FindChild("New")).gameObject.SetActive(drawDatas[i].m_is_new);
-                ((Transform)itemObj.transform.FindChild("Have")).gameObject.SetActive(!drawDatas[i].m_is_new);
-                ((Transform)itemObj.transform.FindChild("zhuanhuan")).gameObject.SetActive(!drawDatas[i].m_is_new);
+                itemObj.transform.FindChild("New").gameObject.SetActive(drawDatas[i].m_is_new);
+                itemObj.transform.FindChild("Have").gameObject.SetActive(!drawDatas[i].m_is_new);
+                itemObj.transform.FindChild("zhuanhuan").gameObject.SetActive(!drawDatas[i].m_is_new);
                 // Items already owned show the red money they turn into, formatted with string
                 // 51022; new items show only the New tag.
                 if (!drawDatas[i].m_is_new)
@@ -228,7 +228,7 @@ namespace Game.UI
         /// </summary>
         private void UseFinish(object[] objs)
         {
-            ((Transform)((GameObject)objs[0]).transform.FindChild("UseBtn")).gameObject.SetActive(false);
+            ((GameObject)objs[0]).transform.FindChild("UseBtn").gameObject.SetActive(false);
             RefreshMoney();
         }
         private string GetPinJiePathByRare(int rare)

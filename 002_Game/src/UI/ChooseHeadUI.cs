@@ -30,9 +30,7 @@ namespace Game.UI
             m_btnUpload.onClick.AddListener(UploadOnClick);
             m_btnClose.onClick.AddListener(CloseOnClick);
 
-            var it = TableMgr.singleton._headIcon.items;
-
-            foreach (var item in it)
+            foreach (var item in TableMgr.singleton._headIcon.items)
             {
                 var tg = resources.CreatItemAtParent(m_objItem, m_tranParent);
                 if (tg == null) continue;

@@ -506,7 +506,7 @@ namespace Game.UI
                     {
                         str = task.title;
                     }
-                    var messInfo = Singleton<MessageBoxMgr>.singleton.ShowReplaceMsgBox(55, false, str);
+                    Singleton<MessageBoxMgr>.singleton.ShowReplaceMsgBox(55, false, str);
                     return;
                 }
                 var messgeInfo = Singleton<MessageBoxMgr>.singleton.ShowReplaceMsgBox(52, true, item.price);
@@ -630,7 +630,7 @@ namespace Game.UI
                 DestroyTrans(m_transTempHomePage);
                 if (item.rare != 0)
                 {
-                    GameObject o = AddGameInstance(item.path, m_transTempHomePage);
+                    AddGameInstance(item.path, m_transTempHomePage);
                 }
             }
         }

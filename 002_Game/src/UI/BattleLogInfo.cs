@@ -66,12 +66,12 @@ namespace Game.UI
 
                 playerItem_temp.transform.FindChild("zuoweihao").GetComponent<Text>().text = kv.Key.ToString();
                 playerItem_temp.transform.FindChild("daopai").gameObject.SetActive(kv.Value.dead);
-                RawImage icon2 = playerItem_temp.transform.FindChild("Image/RawImage").GetComponent<RawImage>();
+                RawImage headImg = playerItem_temp.transform.FindChild("Image/RawImage").GetComponent<RawImage>();
                 RawImage zhiye = playerItem_temp.transform.FindChild("zhiyeIcon").GetComponent<RawImage>();
                 Text zhiyeName = playerItem_temp.transform.FindChild("zhiyeIcon/Text").GetComponent<Text>();
                 zhiyeName.text = Singleton<ClientString>.singleton.GetClientString(TableMgr.s_singleton._Player_Table[kv.Value.ply_id].simple_name);
                 resources.LoadImage(zhiye, TableMgr.s_singleton._Player_Table[kv.Value.ply_id].icon);
-                resources.LoadImage(icon2, TableMgr.s_singleton._headIcon[kv.Value.icon_id].path);
+                resources.LoadImage(headImg, TableMgr.s_singleton._headIcon[kv.Value.icon_id].path);
             }
         }
 

@@ -336,26 +336,26 @@ namespace Game.UI
 		{
 			if (mLastGiftPop != null)
 			{
-                var me = mLastGiftPop.GetComponent<GiftPopUI>();
-                if (me != null && me.GetGiftId() == gift_id)
+                var lastPop = mLastGiftPop.GetComponent<GiftPopUI>();
+                if (lastPop != null && lastPop.GetGiftId() == gift_id)
 				{
-                    me.AddGiftNum();
+                    lastPop.AddGiftNum();
 					return;
 				}
 			}
             mLastGiftPop = resources.AddGameInstanceAsSubObject("UI/liwumengyan/GiftPopUI", Gift);
 			if (mLastGiftPop == null)
 				return;
-            var lua = mLastGiftPop.GetComponent<GiftPopUI>();
-            if (lua == null)
+            var pop = mLastGiftPop.GetComponent<GiftPopUI>();
+            if (pop == null)
 				return;
 			if (type == GameItemType.Gift)
 			{
-				lua.SetGiftData(info, gift_id);
+				pop.SetGiftData(info, gift_id);
 			}
 			else if (type == GameItemType.MengYan)
 			{
-				lua.SetMengYanData(info, gift_id);
+				pop.SetMengYanData(info, gift_id);
 			}
 			else if (type == GameItemType.Face)
 			{

@@ -37,10 +37,10 @@ namespace Game.UI
 
         private void ClearContent()
         {
-            UIItemWidget[] componentsInChildren = this.iconRoot.GetComponentsInChildren<UIItemWidget>();
-            for (int i = 0; i < componentsInChildren.Length; i++)
+            UIItemWidget[] widgets = this.iconRoot.GetComponentsInChildren<UIItemWidget>();
+            for (int i = 0; i < widgets.Length; i++)
             {
-                this.resources.DeleteInstance(componentsInChildren[i].gameObject, false);
+                this.resources.DeleteInstance(widgets[i].gameObject, false);
             }
         }
 
@@ -124,8 +124,8 @@ namespace Game.UI
                 }
                 else
                 {
-                    IAsyncCall call2 = Player.Me.SendR("SetFrame", this.icon_id);
-                    call2.OnResult = (Action<object>) Delegate.Combine(call2.OnResult, new Action<object>(this.OnSetFrame));
+                    IAsyncCall call = Player.Me.SendR("SetFrame", this.icon_id);
+                    call.OnResult = (Action<object>) Delegate.Combine(call.OnResult, new Action<object>(this.OnSetFrame));
                 }
             }
         }
@@ -152,10 +152,10 @@ namespace Game.UI
             this.uploadButton.SetActive(false);
             foreach (Avatar_TableItem item in TableMgr.singleton._Avatar_Table.getEnumeratorT())
             {
-                GameObject obj2 = base.resources.AddGameInstanceAsSubObject("UI/Main/HeadFrameItem", this.iconRoot);
-                if (obj2 != null)
+                GameObject frameObj = base.resources.AddGameInstanceAsSubObject("UI/Main/HeadFrameItem", this.iconRoot);
+                if (frameObj != null)
                 {
-                    HeadFrame icon = obj2.GetComponent<HeadFrame>();
+                    HeadFrame icon = frameObj.GetComponent<HeadFrame>();
                     if (icon)
                     {
                         icon.onClick += delegate {
@@ -179,12 +179,12 @@ namespace Game.UI
         {
             this.okButton.interactable = false;
             this.uploadButton.SetActive(true);
-            foreach (headIcon icon2 in TableMgr.singleton._headIcon.items)
+            foreach (headIcon headRes in TableMgr.singleton._headIcon.items)
             {
-                GameObject obj2 = base.resources.AddGameInstanceAsSubObject("UI/Main/PlayerIcon", this.iconRoot);
-                if (obj2 != null)
+                GameObject iconObj = base.resources.AddGameInstanceAsSubObject("UI/Main/PlayerIcon", this.iconRoot);
+                if (iconObj != null)
                 {
-                    PlayerIcon icon = obj2.GetComponent<PlayerIcon>();
+                    PlayerIcon icon = iconObj.GetComponent<PlayerIcon>();
                     if (icon)
                     {
                         icon.onClick += delegate {
@@ -195,10 +195,10 @@ namespace Game.UI
                             }
                             this.cur_icon = icon;
                             icon.SetReady(true);
-                            this.icon_id = icon2.id;
+                            this.icon_id = headRes.id;
                             this.okButton.interactable = true;
                         };
-                        icon.SetByIcon(icon2.id);
+                        icon.SetByIcon(headRes.id);
                     }
                 }
             }

@@ -2393,27 +2393,27 @@ public class BattleMainUI : View {
     //无序----有序
     public int InsertObj (GameObject obj)
     {
-	int s = GetAvaliableObjPos ();
-	if (s >= 0) {
-	    if (TextsList.ContainsKey (s)) {
-		TextsList [s].Add (obj);
+	int index = GetAvaliableObjPos ();
+	if (index >= 0) {
+	    if (TextsList.ContainsKey (index)) {
+		TextsList [index].Add (obj);
 	    } else {
 		List<GameObject> list = new List<GameObject> ();
 		list.Add (obj);
-		TextsList.Add (s , list);
+		TextsList.Add (index , list);
 	    }
 	}
-	return s;
+	return index;
     }
 
     private int GetAvaliableObjPos ()
     {
-	int num = 1000000;
+	int minCount = 1000000;
 	int index = 0;
 	for (int i = 0;i < nMaxLocus;i++) {
-	    int ii = GetSingleCount (i);
-	    if (num > ii) {
-		num = ii;
+	    int count = GetSingleCount (i);
+	    if (minCount > count) {
+		minCount = count;
 		index = i;
 	    }
 	}
@@ -2423,12 +2423,12 @@ public class BattleMainUI : View {
     private int GetSingleCount (int i)
     {
 	int count = 0;
-	List<GameObject> s;
-	TextsList.TryGetValue (i , out s);
-	if (s == null) {
+	List<GameObject> objs;
+	TextsList.TryGetValue (i , out objs);
+	if (objs == null) {
 	    count = 0;
 	} else {
-	    foreach (GameObject v in s) {
+	    foreach (GameObject v in objs) {
 		if (v) {
 		    count++;
 		}

@@ -32,12 +32,12 @@ namespace Game.UI
 
             foreach (var item in TableMgr.singleton._headIcon.items)
             {
-                var tg = resources.CreatItemAtParent(m_objItem, m_tranParent);
-                if (tg == null) continue;
+                var itemObj = resources.CreatItemAtParent(m_objItem, m_tranParent);
+                if (itemObj == null) continue;
 
-                tg.SetActive(true);
+                itemObj.SetActive(true);
 
-                PlayerIcon icon = tg.GetComponent<PlayerIcon>();
+                PlayerIcon icon = itemObj.GetComponent<PlayerIcon>();
 
                 // A headId of -1 means no item starts out marked as chosen.
                 if (CSingleton<ChooseHeadModel>.Instance.headId != -1 && item.id == CSingleton<ChooseHeadModel>.Instance.headId)

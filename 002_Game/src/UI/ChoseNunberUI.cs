@@ -37,14 +37,14 @@ namespace Game.UI
                     break;
                 }
 
-                ChoseNunberItem shop = gameObj.GetComponent<ChoseNunberItem>();
-                if(shop == null)
+                ChoseNunberItem codeItem = gameObj.GetComponent<ChoseNunberItem>();
+                if(codeItem == null)
                 {
                     return;
                 }
 
-                shop.RefreshView(item.id, curId);
-                list.Add(shop);
+                codeItem.RefreshView(item.id, curId);
+                list.Add(codeItem);
             }
         }
 

@@ -63,10 +63,10 @@ namespace Game.UI
             avatarTableStr = TableBaseMgr.singleton._Avatar_s_Table;
             var drawTable = TableBaseMgr.singleton._Draw_Table;
             var drawTableStr = TableBaseMgr.singleton._Draw_s_Table;
-            foreach (Draw_TableItem temp in drawTable.getEnumeratorT())
+            foreach (Draw_TableItem drawRow in drawTable.getEnumeratorT())
             {
                 // Box names come from the string table row with the same id as the draw row.
-                LoadBoxInfo(temp, drawTableStr[temp.id].name);
+                LoadBoxInfo(drawRow, drawTableStr[drawRow.id].name);
             }
             btndakai.onClick.AddListener(OpenBox);
             btnagain.GetComponent<Button>().onClick.AddListener(OpenBox);

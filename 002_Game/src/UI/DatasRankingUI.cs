@@ -55,14 +55,14 @@ namespace Game.UI
                 // moves up one index in data_list, which shifts which counters Init assigns to it.
                 if (obj == null) continue;
 
-                var temp = obj.GetComponent<ZhiyeDatas>();
-                if (temp == null) continue;
+                var card = obj.GetComponent<ZhiyeDatas>();
+                if (card == null) continue;
 
-                resources.LoadImage(temp.Icon, v.head, string.Empty);
-                temp.Level.gameObject.SetActive(false);
-                temp.Title.text = Singleton<ClientString>.singleton.GetClientString(v.nameid);
-                temp.type = v.id;
-                data_list.Add(temp);
+                resources.LoadImage(card.Icon, v.head, string.Empty);
+                card.Level.gameObject.SetActive(false);
+                card.Title.text = Singleton<ClientString>.singleton.GetClientString(v.nameid);
+                card.type = v.id;
+                data_list.Add(card);
             }
             // The callback continues only if the reply is a Dictionary<int, int>. With any other
             // reply, the cards keep empty texts and never get click handlers.
@@ -166,12 +166,12 @@ namespace Game.UI
                 var obj = resources.AddGameInstanceAsSubObject("UI/Main/DataRankingItem", content);
                 if (obj == null) continue;
 
-                var temp = obj.GetComponent<DataRankingItem>();
-                if (temp == null) continue;
+                var row = obj.GetComponent<DataRankingItem>();
+                if (row == null) continue;
 
                 // The row id doubles as a BattleDataType, so each row shows its formatted counter
                 // value.
-                temp.SetData(v, GetBattleData((BattleDataType)v.id));
+                row.SetData(v, GetBattleData((BattleDataType)v.id));
             }
         }
 

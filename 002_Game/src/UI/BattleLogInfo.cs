@@ -44,8 +44,8 @@ namespace Game.UI
                 MyLog.LogError("战斗概况为空！");
                 return;
             }
-            WinGroupTxt.text = battleRecord.win_group==1 ? "好人阵营" : "狼人阵营";
-            LoseGroupTxt.text = battleRecord.win_group == 2 ? "好人阵营" : "狼人阵营";
+            WinGroupTxt.text = battleRecord.win_group==(int)PlayerGroup.GoodMan ? "好人阵营" : "狼人阵营";
+            LoseGroupTxt.text = battleRecord.win_group == (int)PlayerGroup.Wolf ? "好人阵营" : "狼人阵营";
             foreach (KeyValuePair<int, BattleRecordPlayer> kv in battleRecord.player_dic)
             {
                 GameObject playerItem_temp=null;

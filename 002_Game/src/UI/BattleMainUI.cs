@@ -387,7 +387,7 @@ public class BattleMainUI : View {
 	}
 
 	foreach (var kp in mPlayerDic) {
-	    if (kp.Value.enterRoomTime >= enterTime && scene.data.stage == 22) {
+	    if (kp.Value.enterRoomTime >= enterTime && scene.data.stage == (int)LangRenSha_Stage.Stage_Begin_Ready) {
 		CreateItem (kp.Value.data);
 	    }
 	}

@@ -185,24 +185,24 @@ namespace Game.UI
             switch (type)
             {
                 case BattleDataType.Join_Game_Win_Rate:
-                    return GetBattleRate(1, 0);
+                    return GetBattleRate((int)BattleDataType.Join_Game_Win_Times, (int)BattleDataType.Join_Game_All_Times);
                 case BattleDataType.Join_9_Game_Rate:
-                    return GetBattleRate(68, 4);
+                    return GetBattleRate((int)BattleDataType.Win_9_Game_Times, (int)BattleDataType.Join_9_Game_Times);
                 case BattleDataType.Join_12_Game_Rate:
-                    return GetBattleRate(69, 6);
+                    return GetBattleRate((int)BattleDataType.Win_12_Game_Times, (int)BattleDataType.Join_12_Game_Times);
                 case BattleDataType.GoodMan_Game_Win_Rate:
                     // This rate divides wins by the total minus a third counter, and a missing
                     // third counter counts as 0. For example, wins 3, total 10 and third 4 give 3
                     // / 6 × 100 = 50, shown as "50%".
                     int speaker_wins;
-                    if (mBattleDatas.TryGetValue(8, out speaker_wins) == false)
+                    if (mBattleDatas.TryGetValue((int)BattleDataType.GoodMan_Game_Win_Times, out speaker_wins) == false)
                         return "0%";
                     int speaker_count;
-                    if (mBattleDatas.TryGetValue(0, out speaker_count) == false)
+                    if (mBattleDatas.TryGetValue((int)BattleDataType.Join_Game_All_Times, out speaker_count) == false)
                         return "0%";
                     int speaker_victory;
 
-                    if (mBattleDatas.TryGetValue(30, out speaker_victory) == false)
+                    if (mBattleDatas.TryGetValue((int)BattleDataType.Wolf_Game_Times, out speaker_victory) == false)
                         speaker_victory = 0;
                     if (speaker_count == 0 || speaker_count - speaker_victory == 0)
                         return "0%";
@@ -222,7 +222,7 @@ namespace Game.UI
                         
                     }
                 case BattleDataType.Wolf_Game_Win_Rate:
-                    return GetBattleRate(10, 30);
+                    return GetBattleRate((int)BattleDataType.Wolf_Game_Win_Times, (int)BattleDataType.Wolf_Game_Times);
                 case BattleDataType.Farmer_Win_Rate:
                     return GetBattleRate((int)BattleDataType.Farmer_Win_Times, (int)BattleDataType.Farmer_Game_Times);
                 case BattleDataType.Farmer_Vote_Wolf_Rate:
@@ -254,29 +254,29 @@ namespace Game.UI
 
                     }
                 case BattleDataType.Farmer_Vote_Police_Rate:
-                    return GetBattleRate(23, 22);
+                    return GetBattleRate((int)BattleDataType.Farmer_Vote_Police, (int)BattleDataType.Farmer_Vote_Police_All_Times);
                 case BattleDataType.Wolf_Win_Rate:
                     return GetBattleRate((int)BattleDataType.Wolf_Win_Times, (int)BattleDataType.Wolf_Game_Times);
                 case BattleDataType.Seer_Win_Rate:
                     return GetBattleRate((int)BattleDataType.Seer_Win_Times, (int)BattleDataType.Seer_Game_Times);
                 case BattleDataType.Seer_Get_Police_Rate:
-                    return GetBattleRate(35, (int)BattleDataType.Seer_Game_Times);
+                    return GetBattleRate((int)BattleDataType.Seer_Get_Police, (int)BattleDataType.Seer_Game_Times);
                 case BattleDataType.Seer_Check_Wolf_Rate:
-                    return GetBattleRate(37, 38);
+                    return GetBattleRate((int)BattleDataType.Seer_Check_Wolf, (int)BattleDataType.Seer_Check_All);
                 case BattleDataType.Witch_Win_Rate:
                     return GetBattleRate((int)BattleDataType.Witch_Win_Times, (int)BattleDataType.Witch_Game_Times);
                 case BattleDataType.Witch_Drug_Wolf_Rate:
-                    return GetBattleRate(45, 46);
+                    return GetBattleRate((int)BattleDataType.Witch_Drug_Wolf, (int)BattleDataType.Witch_Drug_All);
                 case BattleDataType.Witch_Save_God_Rate:
-                    return GetBattleRate(48, 49);
+                    return GetBattleRate((int)BattleDataType.Witch_Save_God, (int)BattleDataType.Witch_Save_All);
                 case BattleDataType.Hunter_Win_Rate:
                     return GetBattleRate((int)BattleDataType.Hunter_Win_Times, (int)BattleDataType.Hunter_Game_Times);
                 case BattleDataType.Hunter_Kill_Wolf_Rate:
-                    return GetBattleRate(55, 56);
+                    return GetBattleRate((int)BattleDataType.Hunter_Kill_Wolf, (int)BattleDataType.Hunter_Kill_All);
                 case BattleDataType.Gruad_Win_Rate:
                     return GetBattleRate((int)BattleDataType.Gruad_Win_Times, (int)BattleDataType.Gruad_Game_Times);
                 case BattleDataType.Gruad_Defene_Save_Rate:
-                    return GetBattleRate(63, 64);
+                    return GetBattleRate((int)BattleDataType.Gruad_Defene_Save, (int)BattleDataType.Gruad_Defene_All);
 
                 // Non-rate counters print as plain integers.
                 default:

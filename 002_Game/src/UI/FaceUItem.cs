@@ -21,56 +21,56 @@ namespace Game.UI
         {
             get
             {
-                return Singleton<ClientString>.singleton.GetClientString(70200, new object[0]);
+                return Singleton<ClientString>.singleton.GetClientString(70200);
             }
         }
         private string todo_language_2
         {
             get
             {
-                return Singleton<ClientString>.singleton.GetClientString(70201, new object[0]);
+                return Singleton<ClientString>.singleton.GetClientString(70201);
             }
         }
         private string todo_language_3
         {
             get
             {
-                return Singleton<ClientString>.singleton.GetClientString(70202, new object[0]);
+                return Singleton<ClientString>.singleton.GetClientString(70202);
             }
         }
         private string todo_language_4
         {
             get
             {
-                return Singleton<ClientString>.singleton.GetClientString(70203, new object[0]);
+                return Singleton<ClientString>.singleton.GetClientString(70203);
             }
         }
         private string todo_language_5
         {
             get
             {
-                return Singleton<ClientString>.singleton.GetClientString(70204, new object[0]);
+                return Singleton<ClientString>.singleton.GetClientString(70204);
             }
         }
         private string todo_language_6
         {
             get
             {
-                return Singleton<ClientString>.singleton.GetClientString(70205, new object[0]);
+                return Singleton<ClientString>.singleton.GetClientString(70205);
             }
         }
         private string todo_language_7
         {
             get
             {
-                return Singleton<ClientString>.singleton.GetClientString(70206, new object[0]);
+                return Singleton<ClientString>.singleton.GetClientString(70206);
             }
         }
         private string todo_language_8
         {
             get
             {
-                return Singleton<ClientString>.singleton.GetClientString(70207, new object[0]);
+                return Singleton<ClientString>.singleton.GetClientString(70207);
             }
         }
 

@@ -99,7 +99,7 @@ namespace Game.UI
                         }
                         catch (Exception exception)
                         {
-                            MyLog.LogError("MainUI UpdatePlayerName erro={0}", new object[] { exception.Message });
+                            MyLog.LogError("MainUI UpdatePlayerName erro={0}", exception.Message);
                         }
                         this.base_info.name = Player.Me.baseInfo.name;
                         this.playerNameTxt.text = Player.Me.data.baseInfo.name;
@@ -171,7 +171,7 @@ namespace Game.UI
         public void OnAddClick()
         {
             Player.Me.SendToWorldFriend("ApplyFriend", new object[] { Player.Me.guid, this.base_info.guid });
-            Singleton<TipMgr>.singleton.ShowItem(Singleton<ClientString>.singleton.GetClientString(50081, new object[] { this.base_info.name }));
+            Singleton<TipMgr>.singleton.ShowItem(Singleton<ClientString>.singleton.GetClientString(50081, this.base_info.name));
             this.Close();
         }
 
@@ -241,7 +241,7 @@ namespace Game.UI
         public void RefreshView()
         {
             this.playerNameTxt.text = this.base_info.name;
-            this.playerLevelTxt.text = Singleton<ClientString>.singleton.GetClientString(60015, new object[0]) + this.base_info.level.ToString();
+            this.playerLevelTxt.text = Singleton<ClientString>.singleton.GetClientString(60015) + this.base_info.level.ToString();
             this.playerIdTxt.text = this.base_info.user_id.ToString();
             this.PlayerAgeText.text = this.custom_info.m_nAge.ToString();
             if (Player.Me.IsVip)

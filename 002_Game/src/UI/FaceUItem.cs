@@ -345,7 +345,7 @@ namespace Game.UI
             }
             FaceUCore.temp = this;
 
-            string faceUPath = ResourceFaceU.faceuPathWithFaceID(faceUID, OnFaceUDownloadOK);
+            ResourceFaceU.faceuPathWithFaceID(faceUID, OnFaceUDownloadOK);
 
             price.text = string.Empty;
             desc.text = todo_language_2;
@@ -382,7 +382,7 @@ namespace Game.UI
             loadingIcon.SetActive(true);
 
             ResourceFaceU.setDownloadState(FaceU_ID, true);
-            string faceUPath = ResourceFaceU.faceuPathWithFaceID(FaceU_ID, OnFaceUDownloadOK);
+            ResourceFaceU.faceuPathWithFaceID(FaceU_ID, OnFaceUDownloadOK);
         }
 
         /// <summary>

@@ -133,7 +133,7 @@ namespace Game.UI
 	    }
 	    public void OnClickSelectArea()
 	    {
-	        View v = UIMgr.singleton.Open("chosenunber", mobileAreaId);
+	        UIMgr.singleton.Open("chosenunber", mobileAreaId);
 	    }
 	    public override void OnEvent(string sevent, object obj)
 	    {

@@ -41,7 +41,7 @@ namespace Game.UI
 
 		protected override void CreateImp(System.Object val)
 		{
-			View boardView = UIMgr.singleton.Open("GlobalMask");
+			UIMgr.singleton.Open("GlobalMask");
             txtVersion.text = ClientString.singleton.GetClientString(30005, Application.version);
 	        if (PlatformMgr.singleton != null && PlatformMgr.singleton.curSDK != null && PlatformMgr.singleton.curSDK.platform != null)
 	        {
@@ -68,7 +68,7 @@ namespace Game.UI
 
 	    bool CheckPermisson()
 	    {
-	        bool ret = PermissionTool.CheckCamera();
+	        PermissionTool.CheckCamera();
 	        return PermissionTool.CheckVido(true);
 	    }
 

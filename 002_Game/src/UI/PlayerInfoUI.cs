@@ -273,7 +273,7 @@ namespace Game.UI
                     {
                         this.DestroyTrans(this.mParentCustomBg.transform, false, 0);
                     }
-                    GameObject obj2 = base.resources.AddGameInstanceAsSubObject(itemByID.path, this.mParentCustomBg.transform);
+                    base.resources.AddGameInstanceAsSubObject(itemByID.path, this.mParentCustomBg.transform);
                 }
             }
             if (!string.IsNullOrEmpty(this.custom_info.m_sDeclaration))
@@ -370,7 +370,7 @@ namespace Game.UI
                     {
                         this.DestroyTrans(this.mParentCustomBg.transform, false, 0);
                     }
-                    GameObject obj2 = base.resources.AddGameInstanceAsSubObject(itemByID.path, this.mParentCustomBg.transform);
+                    base.resources.AddGameInstanceAsSubObject(itemByID.path, this.mParentCustomBg.transform);
                 }
             }
         }

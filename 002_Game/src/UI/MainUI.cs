@@ -386,8 +386,7 @@ namespace Game.UI
 
         public void OnCreateGameClick()
         {
-            bool isForbid = Player.Me.isInPunish();
-            if (isForbid)
+            if (Player.Me.isInPunish())
             {
                 Singleton<UIMgr>.singleton.Open("TipoffTipsUI");
                 return;
@@ -411,8 +410,7 @@ namespace Game.UI
 
         public void OnFindTeamClick()
         {
-            bool isForbid = Player.Me.isInPunish();
-            if (isForbid)
+            if (Player.Me.isInPunish())
             {
                 Singleton<UIMgr>.singleton.Open("TipoffTipsUI");
                 return;

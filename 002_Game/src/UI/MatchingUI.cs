@@ -80,8 +80,7 @@ namespace Game.UI
         }
         protected override void CreateImp(object val)
         {
-            TeamData data = val as TeamData;
-            team_data = data;
+            team_data = val as TeamData;
             if (team_data == null)
             {
                 return;

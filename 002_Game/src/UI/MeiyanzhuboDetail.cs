@@ -160,8 +160,7 @@ namespace Game.UI
         void EnterRoomOnClick()
         {
             // A player under penalty gets the TipoffTipsUI notice and no join request is sent.
-            bool inPunish = Player.Me.isInPunish();
-            if (inPunish)
+            if (Player.Me.isInPunish())
             {
                 Singleton<UIMgr>.singleton.Open("TipoffTipsUI");
             }

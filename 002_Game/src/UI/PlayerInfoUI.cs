@@ -82,8 +82,7 @@ namespace Game.UI
                 {
                     if (sevent == "ShowSelfCity")
                     {
-                        string str = (string) obj;
-                        this.Address.text = str;
+                        this.Address.text = (string) obj;
                     }
                     else if (sevent == "Event_SetRoleFrame")
                     {

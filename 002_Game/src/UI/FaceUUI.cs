@@ -405,7 +405,7 @@ namespace Game.UI
 
             int rmb = Player.Me.baseInfo.rmb;
 
-            Player.Me.SendR("ByFaceUItem", (int)curChoiceItem.ID).OnResult += delegate (object obj)
+            Player.Me.SendR("ByFaceUItem", curChoiceItem.ID).OnResult += delegate (object obj)
             {
 
                 BuyMengyanRes res = (BuyMengyanRes)obj;

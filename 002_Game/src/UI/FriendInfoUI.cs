@@ -35,7 +35,7 @@ namespace Game.UI
             playerNameTxt.text = StringHelper.ComputNameAndCook(info.info.name);
             playerLevelTxt.text = info.info.level + "";
             playerIdTxt.text = info.info.user_id + "";
-            Rolelevel_TableItem rItem = TableMgr.singleton._Rolelevel_Table.GetItemByID((int)info.info.level);
+            Rolelevel_TableItem rItem = TableMgr.singleton._Rolelevel_Table.GetItemByID(info.info.level);
             if (rItem != null)
             {
                 playerExpTxt.text = "X" + (rItem.victory - info.info.exp);

@@ -127,7 +127,7 @@ namespace Game.UI
         {
             for (int i = 0; i < list.Count; i++)
             {
-                GameObject _obj = (GameObject)Instantiate(m_objItem);
+                GameObject _obj = Instantiate(m_objItem);
                 _obj.transform.SetParent(parent);
                 _obj.transform.localPosition = Vector3.zero;
                 _obj.transform.localScale = Vector3.one;

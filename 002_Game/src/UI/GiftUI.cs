@@ -96,7 +96,7 @@ namespace Game.UI
 
             for (int i = 0; i < _packs.items.Length; i++)
             {
-                if (_packs.items[i].type != 15 && _packs.items[i].props < 0)
+                if (_packs.items[i].type != (int)GetGiftPackType.DIAMOND && _packs.items[i].props < 0)
                 {
                     continue;
                 }

@@ -255,16 +255,16 @@ namespace Game.UI
                     rawImgHeadIcon.SetPlayerIcon(Player.Me.baseInfo);
                     break;
                 case "UpdatePlayerName":
-                    bool flag = false;
+                    bool nameUpdated = false;
                     try
                     {
-                        flag = (bool)obj;
+                        nameUpdated = (bool)obj;
                     }
                     catch (Exception ex)
                     {
                         MyLog.LogError("MainUI UpdatePlayerName erro={0}", ex.Message);
                     }
-                    if (flag)
+                    if (nameUpdated)
                     {
                         txtName.text = StringHelper.ComputNameAndCook(Player.Me.baseInfo.name);
                     }
@@ -533,16 +533,16 @@ namespace Game.UI
 
         public void OnAnchoClick()
         {
-            Player.Me.SendToWorld("GetAnchorInfoList").OnResult += (obj1) =>
+            Player.Me.SendToWorld("GetAnchorInfoList").OnResult += (anchorListRet) =>
             {
-                Player.Me.SendR("GetPlayerDrabeViaInfo").OnResult += (obj2) =>
+                Player.Me.SendR("GetPlayerDrabeViaInfo").OnResult += (supportListRet) =>
                 {
-                    Player.Me.SendToWorld("GetActivityDesc").OnResult += (obj3) =>
+                    Player.Me.SendToWorld("GetActivityDesc").OnResult += (activityDescRet) =>
                     {
                         var Param = new AnchorUIParam();
-                        Param.anchorList = obj1 as List<AnchorInfo>;
-                        Param.supportList = obj2 as List<Guid>;
-                        Param.text = obj3 as string;
+                        Param.anchorList = anchorListRet as List<AnchorInfo>;
+                        Param.supportList = supportListRet as List<Guid>;
+                        Param.text = activityDescRet as string;
                         Singleton<UIMgr>.singleton.Open("AnchorUI", Param);
                     };
                 };

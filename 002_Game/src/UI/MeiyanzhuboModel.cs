@@ -11,10 +11,10 @@ namespace Game.UI
         }
         public void Open()
         {
-            Player.Me.SendToWorld("GetAnchorInfoList").OnResult += delegate (object obj1)
+            Player.Me.SendToWorld("GetAnchorInfoList").OnResult += delegate (object anchorListRet)
             {
                 AnchorUIParam param = new AnchorUIParam();
-                param.anchorList = obj1 as System.Collections.Generic.List<AnchorInfo>;
+                param.anchorList = anchorListRet as System.Collections.Generic.List<AnchorInfo>;
                 Singleton<UIMgr>.singleton.Open("MeiyanzhuboUI", param);
             };
         }

@@ -91,10 +91,10 @@ namespace Game.UI
                     else if (sevent == "UpdatePlayerName")
                     {
                         this.closeLoading = true;
-                        bool flag = false;
+                        bool nameUpdated = false;
                         try
                         {
-                            flag = (bool) obj;
+                            nameUpdated = (bool) obj;
                         }
                         catch (Exception exception)
                         {
@@ -137,8 +137,8 @@ namespace Game.UI
                         }
                         else if (sevent == "UpdateAddFriendStatus")
                         {
-                            Guid guid2 = (Guid) obj;
-                            if (guid2 == this.base_info.guid)
+                            Guid addedGuid = (Guid) obj;
+                            if (addedGuid == this.base_info.guid)
                             {
                                 this.delFriendBtn.SetActive(true);
                                 this.addFriendBtn.SetActive(false);
@@ -146,9 +146,9 @@ namespace Game.UI
                         }
                         else if (sevent == "Event_SetAddress")
                         {
-                            int num5;
-                            int.TryParse(obj.ToString(), out num5);
-                            this.Address.text = TableMgr.singleton._Address_Table.getProvinceName(num5);
+                            int provinceId;
+                            int.TryParse(obj.ToString(), out provinceId);
+                            this.Address.text = TableMgr.singleton._Address_Table.getProvinceName(provinceId);
                             if (string.IsNullOrEmpty(this.Address.text))
                             {
                                 this.Address.text = "未知";
@@ -254,9 +254,9 @@ namespace Game.UI
             this.Address.text = string.Empty;
             if (!string.IsNullOrEmpty(this.base_info.m_sAddress))
             {
-                int num;
-                int.TryParse(this.base_info.m_sAddress, out num);
-                this.Address.text = TableMgr.singleton._Address_Table.getProvinceName(num);
+                int provinceId;
+                int.TryParse(this.base_info.m_sAddress, out provinceId);
+                this.Address.text = TableMgr.singleton._Address_Table.getProvinceName(provinceId);
             }
             Avatar_TableItem itemByID = TableMgr.singleton._Avatar_Table.GetItemByID(this.player_info.custom_info.m_nHomePageId);
             if (itemByID != null)
@@ -289,25 +289,25 @@ namespace Game.UI
                 this.configrationBtn.SetActive(false);
             }
             Resource360StoreHelper.GetIconTexure(base.resources, this.playerIcon, this.base_info.icon_id, this.base_info.customIcon);
-            int num2 = 0;
-            int num3 = 0;
+            int winCount = 0;
+            int failCount = 0;
             foreach (KeyValuePair<int, BattleResult> pair in this.player_info.battle_result)
             {
-                num2 += pair.Value.win;
-                num3 += pair.Value.fail;
+                winCount += pair.Value.win;
+                failCount += pair.Value.fail;
             }
-            this.TotalRound.text = (num2 + num3) + string.Empty;
-            this.WinRound.text = num2 + string.Empty;
-            if ((num2 + num3) != 0)
+            this.TotalRound.text = (winCount + failCount) + string.Empty;
+            this.WinRound.text = winCount + string.Empty;
+            if ((winCount + failCount) != 0)
             {
-                float num4 = ((num2 * 1f) / ((num2 + num3) * 1f)) * 100f;
-                if ((num4 - ((int) num4)) > 0f)
+                float winRate = ((winCount * 1f) / ((winCount + failCount) * 1f)) * 100f;
+                if ((winRate - ((int) winRate)) > 0f)
                 {
-                    this.WinRateRound.text = num4.ToString("f1") + "%";
+                    this.WinRateRound.text = winRate.ToString("f1") + "%";
                 }
                 else
                 {
-                    this.WinRateRound.text = ((int) num4) + "%";
+                    this.WinRateRound.text = ((int) winRate) + "%";
                 }
             }
             else
@@ -400,20 +400,20 @@ namespace Game.UI
             {
                 base.resources.DeleteInstance(componentsInChildren[k].gameObject, false);
             }
-            int num3 = 0;
+            int totalCharm = 0;
             foreach (KeyValuePair<int, int> pair in this.player_info.receive_gifts)
             {
                 Gift_TableItem itemByID = TableMgr.singleton.gift_table.GetItemByID(pair.Key);
                 if (itemByID != null)
                 {
-                    GameObject obj2 = base.resources.AddGameInstanceAsSubObject("UI/Main/meiliitem", this.gift_content);
-                    if (obj2 != null)
+                    GameObject giftObj = base.resources.AddGameInstanceAsSubObject("UI/Main/meiliitem", this.gift_content);
+                    if (giftObj != null)
                     {
-                        meiliitem component = obj2.GetComponent<meiliitem>();
+                        meiliitem component = giftObj.GetComponent<meiliitem>();
                         if (component != null)
                         {
                             component.SetGiftData(pair.Key, pair.Value);
-                            num3 += itemByID.charm * pair.Value;
+                            totalCharm += itemByID.charm * pair.Value;
                         }
                     }
                 }
@@ -423,7 +423,7 @@ namespace Game.UI
             {
                 this.m_imgNoGiftBg.SetActive(true);
             }
-            this.meilizhiTxt.text = num3.ToString();
+            this.meilizhiTxt.text = totalCharm.ToString();
             if (Player.Me.guid == this.base_info.guid)
             {
                 this.delFriendBtn.SetActive(false);

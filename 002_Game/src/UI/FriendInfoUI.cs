@@ -67,15 +67,15 @@ namespace Game.UI
             loseCountTxt.text = zong_fail + "";
             if (zong_fail + zong_win != 0)
             {
-                float ch = (zong_win * 1f / ((zong_fail + zong_win) * 1f)) * 100f;
+                float winRate = (zong_win * 1f / ((zong_fail + zong_win) * 1f)) * 100f;
 
-                if ((ch - (int)ch) > 0)
+                if ((winRate - (int)winRate) > 0)
                 {
-                    shenglvTxt.text = ch.ToString("f1") + "%";
+                    shenglvTxt.text = winRate.ToString("f1") + "%";
                 }
                 else
                 {
-                    shenglvTxt.text = ((int)ch).ToString() + "%";
+                    shenglvTxt.text = ((int)winRate).ToString() + "%";
                 }
             }
             else

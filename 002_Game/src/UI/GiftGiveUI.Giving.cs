@@ -79,8 +79,8 @@ namespace Game.UI
 
         private bool Owns(int id)
         {
-            int num;
-            return mGifts != null && mGifts.TryGetValue(id, out num) && num > 0;
+            int ownedCount;
+            return mGifts != null && mGifts.TryGetValue(id, out ownedCount) && ownedCount > 0;
         }
 
         private static void OpenRechargeBox(MessgeBoxRequest.MessageBoxHandle handle)
@@ -95,16 +95,16 @@ namespace Game.UI
         /// </summary>
         private void TakeOne(int id)
         {
-            int num;
-            if (mGifts == null || !mGifts.TryGetValue(id, out num) || num <= 0)
+            int ownedCount;
+            if (mGifts == null || !mGifts.TryGetValue(id, out ownedCount) || ownedCount <= 0)
             {
                 return;
             }
-            mGifts[id] = num - 1;
+            mGifts[id] = ownedCount - 1;
             GiftItem item;
             if (mGiftItemDic.TryGetValue(id, out item) && item)
             {
-                item.SetNumber(num - 1);
+                item.SetNumber(ownedCount - 1);
             }
         }
     }

@@ -128,13 +128,13 @@ namespace Game.UI
                 }
 
 
-                int num;
-                if (!mGifts.TryGetValue(_item.id, out num))
+                int ownedCount;
+                if (!mGifts.TryGetValue(_item.id, out ownedCount))
                 {
-                    num = 0;
+                    ownedCount = 0;
                 }
 
-                item.SetGiftData(_item.id, num);
+                item.SetGiftData(_item.id, ownedCount);
                 item.OnGiftClick += OnGiftClick;
 
                 mGiftItemDic[_item.id] = item;
@@ -176,13 +176,13 @@ namespace Game.UI
                 }
 
 
-                int num;
-                if (!mGifts.TryGetValue(_item.id, out num))
+                int ownedCount;
+                if (!mGifts.TryGetValue(_item.id, out ownedCount))
                 {
-                    num = 0;
+                    ownedCount = 0;
                 }
 
-                item.SetMengYanData(_item.id, num);
+                item.SetMengYanData(_item.id, ownedCount);
                 item.OnGiftClick += OnFaceClick;
 
                 mGiftItemDic[_item.id] = item;

@@ -79,14 +79,14 @@ namespace Game.UI
             {
                 DestroyTrans(m_objPhotoWallParent);
                 string[] _dataStr = _data.photoWall.Split(',');
-                int num = _dataStr.Length;
+                int photoCount = _dataStr.Length;
 
                 // For "a,b,c,d" the split gives four entries, and only the first three get a cell.
-                if (num > 3)
+                if (photoCount > 3)
                 {
-                    num = 3;
+                    photoCount = 3;
                 }
-                for (int i = 0; i < num; i++)
+                for (int i = 0; i < photoCount; i++)
                 {
                     GameObject temp_Obj = resources.CreatItemAtParent(m_objPhotoWall, m_objPhotoWallParent);
                     RawImage ima = temp_Obj.transform.FindChild("Image").GetComponent<RawImage>();
@@ -118,13 +118,13 @@ namespace Game.UI
                 DestroyTrans(m_objJobsParent);
 
                 string[] _dataStr = _data.jobID.Split(',');
-                int num = _dataStr.Length;
+                int jobCount = _dataStr.Length;
                 // For "1,2,3" only jobs 1 and 2 are shown.
-                if (num > 2)
+                if (jobCount > 2)
                 {
-                    num = 2;
+                    jobCount = 2;
                 }
-                for (int i = 0; i < num; i++)
+                for (int i = 0; i < jobCount; i++)
                 {
                     GameObject temp_Obj = resources.CreatItemAtParent(m_objJobs, m_objJobsParent);
                     RawImage ima = temp_Obj.transform.FindChild("Image").GetComponent<RawImage>();

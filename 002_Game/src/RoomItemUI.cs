@@ -55,7 +55,7 @@ namespace Game
         {
             if (this.roomData == null)
             {
-                MyLog.LogError.Invoke("OnClickJoinRoom roomData==null", new object[0]);
+                MyLog.LogError.Invoke("OnClickJoinRoom roomData==null");
                 return;
             }
             
@@ -72,10 +72,7 @@ namespace Game
         
         private void OnQuickJoinRoomResult(object ret)
         {
-            MyLog.Log.Invoke("QuickJoinRoom OnClickJoinRoom id={0}", new object[]
-                {
-                    this.roomData.id
-                });
+            MyLog.Log.Invoke("QuickJoinRoom OnClickJoinRoom id={0}", this.roomData.id);
             Singleton<Game.UI.UIMgr>.singleton.Open("QuicklyLoading", new Game.UI.QuicklyLoadingData
                 {
                     roomid = this.roomData.id, 

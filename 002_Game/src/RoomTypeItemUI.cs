@@ -16,10 +16,7 @@ namespace Game
 				return;
 			}
 			this.objLevel.SetActive(Player.Me.data.baseInfo.level < this.roomType.level);
-			this.levelTip.text = Singleton<ClientString>.singleton.GetClientString(31025, new object[]
-			{
-				this.roomType.level
-			});
+			this.levelTip.text = Singleton<ClientString>.singleton.GetClientString(31025, this.roomType.level);
 		}
 
 		public void onxinshouyindaoUIClose()
@@ -57,18 +54,12 @@ namespace Game
             }
 			if (this.roomType == null)
 			{
-				MyLog.LogError.Invoke("OnClickOpenSelectRoom roomType==null,typeid={0}", new object[]
-				{
-					this.typeid
-				});
+				MyLog.LogError.Invoke("OnClickOpenSelectRoom roomType==null,typeid={0}", this.typeid);
 				return;
 			}
 			if (Player.Me.data.baseInfo.level < this.roomType.level)
 			{
-				Singleton<UI.TipMgr>.singleton.ShowItem(Singleton<ClientString>.singleton.GetClientString(50080, new object[]
-				{
-					this.roomType.level
-				}));
+				Singleton<UI.TipMgr>.singleton.ShowItem(Singleton<ClientString>.singleton.GetClientString(50080, this.roomType.level));
 				return;
 			}
 			if (global::CSingleton<UI.GuideModel>.Instance.IsExit("OpenXinshou") && global::CSingleton<UI.xinshouyindaoModel>.Instance.Open((UI.ERoomType)roomID, false))
@@ -78,10 +69,7 @@ namespace Game
 			List<ServerListSysData> roomList = Player.Me.GetRoomList(this.roomType.id);
 			if (roomList == null || roomList.Count == 0)
 			{
-				MyLog.LogError.Invoke(" Player.Me.GetRoomList count==0,id={0}", new object[]
-				{
-					this.roomType.id
-				});
+				MyLog.LogError.Invoke(" Player.Me.GetRoomList count==0,id={0}", this.roomType.id);
 				return;
 			}
 			if (roomList.Count == 1)
@@ -89,7 +77,7 @@ namespace Game
 				ServerListSysData tempRoom = roomList[0];
 				if (tempRoom == null)
 				{
-					MyLog.LogError.Invoke("OnClickOpenSelectRoom tempRoom==0", new object[0]);
+					MyLog.LogError.Invoke("OnClickOpenSelectRoom tempRoom==0");
 					return;
 				}
 				bool flag = Player.Me.isInPunish();
@@ -101,10 +89,7 @@ namespace Game
 				IAsyncCall asyncCall = Player.Me.SendR("QuickJoinRoom", tempRoom.id);
 				asyncCall.OnResult += delegate(object ret)
 				{
-					MyLog.Log.Invoke("QuickJoinRoom OnClickOpenSelectRoom id={0}", new object[]
-					{
-						tempRoom.id
-					});
+					MyLog.Log.Invoke("QuickJoinRoom OnClickOpenSelectRoom id={0}", tempRoom.id);
 					Singleton<UI.UIMgr>.singleton.Open("QuicklyLoading", new UI.QuicklyLoadingData
 					{
 						roomid = tempRoom.id,

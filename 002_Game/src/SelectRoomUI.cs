@@ -19,7 +19,7 @@ namespace Game
 			int num;
 			if (val == null || !int.TryParse(val.ToString(), out num))
 			{
-				MyLog.LogError.Invoke("SelectRoomUI CreateImp val==null", new object[0]);
+				MyLog.LogError.Invoke("SelectRoomUI CreateImp val==null");
 				return;
 			}
 			ServerListSysDataKey roomType = Player.Me.GetRoomType(num);

@@ -86,8 +86,7 @@ namespace Game
         public IAsyncCall SendR(string funName, params object[] args)
         {
             UpdateSendMessage();
-            IAsyncCall c = mSender.Send(funName, args);
-            return c;
+            return mSender.Send(funName, args);
         }
 
         /// <summary>
@@ -386,8 +385,7 @@ namespace Game
         public override void Update(TimeInfo t)
         {
             base.Update(t);
-            bool flag = Player.Me != null && Player.Me.msgQueue.hasMessage;
-            if (flag)
+            if (Player.Me != null && Player.Me.msgQueue.hasMessage)
             {
                 if (t.second >= mStartConnectTime + Singleton<TableBaseMgr>.singleton.values.client_max_connec_timeout && msgBox == null)
                 {

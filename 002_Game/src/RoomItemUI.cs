@@ -59,8 +59,7 @@ namespace Game
                 return;
             }
             
-            var inPunish = Player.Me.isInPunish();
-            if (inPunish)
+            if (Player.Me.isInPunish())
             {
                 Singleton<Game.UI.UIMgr>.singleton.Open("TipoffTipsUI", null);
                 return;

@@ -80,8 +80,7 @@ namespace Game
 					MyLog.LogError.Invoke("OnClickOpenSelectRoom tempRoom==0");
 					return;
 				}
-				bool flag = Player.Me.isInPunish();
-				if (flag)
+				if (Player.Me.isInPunish())
 				{
 					Singleton<UI.UIMgr>.singleton.Open("TipoffTipsUI", null);
 					return;

@@ -182,8 +182,7 @@ namespace Game
             BaseLoadInfo loadInfo = this.FindLoadedImp(item);
             if (loadInfo == null)
             {
-                BaseLoadInfo result = this.ResourceLoadImp(item);
-                return result;
+                return this.ResourceLoadImp(item);
             }
             
             if (loadInfo.loadState == BaseLoadInfo.LoadState.Loding)
@@ -199,8 +198,7 @@ namespace Game
             if (loadInfo == null)
             {
                 ResourceItem item = this.FindResourceItem(path);
-                BaseLoadInfo result = this.ResourceLoadImp(item);
-                return result;
+                return this.ResourceLoadImp(item);
             }
 
             if (loadInfo.loadState == BaseLoadInfo.LoadState.Loding)
@@ -283,8 +281,7 @@ namespace Game
             };
             if (loadInfo == null)
             {
-                BaseLoadInfo result = this.ResourceLoadAsyncImp(item, onLoadEndWrapper);
-                return result;
+                return this.ResourceLoadAsyncImp(item, onLoadEndWrapper);
             }
             
             loadInfo.AddRef();
@@ -358,8 +355,7 @@ namespace Game
                 return false;
             }
             
-            var result = this.UnLoadResource(loadInfo);
-            return result;
+            return this.UnLoadResource(loadInfo);
         }
         
         public void ClearAllResource()
@@ -386,8 +382,7 @@ namespace Game
         
         private BaseLoadInfo FindLoadedImp(ResourceItem item)
         {
-            var loadInfo = this.FindLoadedImp(item.assetName);
-            return loadInfo;
+            return this.FindLoadedImp(item.assetName);
         }
 
         private BaseLoadInfo FindLoadedImp(string path)

@@ -340,7 +340,7 @@ namespace Game
                         this.DestroyTrans(m_rawHomePage.transform, false, 0);
                     }
 
-                    GameObject obj = this.resources.AddGameInstanceAsSubObject(item.path, m_rawHomePage.transform);
+                    this.resources.AddGameInstanceAsSubObject(item.path, m_rawHomePage.transform);
                 }
             }
         }

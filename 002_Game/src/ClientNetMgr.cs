@@ -154,12 +154,12 @@ namespace Game
             DevicesData devicesData = new DevicesData();
             devicesData.devices = SystemInfo.deviceUniqueIdentifier;
             devicesData.cusdevices = GameMain.singleton.GetEquipmentId();
-            DevicesDetailData a_value = new DevicesDetailData
+            DevicesDetailData detailData = new DevicesDetailData
             {
                 model = SystemInfo.deviceModel,
                 type = SystemInfo.deviceType.ToString()
             };
-            Send("ClientReturnDevice", devicesData, a_value);
+            Send("ClientReturnDevice", devicesData, detailData);
         }
 
         /// <summary>
@@ -168,7 +168,7 @@ namespace Game
         /// </summary>
         public void CreatePlayerResult(int iresult, Guid guid)
         {
-            eCreatePlayerResult eCreatePlayerResult_ = (eCreatePlayerResult)iresult;
+            eCreatePlayerResult createResult = (eCreatePlayerResult)iresult;
             if (iresult == 0)
             {
                 Singleton<PlatformMgr>.singleton.curSDK.OnEvent("sceneName", "createRole");
@@ -178,7 +178,7 @@ namespace Game
                 Singleton<PlatformMgr>.singleton.curSDK.OnEvent("getuserinfo", string.Empty);
                 Singleton<PlatformMgr>.singleton.SendRYRegister(Singleton<PlatformMgr>.singleton.curSDK.loginData.account);
             }
-            Singleton<UIMgr>.singleton.BoradCast("CreatePlayerResult", eCreatePlayerResult_);
+            Singleton<UIMgr>.singleton.BoradCast("CreatePlayerResult", createResult);
             Dictionary<string, object> dictionary = new Dictionary<string, object>();
             dictionary.Add("platformid", Singleton<PlatformMgr>.singleton.curSDK.platform.id);
             if (Singleton<PlatformMgr>.singleton.curSDK != null && Singleton<PlatformMgr>.singleton.curSDK.loginData != null)
@@ -186,7 +186,7 @@ namespace Game
                 dictionary.Add("account", Singleton<PlatformMgr>.singleton.curSDK.loginData.account);
             }
             dictionary.Add("name", name);
-            dictionary.Add("result", (int)eCreatePlayerResult_);
+            dictionary.Add("result", (int)createResult);
             Singleton<UnityLogMgr>.singleton.WriteLog("CreatePlayerResult", dictionary);
         }
 
@@ -210,13 +210,13 @@ namespace Game
             Singleton<PlatformMgr>.singleton.curSDK.OnEvent("roleid", Player.Me.data.baseInfo.guid.ToString());
             Singleton<PlatformMgr>.singleton.curSDK.OnEvent("getuserinfo", string.Empty);
             Singleton<SceneMgr>.singleton.CreateHomland(true);
-            string text = "LoginAutoChangeModel";
+            string autoChangeModelKey = "LoginAutoChangeModel";
             // PlayerPrefs keeps the key across sessions, so the model switch runs only on the
             // first login that finds the key missing: model 1 when the camera check passes,
             // otherwise 2.
-            if (!PlayerPrefs.HasKey(text))
+            if (!PlayerPrefs.HasKey(autoChangeModelKey))
             {
-                PlayerPrefs.SetInt(text, 1);
+                PlayerPrefs.SetInt(autoChangeModelKey, 1);
                 Player.Me.ChangeModel((!PermissionTool.CheckCamera()) ? 2 : 1);
             }
             // Broadcasting VerifyError.None tells the UI that verification finished without an
@@ -353,10 +353,10 @@ namespace Game
             if (id != 0)
             {
                 singleton.SetReConnectInterval(0);
-                MessgeBoxRequest o = Singleton<MessageBoxMgr>.singleton.ShowSimpleMsgbox(id, false);
-                if (o != null)
+                MessgeBoxRequest msgRequest = Singleton<MessageBoxMgr>.singleton.ShowSimpleMsgbox(id, false);
+                if (msgRequest != null)
                 {
-                    o.MessageBoxEvent += delegate
+                    msgRequest.MessageBoxEvent += delegate
                     {
                         GameMain.singleton.ReLogin();
                     };
@@ -445,7 +445,7 @@ namespace Game
         }
 
         /// <summary>
-        /// Returns without verifying when the SDK has no account or no loginParams. flag_ is true
+        /// Returns without verifying when the SDK has no account or no loginParams. freshLogin is true
         /// when no player exists yet, which marks a fresh login.
         /// </summary>
         protected override void OnConnected()
@@ -461,7 +461,7 @@ namespace Game
             {
                 return;
             }
-            bool flag_ = Player.Me == null;
+            bool freshLogin = Player.Me == null;
             Dictionary<string, string> dictionary = new Dictionary<string, string>();
             dictionary["platID"] = curSDK.platform.id.ToString();
             dictionary["account"] = curSDK.loginData.account;
@@ -482,11 +482,11 @@ namespace Game
             if (Player.Me != null)
             {
                 dictionary["guid"] = Player.Me.guid.ToString();
-                Send("Verify", flag_, Player.Me.msgQueue.nextReciveID, dictionary);
+                Send("Verify", freshLogin, Player.Me.msgQueue.nextReciveID, dictionary);
             }
             else
             {
-                Send("Verify", flag_, 0u, dictionary);
+                Send("Verify", freshLogin, 0u, dictionary);
             }
         }
 
@@ -500,8 +500,8 @@ namespace Game
         {
             try
             {
-                string iP = Singleton<PlatformMgr>.singleton.GetIP();
-                string url = Singleton<TableBaseMgr>.singleton.values.strCheckAddressUrl + iP;
+                string ip = Singleton<PlatformMgr>.singleton.GetIP();
+                string url = Singleton<TableBaseMgr>.singleton.values.strCheckAddressUrl + ip;
                 HttpTool.RequestGetHttpOnce<SinaData>(url, delegate(SinaData data)
                 {
                     if (data == null)
@@ -510,18 +510,18 @@ namespace Game
                     }
                     else
                     {
-                        string text2 = null;
-                        foreach (Address_TableItem current in TableMgr.singleton._Address_Table.getEnumeratorT())
+                        string addressId = null;
+                        foreach (Address_TableItem addressItem in TableMgr.singleton._Address_Table.getEnumeratorT())
                         {
-                            if (current.address == data.city)
+                            if (addressItem.address == data.city)
                             {
-                                text2 = current.id.ToString();
+                                addressId = addressItem.id.ToString();
                                 break;
                             }
                         }
-                        if (text2 != null)
+                        if (addressId != null)
                         {
-                            Player.Me.SendR("SetCustomizationAddress", text2);
+                            Player.Me.SendR("SetCustomizationAddress", addressId);
                         }
                     }
                 });

@@ -16,19 +16,19 @@ namespace Game
 		
 		protected override void CreateImp(object val)
 		{
-			int num;
-			if (val == null || !int.TryParse(val.ToString(), out num))
+			int roomTypeId;
+			if (val == null || !int.TryParse(val.ToString(), out roomTypeId))
 			{
 				MyLog.LogError.Invoke("SelectRoomUI CreateImp val==null");
 				return;
 			}
-			ServerListSysDataKey roomType = Player.Me.GetRoomType(num);
+			ServerListSysDataKey roomType = Player.Me.GetRoomType(roomTypeId);
 			if (roomType != null)
 			{
 				this.txtname.text = roomType.name;
 				this.resources.LoadImage(this.titleImg, roomType.img, string.Empty);
 			}
-			this.list = Player.Me.GetRoomList(num);
+			this.list = Player.Me.GetRoomList(roomTypeId);
 			this.Init();
 			return;
 		}

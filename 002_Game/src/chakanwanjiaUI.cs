@@ -119,19 +119,19 @@ namespace Game
             m_txtName.text = StringHelper.ComputNameAndCook(allinfo.info.name);
 
             SetFrame(info.info.frame_id);
-            // nCount adds up wins and nWinCount adds up losses over every battle_result entry;
+            // winCount adds up wins and loseCount adds up losses over every battle_result entry;
             // their sum is the round count.
-            int nCount = 0, nWinCount = 0;
+            int winCount = 0, loseCount = 0;
             foreach (var dic in info.battle_result)
             {
-                nCount += dic.Value.win;
-                nWinCount += dic.Value.fail;
+                winCount += dic.Value.win;
+                loseCount += dic.Value.fail;
             }
 
-            m_txtTotalRound.text = (nCount + nWinCount) + string.Empty;
+            m_txtTotalRound.text = (winCount + loseCount) + string.Empty;
 
             // With no rounds the rate shows 0% instead of dividing by zero.
-            if (nCount + nWinCount == 0)
+            if (winCount + loseCount == 0)
             {
                 m_txtWinRate.text = "0%";
             }
@@ -139,7 +139,7 @@ namespace Game
             {
                 // Percentage of rounds won; a fractional value keeps one decimal and a whole value
                 // keeps none, so 2 wins and 1 loss show "66.7%" and 3 wins and 1 loss show "75%".
-                float nWinRate = (nCount * 1f / ((nCount + nWinCount) * 1f) * 100f);
+                float nWinRate = (winCount * 1f / ((winCount + loseCount) * 1f) * 100f);
 
                 if (nWinRate - (int)nWinRate > 0f)
                 {

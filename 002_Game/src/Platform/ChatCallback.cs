@@ -63,8 +63,8 @@ namespace Game.Platform
         public void onTotalUnReadCount(string count)
         {
             MyLog.Log("onTotalUnReadCount {0}", count);
-            int num = int.Parse(count);
-            if (num <= 0)
+            int unreadCount = int.Parse(count);
+            if (unreadCount <= 0)
                 return;
 
             UI.Window win = Singleton<UI.UIMgr>.singleton.Find("FriendUI");
@@ -79,7 +79,7 @@ namespace Game.Platform
                 UI.MainUI UI = win.view as UI.MainUI;
                 if (UI != null)
                 {
-                    UI.ShowFriendMsg(num);
+                    UI.ShowFriendMsg(unreadCount);
                 }
             }
         }

@@ -778,7 +778,7 @@ namespace Game
             if (!friend_Receive_Apply.ContainsKey(friend.mFriend.guid) && !friendDic.ContainsKey(friend.mFriend.guid))
             {
                 friend_Receive_Apply.Add(friend.mFriend.guid, friend);
-                View view = UIMgr.singleton.Open("ReceiveInvite", friend);
+                UIMgr.singleton.Open("ReceiveInvite", friend);
                 if (invoker != null)
                 {
                     invoker.Cancel();
@@ -1018,7 +1018,7 @@ namespace Game
         /// </summary>
         public void SendBattlePlayerInfo(ChatPlayerInfo info)
         {
-            chakanwanjiaUI ui = Singleton<UIMgr>.singleton.Open("chakanwanjiaUI", info) as chakanwanjiaUI;
+            Singleton<UIMgr>.singleton.Open("chakanwanjiaUI", info);
             
         }
         /// <summary>

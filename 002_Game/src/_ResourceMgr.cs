@@ -135,13 +135,11 @@ namespace Game
                                 this.mAdapterList.Add(resourceItem.assetName, resourceItem);
                             }
                             else {
-                                LogDelegate logWarning = MyLog.LogWarning;
-                                string format = "asset add error!name:{0}, id:{1}";
                                 object[] args = {
                                 asset,
                                 bundleItem.data.id
                                 };
-                                logWarning(format, args);
+                                MyLog.LogWarning("asset add error!name:{0}, id:{1}", args);
                             }
                         }
                     }
@@ -161,13 +159,11 @@ namespace Game
                                 bundleItem.depends.Add(bundleItems[dependId]);
                             }
                             else {
-                                LogDelegate logError = MyLog.LogError;
-                                string format = "not find {0} depend error! id:{1}";
                                 object[] args = {
                                 bundleItem.data.name,
                                 dependId
                                 };
-                                logError(format, args);
+                                MyLog.LogError("not find {0} depend error! id:{1}", args);
                             }
                         }
                     }

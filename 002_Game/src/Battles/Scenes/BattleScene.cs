@@ -135,7 +135,7 @@ namespace Game.Battles.Scenes
 
             StartAllPulls();
 
-            Game.UI.View globalMask = Singleton<UIMgr>.singleton.Open("GlobalMask", null);
+            Singleton<UIMgr>.singleton.Open("GlobalMask", null);
 
             //加载战场UI
             mBattleMainUI = Singleton<UIMgr>.singleton.Open("BattleMainUI",this) as BattleMainUI;

@@ -46,7 +46,7 @@ namespace Game.Battles.Scenes
         public override void LoadSceneEndImp()
         {
             base.LoadSceneEndImp();
-            View globalMask = Singleton<UIMgr>.singleton.Open("GlobalMask", null);
+            Singleton<UIMgr>.singleton.Open("GlobalMask", null);
             Singleton<UIMgr>.singleton.Open("MainUI", null);
 
             Vector3 camaraPos = Vector3.zero;

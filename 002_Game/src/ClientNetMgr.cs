@@ -462,31 +462,31 @@ namespace Game
                 return;
             }
             bool freshLogin = Player.Me == null;
-            Dictionary<string, string> dictionary = new Dictionary<string, string>();
-            dictionary["platID"] = curSDK.platform.id.ToString();
-            dictionary["account"] = curSDK.loginData.account;
-            dictionary["login_check"] = curSDK.loginData.check;
-            dictionary["sys_type"] = curSDK.loginData.check;
-            ConfigHelper config = new ConfigHelper(dictionary);
+            Dictionary<string, string> verifyParams = new Dictionary<string, string>();
+            verifyParams["platID"] = curSDK.platform.id.ToString();
+            verifyParams["account"] = curSDK.loginData.account;
+            verifyParams["login_check"] = curSDK.loginData.check;
+            verifyParams["sys_type"] = curSDK.loginData.check;
+            ConfigHelper config = new ConfigHelper(verifyParams);
             // Device data is sent before Verify on every connect.
             Send("SendDevices", GameMain.singleton.GetDevice());
-            Dictionary<string, object> dictionary2 = new Dictionary<string, object>();
-            dictionary2.Add("platformid", curSDK.platform.id);
+            Dictionary<string, object> logParams = new Dictionary<string, object>();
+            logParams.Add("platformid", curSDK.platform.id);
             if (curSDK != null && curSDK.loginData != null)
             {
-                dictionary2.Add("account", curSDK.loginData.account);
+                logParams.Add("account", curSDK.loginData.account);
             }
-            Singleton<UnityLogMgr>.singleton.WriteLog("Verify", dictionary2);
+            Singleton<UnityLogMgr>.singleton.WriteLog("Verify", logParams);
             // An existing player passes its next expected receive id so the server can resume from
             // there; without a player, 0 is sent.
             if (Player.Me != null)
             {
-                dictionary["guid"] = Player.Me.guid.ToString();
-                Send("Verify", freshLogin, Player.Me.msgQueue.nextReciveID, dictionary);
+                verifyParams["guid"] = Player.Me.guid.ToString();
+                Send("Verify", freshLogin, Player.Me.msgQueue.nextReciveID, verifyParams);
             }
             else
             {
-                Send("Verify", freshLogin, 0u, dictionary);
+                Send("Verify", freshLogin, 0u, verifyParams);
             }
         }
 

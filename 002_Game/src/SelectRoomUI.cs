@@ -41,12 +41,12 @@ namespace Game
 			}
 			foreach (ServerListSysData room in this.list)
 			{
-				GameObject gameObject = this.resources.AddGameInstanceAsSubObject("UI/Main/playingmethodItem", this.itemRoot);
-				if (gameObject == null)
+				GameObject itemObj = this.resources.AddGameInstanceAsSubObject("UI/Main/playingmethodItem", this.itemRoot);
+				if (itemObj == null)
 				{
 					continue;
 				}
-				RoomItemUI roomItemUI = gameObject.GetComponent<RoomItemUI>();
+				RoomItemUI roomItemUI = itemObj.GetComponent<RoomItemUI>();
 				if (roomItemUI != null)
 				{
 					roomItemUI.RefreshUI(room);

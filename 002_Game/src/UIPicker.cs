@@ -63,11 +63,11 @@ public class UIPicker : MonoBehaviour
 
             if (lastIndex != -1)
             {
-                UIPickerItem tItem1;
-                if (dicItem.TryGetValue(lastIndex, out tItem1))
+                UIPickerItem lastItem;
+                if (dicItem.TryGetValue(lastIndex, out lastItem))
                 {
                     
-                    tItem1.SetBig(false);
+                    lastItem.SetBig(false);
                 }
                 else
                 {
@@ -106,12 +106,12 @@ public class UIPicker : MonoBehaviour
 
             obj.transform.localScale = Vector3.one;
 
-            UIPickerItem p1 = obj.GetComponent<UIPickerItem>();
+            UIPickerItem pickerItemUI = obj.GetComponent<UIPickerItem>();
 
             obj.SetActive(true);
 
-            p1.SetData(list[i], i);
-            dicItem.Add(i, p1);
+            pickerItemUI.SetData(list[i], i);
+            dicItem.Add(i, pickerItemUI);
         }
 
         CreateDaufult();

@@ -193,11 +193,11 @@ public class UIPicker : MonoBehaviour
     float calPostion()
     {
         float chazhi = objParent.transform.localPosition.y - this.zeroPos;
-        float x = (chazhi % 85f);
+        float x = (chazhi % PickerItemHeigh);
 
         if (x >= 42f)
         {
-            float o = 85f - x;
+            float o = PickerItemHeigh - x;
             return o;
         }
 
@@ -220,7 +220,7 @@ public class UIPicker : MonoBehaviour
     {
         float chazhi = objParent.transform.localPosition.y - this.zeroPos;
         int n = (int)(chazhi / PickerItemHeigh);
-        float x = (chazhi % 85f);
+        float x = (chazhi % PickerItemHeigh);
 
         if (x >= 42f)
         {
@@ -234,7 +234,7 @@ public class UIPicker : MonoBehaviour
     {
         float chazhi = objParent.transform.localPosition.y - this.zeroPos;
         int n = (int)(chazhi / PickerItemHeigh);
-        float x = (chazhi % 85f);
+        float x = (chazhi % PickerItemHeigh);
         if (n < 0)
         {
             n = 0;

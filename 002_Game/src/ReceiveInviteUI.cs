@@ -35,10 +35,10 @@ namespace Game
 			
 			Game.UI.Window mainUIWin = Singleton<Game.UI.UIMgr>.singleton.Find("MainUI");
 			if (mainUIWin != null) {
-				Game.UI.MainUI mm = mainUIWin.view as Game.UI.MainUI;
-				if(mm != null)
+				Game.UI.MainUI mainUI = mainUIWin.view as Game.UI.MainUI;
+				if(mainUI != null)
 				{
-					mm.OnHideObjFriendMsg();
+					mainUI.OnHideObjFriendMsg();
 				}
 			}
 			Close ();

@@ -76,10 +76,10 @@ namespace Game.Platform
             win = Singleton<UI.UIMgr>.singleton.Find("MainUI");
             if (win != null)
             {
-                UI.MainUI UI = win.view as UI.MainUI;
-                if (UI != null)
+                UI.MainUI mainUI = win.view as UI.MainUI;
+                if (mainUI != null)
                 {
-                    UI.ShowFriendMsg(unreadCount);
+                    mainUI.ShowFriendMsg(unreadCount);
                 }
             }
         }

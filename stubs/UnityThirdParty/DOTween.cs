@@ -18,7 +18,7 @@ namespace DG.Tweening
         }
 
         // Tweens end at once, so none is left running to kill.
-        public static int DOKill(this Component target, bool complete = false)
+        public static int DOKill(this Component target)
         {
             return 0;
         }

@@ -857,7 +857,7 @@ public class GameMain : MonoBehaviour, ISingleton
         // replies.
         if (openLoadFlg == null)
             openLoadFlg = LoadingUIMgr.singleton.Open();
-        string url = string.Format(GameConfig.singleton.config.LoginUrl + "api/Login_V2?arg={0}", Uri.EscapeUriString(arg));
+        string url = string.Format(GameConfig.singleton.config.LoginUrl + "api/Login_V2?arg={0}", Uri.EscapeDataString(arg));
 #region UnityLog
         MyLog.Log("Login:{0}", GameConfig.singleton.config.LoginUrl + "api/Login_V2");
         Dictionary<string, object> logInfo = new Dictionary<string, object>();

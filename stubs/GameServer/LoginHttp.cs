@@ -97,12 +97,16 @@ namespace GameServer
             context.Response.Close();
         }
 
-        // the client escapes the JSON with Uri.EscapeUriString, which leaves '&' and '+' as they
-        // are, so the argument is everything after "arg=", unescaped once
+        // the query's "arg" value, read as a web server reads a query value: up to the next '&',
+        // with '+' as a space
         private static string ArgOf(string rawUrl)
         {
             int at = rawUrl.IndexOf("arg=");
-            return at < 0 ? string.Empty : Uri.UnescapeDataString(rawUrl.Substring(at + 4));
+            if (at < 0)
+                return string.Empty;
+            string value = rawUrl.Substring(at + 4);
+            int end = value.IndexOf('&');
+            return WebUtility.UrlDecode(end < 0 ? value : value.Substring(0, end));
         }
 
         private string Login(string json)

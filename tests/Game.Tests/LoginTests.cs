@@ -74,6 +74,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnAccountWithQueryCharactersReachesTheServerWhole()
+        {
+            string dataPath = ClientRun.NewDataPath();
+            System.IO.Directory.CreateDirectory(dataPath);
+            UnityEngine.Application.persistentDataPath = dataPath;
+            UnityEngine.PlayerPrefs.SetString("account", "a+b&c=d");
+            using (ClientRun client = new ClientRun(mLoginUrl, dataPath))
+            {
+                Assert.True(client.RunUntil(() => Platform.PlatformMgr.singleton.curSDK != null && Platform.PlatformMgr.singleton.curSDK.loginData != null, 15));
+                Assert.Equal("a+b&c=d", Platform.PlatformMgr.singleton.curSDK.loginData.account);
+            }
+        }
+
+        [Fact]
         public void TakenNameShowsTheError()
         {
             using (ClientRun client = new ClientRun(mLoginUrl))

@@ -784,19 +784,19 @@ public class GameMain : MonoBehaviour, ISingleton
     }
 
     /// <summary>
-    /// Looks up the sound table entry, instantiates its resource and plays a clip from it once on
-    /// the AudioSource found in Awake; an unknown id or a failed instantiation returns silently.
+    /// Looks up the sound table entry, loads its clip and plays it once on the UI AudioSource; an
+    /// unknown id or a clip that does not load returns silently.
     /// </summary>
     public void PlaySound(int id)
     {
         SoundItem data = TableMgr.singleton._Sound.GetItemByID(id);
         if (null == data)
             return;
-        GameObject obj = ResourceMgr.singleton.AddGameInstance(data.sound);
-        if (obj == null)
+        float volume;
+        AudioClip clip = AudioManager.singleton.GetClip(id, out volume);
+        if (clip == null)
             return;
-        AudioClip clip = obj.GetComponent<AudioClip>();
-        audio_source.PlayOneShot(clip);
+        uiAudioSource.PlayOneShot(clip);
     }
 
     public int drabevia_sms_send_time = 0;

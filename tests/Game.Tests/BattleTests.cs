@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using Game.Battles.Scenes;
 using Game.UI;
 using Xunit;
@@ -132,6 +133,11 @@ namespace Game.Tests
             using (StandInServer server = new StandInServer("battle_seed=6", "battle_time_percent=10"))
             using (ClientRun client = Ready(server.LoginUrl, "sheriff1", 2, "playingmethodItem(Clone)#2"))
             {
+                // night 1: the witch's save of seat 1 (skill 3); the left button declines it with one request
+                Assert.True(client.RunUntil(() => Ui.choose_ui.gameObject.activeSelf && Ui.choose_ui.ui_res.id == 4, 60));
+                FieldInfo left = typeof(ChooseUI).GetField("OnLeftBtnClick", BindingFlags.Instance | BindingFlags.NonPublic);
+                Assert.Single(((Delegate)left.GetValue(Ui.choose_ui)).GetInvocationList());
+                client.Type("BattleMainUI(Clone)/choose_ui OnLBtnClick");
                 Assert.True(client.RunUntil(() => Ui.choose_ui.gameObject.activeSelf && Ui.choose_ui.ui_res.id == 9, 60));
                 client.Type("BattleMainUI(Clone)/choose_ui OnRBtnClick");
                 Assert.True(client.RunUntil(() => Ui.mMyInfo.dead && Ui.mBattleIcons.icon_list[1].OptIcon.gameObject.activeSelf, 90));

@@ -1101,12 +1101,15 @@ public class BattleMainUI : View {
 		}
 		mBattleIcons.ResetIcon ();
 	    };
-	    choose_ui.OnLeftBtnClick += () => {
-		if (skill_id >= 0 && Game.Battles.Scenes.SceneMgr.singleton.curScene != null) {
-		    Game.Battles.Scenes.SceneMgr.singleton.curScene.player.SendR ("UseSkill" , skill_id , -1);
-		}
-		mBattleIcons.ResetIcon ();
-	    };
+	    // skill 3 has its own left button above
+	    if (skill_id != 3) {
+		choose_ui.OnLeftBtnClick += () => {
+		    if (skill_id >= 0 && Game.Battles.Scenes.SceneMgr.singleton.curScene != null) {
+			Game.Battles.Scenes.SceneMgr.singleton.curScene.player.SendR ("UseSkill" , skill_id , -1);
+		    }
+		    mBattleIcons.ResetIcon ();
+		};
+	    }
 	}
 
 	if (choose_ui.NeedTarget ()) {

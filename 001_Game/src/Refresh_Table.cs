@@ -159,7 +159,7 @@ namespace Game
 			{
 				long t = Refresh_Table.ann_time_cycle_count( _tNow.begin_second , m_BeginTime , m_LoopTime );
 				t += iNexCycleCount;
-				return new TimeInfo( Refresh_Table.ann_get_start_time_by_cycle_count( t + 1 , m_BeginTime , m_LoopTime ) );
+				return new TimeInfo( Refresh_Table.ann_get_start_time_by_cycle_count( t , m_BeginTime , m_LoopTime ) );
 			}
 		}
 

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using Game;
@@ -146,6 +147,24 @@ namespace Game.Tests
             Assert.Equal(20f, mgr.values.battle_waite_all_player_connect);
             Assert.Single(mgr.platform.items);
             Assert.Equal("http://127.0.0.1/verify", mgr.platform.GetItemByID(1).verify_url);
+        }
+
+        [Fact]
+        public void ARelativeCycleStartsWhereItsCurrentCycleBegan()
+        {
+            MemoryFileSystem fs = new MemoryFileSystem();
+            // every day at 04:00 from 2016-01-02
+            fs.files["Table/refresh"] = Line("ID", "y", "m", "d", "h", "mn", "s", "cycle") + Line(1, 2016, 1, 2, 4, 0, 0, 86400);
+            TestTableMgr mgr = new TestTableMgr();
+            Assert.True(mgr.LoadTables(new List<TableBaseMgr.TableLoader>
+            {
+                new TableBaseMgr.TableLoader("Table/refresh", mgr._Refresh_Table, false),
+            }));
+            mgr.InitUnInitTables(TableInitType.Client);
+
+            // as the month and day rows do: the start of the cycle that holds now, not of the next one
+            Refresh_Table.TimeInfo now = new Refresh_Table.TimeInfo(new DateTime(2026, 12, 18, 10, 0, 0));
+            Assert.Equal(new DateTime(2026, 12, 18, 4, 0, 0), mgr._Refresh_Table.LoopItemMap(1).GetStartTime(now, 0).now);
         }
     }
 }

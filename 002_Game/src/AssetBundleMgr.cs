@@ -59,9 +59,12 @@ namespace Game
             }
            
             // The entry is stored right away, before any download finishes. Later requests for the
-            // same name then find the pending entry instead of starting a second load.
+            // same name then find the pending entry instead of starting a second load. A failed
+            // download is forgotten, so a later request downloads it again.
             mAssetBundles[_item.data.name] = AssetBundleRes.CreateAsync(_item,(AssetBundleRes resInfo)=> {
 
+                if (resInfo.bundle == null && Find(_item) == resInfo)
+                    mAssetBundles.Remove(_item.data.name);
                 if (callBack != null) callBack(resInfo);
             });
             return ;
@@ -84,7 +87,8 @@ namespace Game
             if(info.noUse)
             {
                 info.Destroy();
-                mAssetBundles.Remove(info.resItem.data.name);
+                if (Find(info.resItem) == info)
+                    mAssetBundles.Remove(info.resItem.data.name);
             }
         }
 

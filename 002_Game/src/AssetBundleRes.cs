@@ -2,8 +2,9 @@
  * Wraps one AssetBundle with a reference count that starts at 1 for its creator. Create loads at
  * once, either from the bundle it is given or from the file path that _ResourceMgr produces for
  * the item. CreateAsync loads at once when that file exists; otherwise it queues a download task
- * and loads the file when the task reports back. The complete flag and OnLoadEnd let other callers
- * wait on a pending load. AssetBundleMgr calls Destroy once the count reaches zero.
+ * and loads the file when the task reports success (a failed download leaves the bundle null). The
+ * complete flag and OnLoadEnd let other callers wait on a pending load. AssetBundleMgr calls
+ * Destroy once the count reaches zero.
  */
 using UnityEngine;
 using System.IO;
@@ -75,7 +76,8 @@ namespace Game
                         if (_onFinish != null)
                         {
                             bundleRes.complete = true;
-                            bundleRes.bundle = AssetBundle.LoadFromFile(abPath);
+                            if (success)
+                                bundleRes.bundle = AssetBundle.LoadFromFile(abPath);
                             if (bundleRes.OnLoadEnd != null)
                             {
                                 bundleRes.OnLoadEnd(bundleRes);

@@ -171,7 +171,8 @@ public class UIPicker : MonoBehaviour
         {
             float lastY = objParent.transform.localPosition.y;
             yield return new WaitForSeconds(0.3f);
-            if ((objParent.transform.localPosition.y - lastY < 10f && objParent.transform.localPosition.y - lastY > 0) || (objParent.transform.localPosition.y - lastY > -10f && objParent.transform.localPosition.y - lastY < 0))
+            if ((objParent.transform.localPosition.y - lastY < 10f && objParent.transform.localPosition.y - lastY > 0) || (objParent.transform.localPosition.y - lastY > -10f && objParent.transform.localPosition.y - lastY < 0)
+                || (objParent.transform.localPosition.y == lastY && calPostion() != 0))
             {
                 if (!isRunCalPos)
                 {

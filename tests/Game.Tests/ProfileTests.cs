@@ -123,6 +123,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void BirthplaceLeftBetweenTwoRowsSnapsToTheNearerAndShowsItsCity()
+        {
+            using (ClientRun client = new ClientRun(mServer.LoginUrl))
+            {
+                client.LogIn("Picker");
+                Open<ConfigurationUI>(client, "MainUI(Clone)/m_btnSetting OnPointerClick");
+                client.Type("configurationUI(Clone)/m_btnSetting OnPointerClick");
+                client.RunUntil(() => false, 0.3);
+                client.Type("configurationUI(Clone)/m_objSetting/m_btnAddress OnPointerClick");
+                // the provinces dragged to 10 past the third row and let go there, with no inertia
+                Transform provinces = UIMgr.singleton.FindView<ConfigurationUI>().m_objSetting.pickerOne.firstPicker.objParent.transform;
+                provinces.localPosition = new Vector3(0f, 2 * UIPicker.PickerItemHeigh + 10f, 0f);
+                Assert.True(client.RunUntil(() => provinces.localPosition.y == 2 * UIPicker.PickerItemHeigh, 3));
+                Assert.Equal("广州", Text("configurationUI(Clone)/m_objSetting/m_texAddress"));
+            }
+        }
+
+        [Fact]
         public void BuyingACustomizationItemWithoutRedDiamondsIsRefused()
         {
             using (ClientRun client = new ClientRun(mServer.LoginUrl))

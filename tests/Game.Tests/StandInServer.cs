@@ -3,6 +3,8 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 
 namespace Game.Tests
 {
@@ -10,40 +12,34 @@ namespace Game.Tests
     public sealed class StandInServer : IDisposable
     {
         Process mServer;
+        readonly StringBuilder mErrors = new StringBuilder();
         public readonly string LoginUrl;
         public readonly int HttpPort;
 
         public StandInServer(params string[] settings)
         {
-            HttpPort = FreePort();
-            LoginUrl = "http://127.0.0.1:" + HttpPort + "/";
-            string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "GameServer.exe");
-            string args = "\"" + exe + "\" http_port=" + HttpPort + " game_port=" + FreePort() + " battle_port=" + FreePort() + " " + string.Join(" ", settings);
-            mServer = Process.Start(new ProcessStartInfo("mono", args)
+            // a port found free may be taken again before the server binds it: the server then exits, and starts again on others
+            for (int tries = 0; tries < 3 && (mServer == null || mServer.HasExited); tries++)
             {
-                UseShellExecute = false,
-                RedirectStandardOutput = true,
-                RedirectStandardError = true,
-            });
-            mServer.OutputDataReceived += delegate { };
-            mServer.ErrorDataReceived += delegate { };
-            mServer.BeginOutputReadLine();
-            mServer.BeginErrorReadLine();
-            DateTime end = DateTime.Now.AddSeconds(20);
-            while (!Listening(HttpPort) && DateTime.Now < end)
-                System.Threading.Thread.Sleep(100);
-        }
-
-        static bool Listening(int port)
-        {
-            try
-            {
-                using (new TcpClient("127.0.0.1", port))
-                    return true;
-            }
-            catch (SocketException)
-            {
-                return false;
+                HttpPort = FreePort();
+                LoginUrl = "http://127.0.0.1:" + HttpPort + "/";
+                string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "GameServer.exe");
+                string args = "\"" + exe + "\" http_port=" + HttpPort + " game_port=" + FreePort() + " battle_port=" + FreePort() + " " + string.Join(" ", settings);
+                mServer = Process.Start(new ProcessStartInfo("mono", args)
+                {
+                    UseShellExecute = false,
+                    RedirectStandardOutput = true,
+                    RedirectStandardError = true,
+                });
+                ManualResetEvent started = new ManualResetEvent(false);
+                mServer.OutputDataReceived += (s, e) => { if (e.Data != null && e.Data.StartsWith("stand-in login")) started.Set(); };
+                mServer.ErrorDataReceived += (s, e) => { lock (mErrors) mErrors.AppendLine(e.Data); };
+                mServer.BeginOutputReadLine();
+                mServer.BeginErrorReadLine();
+                DateTime end = DateTime.Now.AddSeconds(20);
+                while (!started.WaitOne(100) && !mServer.HasExited && DateTime.Now < end)
+                {
+                }
             }
         }
 
@@ -58,6 +54,8 @@ namespace Game.Tests
 
         public void Dispose()
         {
+            if (mServer.HasExited)
+                throw new InvalidOperationException("the stand-in server exited: " + mErrors);
             mServer.Kill();
             mServer.WaitForExit();
         }
